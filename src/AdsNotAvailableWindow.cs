@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+using TMPro;
+using UnityEngine.UI;
+
+public class AdsNotAvailableWindow : BaseWindow
+{
+    public Button buttonOK;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FabricSocial
+{
+    public static ISocial GetSocial()
+    {
+        return new FacebookController();
+    }
+}

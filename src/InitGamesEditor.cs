@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEditor;
+using UnityEngine;
+
+public class InitGamesEditor : MonoBehaviour
+{
+    public List<GameEditor> games = new List<GameEditor>();
+    private ConfigPosition configLandscape = new ConfigPosition(new Vector3(-2.5f, 0.5f, 0), 3, 1, 2.5f, 2f, Vector3.one);
+    private ConfigPosition configPortrait = new ConfigPosition(new Vector3(-0.8f, 0.58f, 0), 2, 2, 1.6f, 1.82f, new Vector3(0.8f, 0.8f, 1));
+
+    [ContextMenu("Initialization Cost Game")]
+    public void InitCostGames()
+    {
+        GameObject matGame = Resources.Load<GameObject>("Prefabs/GameMoney");
+        CreateGame(matGame, configLandscape, "Landscape_Lobby");
+        CreateGame(matGame, configPortrait, "Portrait_Lobby");
+    }
+
+    [ContextMenu("Initialization Level Game")]
+    public void InitLevelGames()
+    {
+        GameObject levelgame = Resources.Load<GameObject>("Prefabs/GameLevel");
+        CreateGame(levelgame, configLandscape, "Landscape_Lobby");
+        CreateGame(levelgame, configPortrait, "Portrait_Lobby");
+    }
+
+    private void CreateGame(GameObject game, ConfigPosition config, string mainParent)
+    {
+        for (int i = 0; i < games.Count; i++)
+        {
+            int page = 1 + i / (config.countLine * config.countInRow);
+            Transform parent = GameObject.Find(mainParent + "/ListGames").transform.Find("page" + page);
+
+            GameObject matField = Instantiate(game, parent);
+            Vector3 targetPos = GetPosition(i < config.countLine * config.countInRow ? i : i - (page - 1) * (config.countLine * config.countInRow), config);
+
+            matField.transform.localPosition = targetPos;
+            matField.transform.localScale = config.scale;
+
+            GameView gameView = matField.GetComponent<GameView>();
+            gameView.id = i + 1;
+            gameView.cost = games[i].cost;
+
+            if (games[i].open) {
+                gameView.Unlock(null);
+            }
+
+            gameView.scene = games[i].scene;
+            gameView.GetComponent<SpriteRenderer>().sprite = games[i].sprite;
+        }
+    }
+
+    private Vector3 GetPosition(int index, ConfigPosition config)
+    {
+        return GetPositionOnIndex(index, config.StartPosition.x, config.StartPosition.y, config.countLine, config.stepLine, config.stepRow);
+    }
+
+    public Vector3 GetPositionOnIndex(int index, float _startPosX, float _startShowY, int _countGamesInLine, float _stepLine, float _stepRow)
+    {
+        float posY = _startShowY - (index / _countGamesInLine) * _stepRow;
+        float posX = _startPosX + (index % _countGamesInLine) * _stepLine;
+
+        return new Vector3(posX, posY, 0);
+    }
+}
+
+[Serializable]
+public class GameEditor{
+    public Scenes scene;
+    public int cost;
+    public bool open;
+    public Sprite sprite;
+}
+
+[Serializable]
+public class ConfigPosition{
+    public Vector3 StartPosition;
+    public int countLine;
+    public int countInRow;
+    public float stepLine;
+    public float stepRow;
+    public Vector3 scale;
+
+    public ConfigPosition(Vector3 p1, int p2, int p3, float p4, float p5, Vector3 p6){
+        StartPosition = p1;
+        countLine = p2;
+        countInRow = p3;
+        stepLine = p4;
+        stepRow = p5;
+        scale = p6;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// NotDetermined is 0, so an unset value reads as NotDetermined.
+/// </summary>
+public enum OSNotificationPermission {
+    NotDetermined,
+    Denied,
+    Authorized
+}

@@ -1,0 +1,9 @@
+public enum RiskType
+{
+    /// <summary>
+    /// WIN is 0, so a default RiskType reads as WIN.
+    /// </summary>
+    WIN,
+    LOSE,
+    STANDOFF
+}

@@ -1,0 +1,42 @@
+/// <summary>
+/// Values follow declaration order. None is not 0, so default(Scenes) is AztecTreasure. Append new
+/// members so saved ints keep their meaning.
+/// </summary>
+public enum Scenes {
+    AztecTreasure,
+    BananaSplash,
+    Chukcha,
+    CrazyMonkey,
+    CrazyMonkey2,
+    DolphinsPearl,
+    FairyLand2,
+    FruitCocktail,
+    FruitCocktail2,
+    Garage,
+    Gnome,
+    Gryphons,
+    Island,
+    Keks,
+    LuckyDrink,
+    LuckyHaunter,
+    LuckyLady,
+    MagicPrinces,
+    MarcoPolo,
+    Mermeids,
+    Pirate,
+    Ramzes2,
+    Resident,
+    RockClimber,
+    SecretForest,
+    SweetLife,
+    SweetLife2,
+    UnicornMagic,
+    loader,
+    loader2,
+    Preloader,
+    loader3,
+    lobby,
+    None,
+    BonusGame,
+    SafeGame
+}
