@@ -161,6 +161,8 @@ public class BankController : BaseWindowController {
         view.purchaseSuccessListener -= SuccessBuy;
         view.purchaseFailListener -= FailBuy;
         view.buttonClose.onClick.RemoveListener(CloseWindow);
+        GameEvents.removeListener(GameEvents.RESPAWN_BONUS, RespawnBonus);
+        GameEvents.removeListener(GameEvents.BONUS_SET_TIMER, SetBonusTimer);
     }
 
 

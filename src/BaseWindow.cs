@@ -12,7 +12,7 @@ public class BaseWindow : MonoBehaviour, IWindow
     public Windows Type
     {
         get { return type; }
-        private set { type = value; }
+        set { type = value; }
     }
 
     public RectTransform RectTransform

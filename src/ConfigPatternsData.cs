@@ -22,7 +22,7 @@ public class ConfigPatternsData
                 return payerPatterns;
         }
 
-        // NOTSET and any other type get null.
+        // NONE and any other type get null.
         return null;
     }
 }

@@ -34,7 +34,10 @@ public class GameView : MonoBehaviour
     protected virtual void Awake()
     {
         mainRender = GetComponent<SpriteRenderer>();
+        image = GetComponent<UnityEngine.UI.Image>();
         mainTransform = this.transform;
+        rectTransform = GetComponent<RectTransform>();
+        _collider = GetComponent<BoxCollider2D>();
         txtCost.text = cost.ToString();
         GameEvents.addListener(GameEvents.UNLOCK_GAME, Unlock);
     }

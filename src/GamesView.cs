@@ -70,6 +70,8 @@ public class GamesView : MonoBehaviour
                 item.Unlock();
         }
 
+        // Back from a slot the carousel opens on that slot's page.
+        CurrentPage = Globals.CurrentGame;
         LoadGame();
     }
 

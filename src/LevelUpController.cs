@@ -54,8 +54,9 @@ public class LevelUpController : BaseWindowController {
         _agreeGoToSlot = true;
         ClearListener();
         GameCore.Instance.slotController.CloseGame(false);
+        Scenes gameName = info.GameName;
         logicView.CloseWindowByType(_type, () => {
-            LoaderView.I.ShowIntroLoader(info.GameName);
+            LoaderView.I.ShowIntroLoader(gameName);
         }, false);
         OnClose();
     }

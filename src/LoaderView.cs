@@ -66,6 +66,9 @@ public class LoaderView : MonoBehaviour
     public void ShowIntroLoader(Scenes gameType)
     {
         UTimer.RemoveTimer(_removeTimer);
+        // A compute finished before this launch (or with no loader shown) must not close this one.
+        _mathCalcComplete = false;
+        _loaderAnimComplete = false;
         AdvertismentManager.ShowBanner(AdvertismentManager.Showpoint.LoaderIntroBanner);
         gameObject.SetActive(true);
         GameObject loader = InstatiateLoader(gameType, LoaderType.Intro);

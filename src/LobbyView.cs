@@ -39,10 +39,7 @@ public class LobbyView : MonoBehaviour
     #region Видимая разметка
     void Awake()
     {
-        btnShop.onClick.AddListener(ClickShop);
-        btnSale.onClick.AddListener(ClickSale);
         ShowProgress();
-        btnSound.onClick.AddListener(ClickSettings);
 
         dailyGameBtn.Activate(GameCore.Instance.User.DailyGame, GameEvents.RESPAWN_FREE_BONUS, Scenes.BonusGame);
         safeGameBtn.Activate(GameCore.Instance.User.StrongBoxGame, GameEvents.RESPAWN_FREE_BONUS_SAFE, Scenes.SafeGame);
@@ -70,6 +67,11 @@ public class LobbyView : MonoBehaviour
 
     void OnEnable()
     {
+        // Added here, not in Awake, because OnDisable removes them.
+        btnShop.onClick.AddListener(ClickShop);
+        btnSale.onClick.AddListener(ClickSale);
+        btnSound.onClick.AddListener(ClickSettings);
+
         GameEvents.addListener(GameEvents.RESPAWN_BONUS, UpdateBonusButton);
         GameEvents.addListener(GameEvents.BONUS_SET_TIMER, UpdateBonusButton);
     }

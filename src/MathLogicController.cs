@@ -39,6 +39,10 @@ public class MathLogicController
     static System.Random _random = new System.Random();
     int _slotGenerationAmount;
     Thread _mathThread;
+    volatile bool _disposed;
+    /// <summary>The controller of the slot in play: its compute listener is the one registered.</summary>
+    static MathLogicController _active;
+    static System.Collections.Generic.List<int> _nextEventPositions;
 
     SlotComputeEditor _editor;
     Slot _slot;
@@ -56,12 +60,13 @@ public class MathLogicController
 
     #endregion
 
+    /// <summary>
+    /// Stops the worker: it checks the flag before each line bet and ends without reporting
+    /// (Thread.Abort is not supported on .NET).
+    /// </summary>
     public void DisposeThread()
     {
-        if (_mathThread.ThreadState != System.Threading.ThreadState.Aborted)
-        {
-            _mathThread.Abort();
-        }
+        _disposed = true;
     }
 
     public void SetUpSlot(Slot slot)
@@ -70,7 +75,11 @@ public class MathLogicController
         _editor = slot.gameObject.AddComponent<SlotComputeEditor>();
         _editor.SetSlot(slot);
 
-        GameEvents.removeListener(GameEvents.MATH_LOGIC_COMPUTE_COMPLETE, ComputeComplete);
+        // Another machine starts from empty buffers, and the last machine's controller stops listening.
+        _currentPatternGeneratedSpins.Clear();
+        _nextPatternGeneratedSpins.Clear();
+        if (_active != null) GameEvents.removeListener(GameEvents.MATH_LOGIC_COMPUTE_COMPLETE, _active.ComputeComplete);
+        _active = this;
         GameEvents.addListener(GameEvents.MATH_LOGIC_COMPUTE_COMPLETE, ComputeComplete);
         LoadLines();
     }
@@ -84,6 +93,7 @@ public class MathLogicController
         if (_currentPatternGeneratedSpins == null || _currentPatternGeneratedSpins.Count == 0)
         {
             _currentPatternGeneratedSpins = _nextPatternGeneratedSpins;
+            _nextPatternGeneratedSpins = new System.Collections.Generic.Dictionary<int, SlotComputeEditor.SlotCast[]>();
             LoadLines();
         }
 
@@ -127,12 +137,17 @@ public class MathLogicController
 
     /// <summary>
     /// For each line bet, draws casts until the ordinary-win sum reaches the target and enough
-    /// zero-win spins exist, then builds the spin sequence.
+    /// zero-win spins exist, then builds the spin sequence. The arguments, named as the statics they
+    /// stand for, are the pattern being computed: the current one or the one after it.
     /// </summary>
-    void Compute()
+    void Compute(MathSlotPattern currentPattern, List<int> currentEventPositions, List<int> currentRecievedEvents)
     {
         foreach (int line in _lines)
         {
+            if (_disposed)
+            {
+                return;
+            }
             // With few spins too little data comes back, since every spin is independent.
             var spinAmount = Math.Max(currentPattern.SpinAmount, 100); // Если кол-во спинов маленькое получаем мало данных из-за Независимости между событиями
             _cacheSlot[line] = _editor.GetCacheSlot(spinAmount, _slot, line);
@@ -188,7 +203,7 @@ public class MathLogicController
             }
 
             _cacheSlot[line] = cacheSlotLine;
-            MathLogic(_cacheSlot[line], line);
+            MathLogic(_cacheSlot[line], line, currentPattern, currentEventPositions, currentRecievedEvents);
         }
 
         _stopWatch.Stop();
@@ -219,7 +234,7 @@ public class MathLogicController
             var lines = new int[] {1, 3, 5, 7, 9};
             for (int i = 0; i < lines.Length; i++)
             {
-                if (_currentPatternGeneratedSpins[lines[i]] != null)
+                if (_currentPatternGeneratedSpins.ContainsKey(lines[i]))
                 {
                     line = lines[i];
                     break;
@@ -246,12 +261,12 @@ public class MathLogicController
             }
             currentPattern = Patterns[patternInd];
             currentRecievedEvents.Clear();
-            CalcEventsPotisions();
-            
+            currentEventPositions = _nextEventPositions;
 
             // The buffered spins were computed for the pattern that is now current; LoadLines then
             // computes the pattern after it.
             _currentPatternGeneratedSpins = _nextPatternGeneratedSpins;
+            _nextPatternGeneratedSpins = new System.Collections.Generic.Dictionary<int, SlotComputeEditor.SlotCast[]>();
             currentPatternSpinIndex = 0;
             LoadLines();
         }
@@ -296,6 +311,9 @@ public class MathLogicController
     public static void TurnOnPayer()
     {
         CurrentConfigType = ConfigType.PAYER;
+        // The slot is loaded anew after a purchase (GameCore.ReloadCurrentSlot), which computes the spins.
+        currentPattern = Patterns[0];
+        currentEventPositions = CalcEventsPotisions(currentPattern);
         StorageManager.PatternData data = new StorageManager.PatternData();
         data.patternIndex = 0;
         data.spinIndex = 0;
@@ -335,7 +353,7 @@ public class MathLogicController
         }
 
         var patternData = StorageManager.LoadPatternData();
-        CurrentConfigType = patternData.configType == ConfigType.NOTSET ? ConfigType.BEGINNER : patternData.configType;
+        CurrentConfigType = patternData.configType == ConfigType.NONE ? ConfigType.BEGINNER : patternData.configType;
         // A saved index that is out of range falls back to the first pattern.
         if (patternData.patternIndex >= Patterns.Length || patternData.patternIndex < 0)
         {
@@ -347,7 +365,7 @@ public class MathLogicController
         // Event positions are drawn only when none were saved, so they stay fixed across restarts.
         if (currentEventPositions.Count == 0)
         {
-            CalcEventsPotisions();
+            currentEventPositions = CalcEventsPotisions(currentPattern);
         }
         currentPatternSpinIndex = patternData.spinIndex;
         OnLoadConfig?.Invoke();
@@ -355,30 +373,56 @@ public class MathLogicController
 
     public static void SetCurrentPatternData(StorageManager.PatternData data)
     {
-        data.patternIndex = Mathf.Clamp(data.patternIndex, 0, Patterns.Length - 1);
         CurrentConfigType = data.configType;
+        data.patternIndex = Mathf.Clamp(data.patternIndex, 0, Patterns.Length - 1);
         currentPattern = Patterns[data.patternIndex];
         currentRecievedEvents.Clear();
-        currentEventPositions.Clear();
+        currentEventPositions = CalcEventsPotisions(currentPattern);
         currentPatternSpinIndex = data.spinIndex;
         StorageManager.SavePatternData(data);
+        // The slot in play computes the new pattern's spins; they become current on completion.
+        _currentPatternGeneratedSpins.Clear();
+        _active?.LoadLines();
+    }
+
+    /// <summary>
+    /// The pattern after the current one: the next of the set, or after the last the first of the
+    /// set GetCurrentSpin wraps to.
+    /// </summary>
+    static MathSlotPattern NextPattern()
+    {
+        int index = CurrentPatternIndex + 1;
+        if (index < Patterns.Length)
+        {
+            return Patterns[index];
+        }
+        bool toLooser = _currentConfigType == ConfigType.BEGINNER || _currentConfigType == ConfigType.PAYER;
+        return toLooser ? ConfigPatternsData.GetConfigByType(ConfigType.LOOSER)[0] : Patterns[0];
     }
 
 
+    /// <summary>
+    /// With no current spins the current pattern is computed; otherwise the pattern after it, with
+    /// its own event positions, so a pattern change finds its spins ready.
+    /// </summary>
     public void LoadLines()
     {
+        bool ahead = _currentPatternGeneratedSpins.Count > 0;
+        var pattern = ahead ? NextPattern() : currentPattern;
+        var positions = ahead ? _nextEventPositions = CalcEventsPotisions(pattern) : currentEventPositions;
+        var recieved = ahead ? new List<int>() : currentRecievedEvents;
         _stopWatch.Start();
-        _mathThread = new Thread(Compute);
+        _mathThread = new Thread(() => Compute(pattern, positions, recieved));
         _mathThread.Start();
     }
 
     /// <summary>
     /// Places each event of the pattern on a distinct spin index drawn from 0 to SpinAmount-1
-    /// without repeats.
+    /// without repeats, for the given pattern.
     /// </summary>
-    static void CalcEventsPotisions()
+    static List<int> CalcEventsPotisions(MathSlotPattern currentPattern)
     {
-        currentEventPositions = new System.Collections.Generic.List<int>();
+        var currentEventPositions = new System.Collections.Generic.List<int>();
         if (currentPattern.Events != null && currentPattern.Events.Length > 0)
         {
             var spinIndexes = new System.Collections.Generic.List<int>();
@@ -397,14 +441,15 @@ public class MathLogicController
 
         string posList = string.Empty;
         currentEventPositions.ForEach(position => posList += " " + position);
-        Debug.Log("Events amount: " + currentPattern.Events.Length);
+        Debug.Log("Events amount: " + (currentPattern.Events?.Length ?? 0));
         Debug.Log("Event positions: " + posList);
+        return currentEventPositions;
     }
 
     //Генерация страйка выигрышных спинов
     #region LogicMath
 
-    public static void MathLogic(SlotComputeEditor.SlotCast[] data, int lineBet)
+    public static void MathLogic(SlotComputeEditor.SlotCast[] data, int lineBet, MathSlotPattern currentPattern, List<int> currentEventPositions, List<int> currentRecievedEvents)
     {
         var winStatistics = new SortedList<int, List<int>>();
         List<int> bigWinSpins = new List<int>();
@@ -660,8 +705,8 @@ public class MathLogicController
     }
 
     /// <summary>
-    /// Returns the index of the big-win candidate whose win is closest to the amount, or -1 when
-    /// there are none.
+    /// Takes the big-win candidate whose win is closest to the amount out of the list and returns its
+    /// index, or -1 when there are none.
     /// </summary>
     static int GetNearestBigWin(List<int> bigWinSpins, int amount, SlotComputeEditor.SlotCast[] data)
     {
@@ -671,6 +716,7 @@ public class MathLogicController
             var winValues = new List<int>();
             bigWinSpins.ForEach(winIndex => winValues.Add(Mathf.Abs(data[winIndex].coinsWin - amount)));
             bigWinInd = bigWinSpins[winValues.IndexOf(winValues.Min())];
+            bigWinSpins.Remove(bigWinInd);
             Debug.Log("GetNearestBigWin index: " + data[bigWinInd].coinsWin);
         }
         return bigWinInd;

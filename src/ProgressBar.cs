@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[RequireComponent(typeof(SpriteRenderer))]
 public class ProgressBar : MonoBehaviour
 {
     private Material mat;

@@ -35,6 +35,7 @@ public class RewardVideoPurposeController : BaseWindowController {
     }
 
     void OnButtonCloseClick () {
+        _view.OnDestroyView -= OnDestroyView;
         logicView.CloseWindowByType(_type, null, true);
         AdvertismentManager.Instance.CancelRewardVideo();
         TrackDeny();

@@ -45,6 +45,10 @@ public class ShakeAndWinController : BaseWindowController {
     }
 
     void OnProgressComplete () {
+        // Both the full meter and the end of the countdown end the round; only the first counts.
+        if (_winGained) {
+            return;
+        }
         _winGained = true;
         _view.ShowCollectButton();
         _view.HideArrows();

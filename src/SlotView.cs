@@ -1,12 +1,18 @@
 using System.Collections;
+using SlotCore;
 using UnityEngine;
 
 /// <summary>
 /// Shows a reel symbol: index 0 of the sprite array is the idle image and index 1 the spinning
-/// image, so the array needs at least two entries.
+/// image, so the array needs at least two entries. The slot scene's own SlotView also holds the
+/// screen parts the slot and risk code reach through it.
 /// </summary>
 public class SlotView : MonoBehaviour
 {
+    /// <summary>Where a risk game's view is placed while it is shown.</summary>
+    public Transform parentRiskView;
+    public BotView BotView;
+
     [SerializeField] private Sprite[] _sprites;
     [SerializeField] private SpriteRenderer _render;
     [SerializeField] private Sprite[] _winAnim;

@@ -21,16 +21,13 @@ public class VisibilityChecker : MonoBehaviour
     public event Action<bool> OnChangeVisibility;
 
     /// <summary>
-    /// With a clipping viewport set the camera is never fetched, so the world-to-screen calls get a
-    /// null camera, which suits only a Screen Space Overlay canvas.
+    /// The main camera is fetched with or without a clipping viewport, since both checks project
+    /// through it.
     /// </summary>
     void Awake()
     {
         _rectTransform = GetComponent<RectTransform>();
         IsVisible = false;
-        if (clippingViewport != null) {
-            return;
-        }
         _mainCamera = Camera.main;
     }
 

@@ -24,9 +24,10 @@ public enum Windows
     RewardVideoPurpose,
     TutorialSlotShake,
     RewardVideoBonus,
+    LevelUp,
 
     /// <summary>
-    /// The explicit 128 pins Transfuse while members above it run 0 to 20; new ones continue at 21.
+    /// The explicit 128 pins Transfuse while members above it run 0 to 21; new ones continue at 22.
     /// </summary>
     Transfuse = 128
 }

@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+
+public class FreeSpinWindow : BaseWindow
+{
+    public Button buttonClose;
+    public Text textWin;
+}

@@ -1,0 +1,105 @@
+using UnityEngine;
+using SlotCore;
+
+/// <summary>
+/// Root of the game, kept across scenes: loads the saved user, starts the managers and saves the
+/// user again whenever one of its values changes.
+/// </summary>
+public class GameCore : MonoBehaviour
+{
+    public static GameCore Instance;
+
+    public SoundManager gSound;
+    public GyroService gyroService;
+    public WindowLogicView windowLogicView;
+    public WindowControlManager windowControlManager;
+
+    private UserInfo _user;
+    private int _sessionId;
+    private bool _userChanged;
+
+    public UserInfo User
+    {
+        get { return _user; }
+    }
+
+    public int SessionId
+    {
+        get { return _sessionId; }
+    }
+
+    /// <summary>
+    /// Seconds since 1970 UTC; read from the math thread too, so it uses no engine API.
+    /// </summary>
+    public int currentUnixTime
+    {
+        get { return Globals.GetUnixTime(); }
+    }
+
+    public BaseSlotController slotController { get; set; }
+
+    void Awake()
+    {
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = this;
+        DontDestroyOnLoad(gameObject);
+
+        StorageManager.UpSessionID();
+        _sessionId = StorageManager.GetSessionID();
+
+        _user = StorageManager.LoadUserInfo();
+        EventsManager.Install();
+        EventsManager.Initialization();
+
+        gSound.Initialization(_user.Settings);
+        windowControlManager = new WindowControlManager(windowLogicView);
+
+        string[] changes = { GameEvents.CHANGE_COINS, GameEvents.INC_EXP, GameEvents.UNLOCK_GAME, GameEvents.BONUS_SET_TIMER,
+            GameEvents.CHANGE_COUNT_BONUS, GameEvents.CHANGE_COUNT_BONUS_SAFE, GameEvents.START_TIMER_BONUS, GameEvents.START_TIMER_BONUS_SAFE };
+        foreach (string change in changes)
+        {
+            GameEvents.addListener(change, OnUserChange);
+        }
+        _user.Settings.eChangeStateSound += state => _userChanged = true;
+        _user.Settings.eChangeStateMusic += state => _userChanged = true;
+        _userChanged = true;
+    }
+
+    void OnUserChange(object data)
+    {
+        _userChanged = true;
+    }
+
+    void LateUpdate()
+    {
+        if (_userChanged)
+        {
+            _userChanged = false;
+            StorageManager.SaveUserInfo(_user);
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        StorageManager.SaveUserInfo(_user);
+    }
+
+    public bool IsInSlot()
+    {
+        return slotController != null;
+    }
+
+    /// <summary>
+    /// Loads the open slot anew, so its patterns are computed again after a purchase.
+    /// </summary>
+    public static void ReloadCurrentSlot()
+    {
+        Scenes scene = (Scenes)System.Enum.Parse(typeof(Scenes), UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Instance.slotController.CloseGame(false);
+        LoaderView.I.ShowIntroLoader(scene);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class NoInternetWindow : BaseWindow
+{
+    public Button buttonClose;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class PurchaseFailWindow : BaseWindow
+{
+    public Button buttonOK;
+}

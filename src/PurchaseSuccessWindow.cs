@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class PurchaseSuccessWindow : BaseWindow
+{
+    public Button buttonOK;
+}

@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+
+public class RateUsWindow : BaseWindow
+{
+    public Button buttonClose;
+    public Button buttonRate;
+}

@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class SafeInfoWindow : BaseWindow
+{
+    public Button buttonClose;
+}

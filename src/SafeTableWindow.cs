@@ -1,0 +1,6 @@
+using UnityEngine.UI;
+
+public class SafeTableWindow : BaseWindow
+{
+    public Button buttonClose;
+}

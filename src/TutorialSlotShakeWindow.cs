@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+
+public class TutorialSlotShakeWindow : BaseWindow
+{
+    public Button buttonOK;
+    public Button buttonClose;
+}

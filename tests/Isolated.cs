@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs a test as a fresh start of the game: the game and the tests are loaded anew, so every
+/// static starts clean, and PlayerPrefs live in the test's own folder.
+/// </summary>
+public static class Isolated
+{
+    static bool inside;
+
+    /// <summary>Call first in a test: outside it runs the test in a new load and returns true.</summary>
+    public static bool Redirect()
+    {
+        if (inside) return false;
+        var method = new StackFrame(1).GetMethod();
+        DataFolder();
+        Run(method.DeclaringType, method.Name);
+        return true;
+    }
+
+    /// <summary>A new, empty PlayerPrefs folder for the starts that follow.</summary>
+    public static void DataFolder()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+    }
+
+    /// <summary>One start of the game: runs the method on a new load of the game and the tests.</summary>
+    public static void Run(Type type, string method)
+    {
+        var context = new Start();
+        try
+        {
+            var tests = context.LoadFromAssemblyPath(type.Assembly.Location);
+            tests.GetType(typeof(Isolated).FullName).GetField("inside", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            var copy = tests.GetType(type.FullName);
+            copy.GetMethod(method).Invoke(Activator.CreateInstance(copy), null);
+        }
+        catch (TargetInvocationException e)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            context.Unload();
+        }
+    }
+
+    class Start : AssemblyLoadContext
+    {
+        public Start() : base("start", true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            return name.Name == "Game" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Game.dll")) : null;
+        }
+    }
+
+    /// <summary>Starts the game from the Preloader and runs until the lobby is loaded.</summary>
+    public static void Boot()
+    {
+        Player.Start();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Globals.CurrentLobby.ToString(), 30f), "the lobby did not load");
+    }
+
+    /// <summary>No script threw while the game ran.</summary>
+    public static void NoErrors()
+    {
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+    }
+}
