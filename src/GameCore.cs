@@ -15,6 +15,7 @@ public class GameCore : MonoBehaviour
     public WindowControlManager windowControlManager;
 
     private UserInfo _user;
+    private IAnalyticsSubscriber _analytics;
     private int _sessionId;
     private bool _userChanged;
 
@@ -55,6 +56,29 @@ public class GameCore : MonoBehaviour
         EventsManager.Install();
         EventsManager.Initialization();
 
+        _analytics = new AppMetricaSubscriber()
+            .Subscribe<EnterSceneContract>("TrackEvent:EnterScene")
+            .Subscribe<IAPAttemptContract>("TrackEvent:IAPAttempt")
+            .Subscribe<IAPFailContract>("TrackEvent:IAPFail")
+            .Subscribe<IAPSuccesContract>("TrackEvent:IAPSucces")
+            .Subscribe<SpinContract>("TrackEvent:Spin")
+            .Subscribe<WinContract>("TrackEvent:Win")
+            .Subscribe<FreeSpinContract>("TrackEvent:FreeSpin")
+            .Subscribe<LevelUpContract>("TrackEvent:LevelUp")
+            .Subscribe<MathPatternCalcContract>("TrackEvent:MathPatternCalc")
+            .Subscribe<Reward1HourlyContract>("TrackEvent:Reward1Hourly")
+            .Subscribe<StartingTouchesContract>("TrackEvent:StartingTouches")
+            .Subscribe<TransfuseContract>("TrackEvent:Transfuse")
+            .Subscribe<ButtonClickContract>("TrackEvent:ButtonClick")
+            .Subscribe<RateUsContract>("TrackEvent:RateUs")
+            .Subscribe<RateUsPopupOpenContract>("TrackEvent:RateUsPopupOpen")
+            .Subscribe<RateUsPopupCloseContract>("TrackEvent:RateUsPopupClose")
+            .Subscribe<RewardVideoPopupShowContract>("TrackEvent:RewardVideoPopupShow")
+            .Subscribe<RewardVideoPopupAgreeContract>("TrackEvent:RewardVideoPopupAgree")
+            .Subscribe<RewardVideoPopupDenyContract>("TrackEvent:RewardVideoPopupDeny")
+            .Subscribe<RiskGameContract>("TrackEvent:RiskGame")
+            .Subscribe<BonusSafeStartContract>("TrackEvent:BonusSafeStart")
+            .Subscribe<BonusSafeCompleteContract>("TrackEvent:BonusSafeComplete");
         gSound.Initialization(_user.Settings);
         windowControlManager = new WindowControlManager(windowLogicView);
 

@@ -11,14 +11,18 @@ public class WindowControlManager
     public WindowControlManager(ILogicViewWindow logicView)
     {
         logicView.Initizalization();
+        _controls.Add(Windows.BANK, new BankController());
         _controls.Add(Windows.NoInternet, new NoInternetController());
         _controls.Add(Windows.BonusTable, new BonusTableController());
+        _controls.Add(Windows.BonusBank, new BonusBankController());
         _controls.Add(Windows.SafeTable, new SafeTableController());
         _controls.Add(Windows.SafeInfo, new SafeInfoController());
         _controls.Add(Windows.Settings, new SettingsController());
         _controls.Add(Windows.RateUs, new RateUsController());
         _controls.Add(Windows.FreeSpin, new FreeSpinController());
+        _controls.Add(Windows.Offer, new OfferController());
         _controls.Add(Windows.LeaveGame, new LeaveGameController());
+        _controls.Add(Windows.BigWin, new BigWinController());
         _controls.Add(Windows.PurchaseSuccess, new PurchaseSuccessController());
         _controls.Add(Windows.PurchaseFail, new PurchaseFailContriller());
         _controls.Add(Windows.AdsNotAvailable, new AdsNotAvailableController());
@@ -26,6 +30,7 @@ public class WindowControlManager
         _controls.Add(Windows.RewardVideoPurpose, new RewardVideoPurposeController());
         _controls.Add(Windows.TutorialSlotShake, new TutorialSlotShakeController());
         _controls.Add(Windows.RewardVideoBonus, new RewardVideoBonusController());
+        _controls.Add(Windows.LevelUp, new LevelUpController());
         _controls.Add(Windows.Transfuse, new TransfuseController());
         foreach (var pair in _controls)
         {

@@ -13,6 +13,7 @@ public class WindowLogicView : MonoBehaviour, ILogicViewWindow
 
     private static readonly Dictionary<Windows, Type> _viewTypes = new Dictionary<Windows, Type>
     {
+        { Windows.BANK, typeof(BankWindow) },
         { Windows.NoInternet, typeof(NoInternetWindow) },
         { Windows.BonusTable, typeof(BonusTableWindow) },
         { Windows.BonusBank, typeof(BankBonusWindow) },
@@ -21,8 +22,10 @@ public class WindowLogicView : MonoBehaviour, ILogicViewWindow
         { Windows.Settings, typeof(SettingsWindow) },
         { Windows.RateUs, typeof(RateUsWindow) },
         { Windows.FreeSpin, typeof(FreeSpinWindow) },
+        { Windows.Offer, typeof(OfferWindow) },
         { Windows.GoToLobby, typeof(GoToLobbyWindow) },
         { Windows.LeaveGame, typeof(LeaveGameWindow) },
+        { Windows.BigWin, typeof(BigWinWindow) },
         { Windows.PurchaseSuccess, typeof(PurchaseSuccessWindow) },
         { Windows.PurchaseFail, typeof(PurchaseFailWindow) },
         { Windows.AdsNotAvailable, typeof(AdsNotAvailableWindow) },

@@ -1,27 +1,180 @@
 // Stand-in for the host: the Unity player that starts the game. It holds the scene table (scene
-// name -> the root scripts of that scene, as the scene files would place them), loads the first
-// scene and runs the game loop for the given game time.
+// name -> the root scripts of that scene, as the scene files would place them) and what the scene
+// files hold beyond the wired references (list items, Inspector values), loads the first scene and
+// runs the game loop for the given game time.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using SlotCore;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Player
 {
     static readonly Dictionary<string, Type[]> sceneRoots = new Dictionary<string, Type[]>
     {
-        { "Preloader", new[] { typeof(GameCore), typeof(MathConfigLoader), typeof(Preloader) } },
+        { "Preloader", new[] { typeof(GameCore), typeof(MathConfigLoader), typeof(LoaderView), typeof(Preloader) } },
+        { "lobby", new[] { typeof(Camera), typeof(LobbyView), typeof(CoinsView), typeof(GamesView), typeof(ParalaxView),
+            typeof(SwipeManager), typeof(CheckScreenAction), typeof(UICameraAnimator) } },
     };
+
+    /// <summary>The lobby carousel's slots in page order: scene and unlock cost (0 = open from the start).</summary>
+    public static readonly (Scenes scene, int cost)[] LobbySlots =
+        { (Scenes.AztecTreasure, 0), (Scenes.Garage, 5000), (Scenes.Island, 10000), (Scenes.Pirate, 20000) };
+
+    /// <summary>The row every slot machine scene (AztecTreasure .. UnicornMagic) shares.</summary>
+    static readonly Type[] slotRoots =
+    {
+        typeof(LoadGame), typeof(Slot), typeof(SlotView), typeof(SlotBlurAnimator), typeof(AdditionalSlotView),
+        typeof(TopView), typeof(BotView), typeof(BonusView),
+    };
+
+    static Player()
+    {
+        for (var scene = Scenes.AztecTreasure; scene <= Scenes.UnicornMagic; scene++)
+            sceneRoots[scene.ToString()] = slotRoots;
+    }
 
     public static Type[] SceneRoots(string scene)
     {
         return sceneRoots.TryGetValue(scene, out var roots) ? roots : null;
     }
 
+    /// <summary>Sets what the scene file holds beyond the wired references, before the roots' Awake.</summary>
+    static void SceneContent(string scene, List<Component> roots)
+    {
+        foreach (var root in roots)
+        {
+            if (root is LoaderView loader) LoaderContent(loader);
+            if (root is LoadGame load) SlotContent(load, scene);
+            if (root is GamesView games) CarouselContent(games);
+            if (root is GameCore core) // the sound table: a blank clip for every cue
+                foreach (SoundEnums cue in Enum.GetValues(typeof(SoundEnums)))
+                    core.gSound.sounds.Add(new SoundItem { type = cue, clip = new AudioClip { name = cue.ToString() } });
+            if (root is Camera camera) camera.orthographicSize = Screen.height / 2f; // one unit per pixel
+            if (root is ParalaxView paralax) { Set(paralax, "stepMove", 100f); Set(paralax, "durationAnimation", 0.25f); }
+            foreach (var view in root.GetComponentsInChildren<UserStatsView>(true)) Set(view, "_pages", new List<RectTransform>());
+            foreach (var bar in root.GetComponentsInChildren<ProgressBar>(true)) // the sprite bar drawn with its material
+                if (bar.GetType() == typeof(ProgressBar) && bar.GetComponent<SpriteRenderer>() == null) bar.gameObject.AddComponent<SpriteRenderer>();
+        }
+    }
+
+    /// <summary>
+    /// The slot tiles under the carousel (GameLevelView under a GamesLevelView), one page each,
+    /// built as the lobby's editor tool (InitGamesEditor) builds them; each hides its image off
+    /// screen. Then the page dots. Call it before the carousel wakes.
+    /// </summary>
+    public static void CarouselContent(GamesView games)
+    {
+        var viewport = new GameObject("Viewport").GetComponent<RectTransform>();
+        viewport.sizeDelta = new Vector2(Screen.width, Screen.height);
+        games.items = new GameView[LobbySlots.Length];
+        for (int i = 0; i < LobbySlots.Length; i++)
+        {
+            var go = new GameObject("game" + (i + 1));
+            go.SetActive(false);
+            go.transform.SetParent(games.transform, false);
+            go.transform.localPosition = new Vector3(games.stepMove * i, 0, 0);
+            go.AddComponent<Image>();
+            go.AddComponent<BoxCollider2D>();
+            Set(go.AddComponent<DrawcallableContentController>(), "_additionalComponents", new List<Behaviour>());
+            go.GetComponent<VisibilityChecker>().clippingViewport = viewport;
+            var tile = (GameView)go.AddComponent(games is GamesLevelView ? typeof(GameLevelView) : typeof(GameView));
+            tile.id = i + 1;
+            tile.scene = LobbySlots[i].scene;
+            tile.cost = LobbySlots[i].cost;
+            tile._showColor = Color.white;
+            tile._hideColor = Color.gray;
+            go.SetActive(true);
+            if (tile.cost == 0) tile.Unlock(null);
+            games.items[i] = tile;
+        }
+        Set(games, "allPage", LobbySlots.Length);
+        var indicator = (PageIndicatorView)Get(games, "pageIndicator");
+        var dots = new GameObject[LobbySlots.Length];
+        for (int i = 0; i < dots.Length; i++)
+        {
+            dots[i] = new GameObject("page" + (i + 1));
+            dots[i].transform.SetParent(indicator.transform, false);
+        }
+        Set(indicator, "pages", dots);
+    }
+
+    /// <summary>One intro/outro loader animation for every slot scene, kept on an inactive shelf as a prefab.</summary>
+    static void LoaderContent(LoaderView loader)
+    {
+        var shelf = new GameObject("LoaderPrefabs");
+        shelf.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(shelf);
+        var prefab = new GameObject("Loader");
+        prefab.transform.SetParent(shelf.transform, false);
+        prefab.AddComponent<AnimatorEvent>();
+        prefab.AddComponent<LoaderAnimation>();
+        var bundles = new List<LoaderView.LoaderPrefabBundle>();
+        for (var scene = Scenes.AztecTreasure; scene <= Scenes.UnicornMagic; scene++)
+            bundles.Add(new LoaderView.LoaderPrefabBundle { gameType = scene, inPrefab = prefab, outPrefab = prefab });
+        Set(loader, "prefabBundles", bundles);
+    }
+
+    /// <summary>
+    /// A slot scene: the machine under LoadGame's `slot`, the scene's name in LoadGame, five reel blur
+    /// animators and their frames, the side bet labels, the win animator, the screen view's and the
+    /// bonus button's sprites, and the RISKGAME object that holds the risk views.
+    /// </summary>
+    static void SlotContent(LoadGame load, string scene)
+    {
+        new GameObject("RISKGAME");
+        load.slot = UnityEngine.Object.FindObjectOfType<Slot>().transform;
+        load.currentScenes = (Scenes)Enum.Parse(typeof(Scenes), scene);
+
+        var blur = UnityEngine.Object.FindObjectOfType<SlotBlurAnimator>();
+        Set(blur, "_reelAnimators", Enumerable.Range(0, 5).Select(i => Child<SlotReelBlurAnimator>(blur, "reel" + i)).ToList());
+        blur.BlurSprites = Sprites("blur", 3).ToList();
+
+        var extra = UnityEngine.Object.FindObjectOfType<AdditionalSlotView>();
+        Set(extra, "betPerLineList", new[] { Child<TextMesh>(extra, "betLeft"), Child<TextMesh>(extra, "betRight") });
+        ((Component)Get(extra, "goWin")).gameObject.AddComponent<Animator>();
+        ((Component)Get(extra, "txtWin")).gameObject.AddComponent<MeshRenderer>();
+
+        var view = UnityEngine.Object.FindObjectOfType<SlotView>();
+        Set(view, "_sprites", Sprites("symbol", 2));
+        Set(view, "_winAnim", Sprites("win", 4));
+        UnityEngine.Object.FindObjectOfType<BonusView>().stateBonusIcons = Sprites("bonus", 2);
+    }
+
+    static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    static Sprite[] Sprites(string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
+    }
+
+    static FieldInfo Field(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
+    static object Get(object target, string name) { return Field(target, name).GetValue(target); }
+
     /// <summary>Loads the scene; the next frame creates its roots.</summary>
     public static void Start(string scene = "Preloader")
     {
         Engine.SceneTable = SceneRoots;
+        Engine.SceneContent = SceneContent;
         Engine.LoadScene(scene);
     }
 
@@ -32,5 +185,20 @@ public static class Player
         Start(scene);
         Engine.Run(seconds);
         Engine.Quit();
+    }
+}
+
+/// <summary>
+/// The loader's animation clip: when it has played, its last key calls AnimatorEvent.FinishAnim, as
+/// the clip's animation event does.
+/// </summary>
+public class LoaderAnimation : MonoBehaviour
+{
+    public float length = 1.5f;
+
+    IEnumerator Start()
+    {
+        yield return new WaitForSeconds(length);
+        GetComponent<AnimatorEvent>().FinishAnim();
     }
 }

@@ -24,6 +24,8 @@ namespace UnityEngine
 
         /// <summary>Scene name -> root scripts of that scene; filled by the host (Player).</summary>
         public static Func<string, Type[]> SceneTable = name => null;
+        /// <summary>What the scene file holds beyond the wired references, set by the host before Awake.</summary>
+        public static Action<string, List<Component>> SceneContent = (name, roots) => { };
         /// <summary>Per-frame work of the plug-in stand-ins (tweens).</summary>
         public static event Action OnFrame;
         /// <summary>Clears the plug-in stand-ins' state with the engine's.</summary>
@@ -286,6 +288,7 @@ namespace UnityEngine
             sceneRoots = roots;
             foreach (var c in roots) Wire(c);
             sceneRoots = new List<Component>();
+            SceneContent(name, roots);
             Debug.Log("[Engine] scene loaded: " + name);
             foreach (var c in roots) Wake(c);
             op.isDone = true;
