@@ -22,6 +22,7 @@ public class WindowControlManager
         _controls.Add(Windows.FreeSpin, new FreeSpinController());
         _controls.Add(Windows.Offer, new OfferController());
         _controls.Add(Windows.LeaveGame, new LeaveGameController());
+        _controls.Add(Windows.GoToLobby, new GoToLobbyController());
         _controls.Add(Windows.BigWin, new BigWinController());
         _controls.Add(Windows.PurchaseSuccess, new PurchaseSuccessController());
         _controls.Add(Windows.PurchaseFail, new PurchaseFailContriller());
