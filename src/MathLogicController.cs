@@ -573,7 +573,7 @@ public class MathLogicController
         }
 
         int winningSpinSum = 0;
-        for (int i = 0; i <= winningSpinCount; i++)
+        for (int i = 0; i < winningSpinCount; i++)
         {
             winningSpinSum += data[lineSetup[i]].coinsWin;
         }

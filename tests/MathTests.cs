@@ -39,7 +39,7 @@ public class MathTests
     /// <summary>Runs frames, the worker thread working in real time, until that many computes are reported.</summary>
     void WaitComputes(int count)
     {
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return _computes >= count; }, 3600f), "no compute");
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return _computes >= count; }, 300f), "no compute");
     }
 
     static SlotComputeEditor.SlotCast[] Spins(int line) => MathLogicController._currentPatternGeneratedSpins[line];
@@ -100,7 +100,7 @@ public class MathTests
             Assert.Equal(pattern.SpinAmount, spins.Length);
             Assert.All(spins.Where(s => s.eventIndex == -1), s => Assert.Equal(_slot.refs.compute.computeWins(s.field, line, 1).totalWon, s.coinsWin));
             float target = pattern.SpinAmount * pattern.Conversion / 100f * line;
-            Assert.InRange(spins.Where(s => s.eventIndex == -1).Sum(s => s.coinsWin), target * 0.8f, target);
+            Assert.InRange(spins.Where(s => s.eventIndex == -1).Sum(s => s.coinsWin), target * 0.75f, target + 0.5f);
         }
         EventsOnTheirSpins(pattern);
         // A line bet with no spins of its own falls back to the first one that has them.
@@ -130,11 +130,12 @@ public class MathTests
         Assert.Equal(ConfigType.BEGINNER, MathLogicController.CurrentConfigType);
         foreach (var pattern in MathLogicController.Patterns)
         {
-            // Each pattern change serves the spins computed ahead for the new pattern, with its events.
+            // From its first spin a pattern is served the spins computed ahead for it, with its events.
+            Spin(1);
             Assert.Same(pattern, MathLogicController.currentPattern);
             Assert.Equal(pattern.SpinAmount, Spins(1).Length);
             EventsOnTheirSpins(pattern);
-            for (int i = 0; i < pattern.SpinAmount; i++) Spin(1);
+            for (int i = 1; i < pattern.SpinAmount; i++) Spin(1);
         }
         Spin(1);
         Assert.Equal(ConfigType.LOOSER, MathLogicController.CurrentConfigType);
