@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[RequireComponent(typeof(SpriteRenderer))]
 public class ProgressBar : MonoBehaviour
 {
     private Material mat;
