@@ -166,26 +166,70 @@ namespace UnityEngine
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
+        /// <summary>
+        /// Instantiate: copies the hierarchy, then the serialized fields (all of an engine component's
+        /// own state); references into the original hierarchy point at the copy, as in Unity.
+        /// Delegates and events' listeners are not copied.
+        /// </summary>
         internal static GameObject Clone(GameObject original, Transform parent)
         {
-            var copy = new GameObject(original.name + "(Clone)");
+            var map = new Dictionary<Object, Object>();
+            var copy = CloneTree(original, parent, map);
+            copy.name = original.name + "(Clone)";
+            foreach (var pair in map)
+            {
+                if (!(pair.Key is Component c) || c is Transform) continue;
+                for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
+                    foreach (var f in t.GetFields(Members))
+                    {
+                        bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
+                        if (f.IsStatic || typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType.Name.StartsWith("UnityEvent")
+                            || (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                        f.SetValue(pair.Value, Remap(f.GetValue(c), map));
+                    }
+            }
+            if (parent == null || parent.gameObject.activeInHierarchy)
+                foreach (var c in copy.GetComponentsInChildren<Component>(true)) Wake(c);
+            return copy;
+        }
+
+        static GameObject CloneTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
+        {
+            var copy = new GameObject(original.name);
             copy.active = original.active;
             copy.transform.SetParent(parent, false);
             copy.transform.localPosition = original.transform.localPosition;
             copy.transform.localScale = original.transform.localScale;
+            copy.transform.localRotation = original.transform.localRotation;
+            map[original] = copy;
+            map[original.transform] = copy.transform;
             foreach (var c in original.components.Where(x => !(x is Transform)))
             {
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                    foreach (var f in t.GetFields(Members)) if (!f.IsStatic) f.SetValue(cc, f.GetValue(c));
                 cc.gameObject = copy;
-                cc.awoken = cc.started = false;
                 copy.components.Add(cc);
+                map[c] = cc;
             }
-            foreach (Transform child in original.transform) Clone(child.gameObject, copy.transform);
-            if (parent == null || parent.gameObject.activeInHierarchy)
-                foreach (var c in copy.components.ToList()) Wake(c);
+            foreach (Transform child in original.transform) CloneTree(child.gameObject, copy.transform, map);
             return copy;
+        }
+
+        static object Remap(object value, Dictionary<Object, Object> map)
+        {
+            if (value is Object o) return o != null && map.TryGetValue(o, out var mapped) ? mapped : value;
+            if (value is Array array)
+            {
+                var a = (Array)array.Clone();
+                for (int i = 0; i < a.Length; i++) a.SetValue(Remap(a.GetValue(i), map), i);
+                return a;
+            }
+            if (value is System.Collections.IList list && value.GetType().IsGenericType)
+            {
+                var l = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list) l.Add(Remap(item, map));
+                return l;
+            }
+            return value;
         }
 
         public static void Destroy(Object obj) { lock (toDestroy) toDestroy.Add(obj); }
