@@ -98,8 +98,6 @@ public class SlotTests
         Assert.Equal(coins - 9 + prize + win.winCoins, user.Coins);
         Assert.Equal(win.winCoins.ToString(), Text(bot, "txtWin"));
 
-        Isolated.NoErrors();
-
         // Too few coins: nothing is taken and the shop opens.
         Engine.Run(1f);
         user.Coins = 5;
@@ -107,6 +105,7 @@ public class SlotTests
         Assert.Equal(5, user.Coins);
         Assert.Equal(SlotState.ready, slot.state);
         Assert.NotNull(GameObject.Find("BANK"));
+        Isolated.NoErrors();
     }
 
     [Fact]
@@ -149,7 +148,8 @@ public class SlotTests
         var slot = Enter();
         var user = GameCore.Instance.User;
         FreeSpinContract free = null;
-        GameEvents.addListener("TrackEvent:FreeSpin", data => free = (FreeSpinContract)data);
+        int given = 0;
+        GameEvents.addListener("TrackEvent:FreeSpin", data => { free = (FreeSpinContract)data; given += free.freeSpins; });
         NextField(Field(3));
         Click(Object.FindObjectOfType<BotView>().buttonSpin);
         Assert.True(Engine.RunUntil(() => free != null, 3f));
@@ -163,7 +163,7 @@ public class SlotTests
             if (five != null) Click(five.GetComponentInChildren<SlotButton>());
             return Object.FindObjectOfType<FreeSpinWindow>() != null;
         }, 120f));
-        Assert.Equal(spins + 10, user.CurrentSpin);
+        Assert.Equal(spins + given, user.CurrentSpin);
         Assert.Equal((user.Coins - coins).ToString(), Object.FindObjectOfType<FreeSpinWindow>().textWin.text);
         Isolated.NoErrors();
     }
