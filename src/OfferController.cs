@@ -109,13 +109,15 @@ public class OfferController : BaseWindowController {
     }
 
     void OfferComplete () {
+        InitOfferTimer();
+        if (view == null) {
+            return;
+        }
         if (OfferAvailable) {
             view.ShowItems();
         } else {
             ShowCommingSoon();
         }
-
-        InitOfferTimer();
     }
 
     void SuccessBuy (UnityEngine.Purchasing.Product product) {
@@ -157,6 +159,7 @@ public class OfferController : BaseWindowController {
 
     void ClearListener () {
         view.purchaseSuccessListener -= SuccessBuy;
+        view.purchaseFailListener -= FailBuy;
         view.buttonClose.onClick.RemoveListener(CloseWindow);
     }
 }

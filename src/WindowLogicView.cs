@@ -58,6 +58,7 @@ public class WindowLogicView : MonoBehaviour, ILogicViewWindow
             GameObject view = new GameObject(type.ToString());
             view.transform.SetParent(transform, false);
             window = (BaseWindow)view.AddComponent(_viewTypes[type]);
+            Engine.PrefabContent(window);
             window.Type = type;
             _opened.Add(window);
         }

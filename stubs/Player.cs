@@ -10,6 +10,8 @@ using System.Linq;
 using System.Reflection;
 using SlotCore;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 public static class Player
@@ -146,6 +148,40 @@ public static class Player
         UnityEngine.Object.FindObjectOfType<BonusView>().stateBonusIcons = Sprites("bonus", 2);
     }
 
+    /// <summary>Sets what a view's prefab holds when the game builds the view at run time.</summary>
+    static void PrefabContent(Component view)
+    {
+        if (view is BankWindow bank)
+        {
+            bank.bankItems = ShopItems(bank.transform, "shop_coins_", 7, bank.ProductSuccessBuy, bank.ProdactBuyFail);
+            bank.cheapItem = bank.bankItems[0];
+            bank.optionalItem = bank.bankItems[6];
+        }
+        if (view is OfferWindow offer)
+            offer.bankItems = ShopItems(offer.items.transform, "offer_coins_", 3, offer.ProductSuccessBuy, offer.ProdactBuyFail);
+    }
+
+    /// <summary>
+    /// Shop items, one per product id (prefix 1..count), each IAPButton's purchase events wired to
+    /// the window's listeners as in the Inspector.
+    /// </summary>
+    static List<BankItem> ShopItems(Transform parent, string prefix, int count,
+        UnityAction<Product> success, UnityAction<Product, PurchaseFailureReason> fail)
+    {
+        var items = new List<BankItem>();
+        for (int i = 1; i <= count; i++)
+        {
+            var go = new GameObject(prefix + i);
+            go.transform.SetParent(parent, false);
+            items.Add(go.AddComponent<BankItem>());
+            var iap = go.GetComponent<IAPButton>();
+            iap.productId = prefix + i;
+            iap.onPurchaseComplete.AddListener(success);
+            iap.onPurchaseFailed.AddListener(fail);
+        }
+        return items;
+    }
+
     static T Child<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);
@@ -176,6 +212,7 @@ public static class Player
     {
         Engine.SceneTable = SceneRoots;
         Engine.SceneContent = SceneContent;
+        Engine.PrefabContent = PrefabContent;
         Engine.LoadScene(scene);
     }
 

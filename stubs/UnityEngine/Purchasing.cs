@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing) and its codeless IAPButton: one local store that
-// answers unpaid. Every purchase fails (PaymentDeclined) unless a test sets StoreStandIn.Pays.
+// answers unpaid. Every purchase fails (PaymentDeclined) unless a test sets StoreStandIn.Pays. A
+// purchase runs the store's path: initialize, InitiatePurchase, then ProcessPurchase or OnPurchaseFailed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,7 +157,7 @@ namespace UnityEngine.Purchasing
     {
         static readonly Dictionary<string, Product> catalog = new Dictionary<string, Product>();
 
-        static StoreStandIn() { Engine.OnReset += () => { Pays = false; Prices.Clear(); }; }
+        static StoreStandIn() { Engine.OnReset += () => { Pays = false; Prices.Clear(); CodelessListener.Instance = new CodelessListener(); }; }
 
         /// <summary>False (the default): every purchase fails with PaymentDeclined. Only a test sets it.</summary>
         public static bool Pays { get; set; }
@@ -187,9 +188,9 @@ namespace UnityEngine.Purchasing
             }
         }
 
-        internal static Product Find(string id)
+        internal static List<Product> Catalog()
         {
-            lock (catalog) return id != null && catalog.TryGetValue(id, out var p) ? p : null;
+            lock (catalog) return new List<Product>(catalog.Values);
         }
 
         /// <summary>Buys a product: true when paid (it then has a transaction id), else the failure reason.</summary>
@@ -243,15 +244,46 @@ namespace UnityEngine.Purchasing
         public void PurchaseProduct()
         {
             if (!isActiveAndEnabled) return;
-            var product = StoreStandIn.Find(productId);
-            if (product == null)
-            {
-                product = new Product(new ProductDefinition(productId, productId, ProductType.Consumable));
-                onPurchaseFailed.Invoke(product, PurchaseFailureReason.ProductUnavailable);
-            }
-            else if (StoreStandIn.Buy(product, out var reason)) onPurchaseComplete.Invoke(product);
-            else onPurchaseFailed.Invoke(product, reason);
+            CodelessListener.Instance.Buy(this);
         }
+    }
+
+    /// <summary>
+    /// The codeless buttons' store listener: it initializes the store with the catalog (the products
+    /// the game registered) on its first purchase, then hands ProcessPurchase / OnPurchaseFailed to
+    /// the button that bought.
+    /// </summary>
+    internal class CodelessListener : IStoreListener
+    {
+        internal static CodelessListener Instance = new CodelessListener();
+        IStoreController controller;
+        IAPButton buyer;
+
+        public void Buy(IAPButton button)
+        {
+            if (controller == null)
+            {
+                var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+                foreach (var product in StoreStandIn.Catalog()) builder.AddProduct(product.definition.id, product.definition.type);
+                UnityPurchasing.Initialize(this, builder);
+            }
+            buyer = button;
+            var bought = controller.products.WithID(button.productId);
+            if (bought != null) controller.InitiatePurchase(bought);
+            else OnPurchaseFailed(new Product(new ProductDefinition(button.productId, button.productId, ProductType.Consumable)),
+                PurchaseFailureReason.ProductUnavailable);
+        }
+
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions) { this.controller = controller; }
+        public void OnInitializeFailed(InitializationFailureReason error) { }
+
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+        {
+            buyer.onPurchaseComplete.Invoke(e.purchasedProduct);
+            return PurchaseProcessingResult.Complete;
+        }
+
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason) { buyer.onPurchaseFailed.Invoke(product, reason); }
     }
 }
 
