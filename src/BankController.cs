@@ -122,6 +122,7 @@ public class BankController : BaseWindowController {
 
     private void RespawnBonus(object data)
     {
+        UTimer.RemoveTimer(EventsManager.BonusTimer);
         EventsManager.BonusTimer = null;
         UpdateBonusProgress();
         view.HideAdRewardTip();

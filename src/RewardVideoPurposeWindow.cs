@@ -10,13 +10,13 @@ public class RewardVideoPurposeWindow : BaseWindow
 
     static readonly Dictionary<AdvertismentManager.Showpoint, string> descryptions = new Dictionary<AdvertismentManager.Showpoint, string>
     {
-        { AdvertismentManager.Showpoint.MainGameCoinsOver, "Out of coins? Watch a video and get free coins!" },
-        { AdvertismentManager.Showpoint.LobbyFreeCoins, "Watch a video and get free coins!" },
-        { AdvertismentManager.Showpoint.HourlyBonus, "Watch a video and get the hourly bonus right now!" },
-        { AdvertismentManager.Showpoint.BigWinExtraBonus, "Watch a video and get +10% to your big win!" },
-        { AdvertismentManager.Showpoint.BonusGame4h, "Watch a video and get a free bonus spin!" },
-        { AdvertismentManager.Showpoint.BonusGame24h, "Watch a video and get a free bonus game!" },
-        { AdvertismentManager.Showpoint.RiskGameAttempt, "Watch a video and get one more attempt!" },
+        { AdvertismentManager.Showpoint.MainGameCoinsOver, "Закончились монеты? Посмотри видео и получи БЕСПЛАТНЫЕ МОНЕТЫ!" },
+        { AdvertismentManager.Showpoint.LobbyFreeCoins, "Посмотри видео и получи БЕСПЛАТНЫЕ МОНЕТЫ!" },
+        { AdvertismentManager.Showpoint.HourlyBonus, "Посмотри видео и забирай ЧАСОВОЙ БОНУС прямо сейчас!" },
+        { AdvertismentManager.Showpoint.BigWinExtraBonus, "Посмотри видео и получи +10% к КРУПНОМУ ВЫИГРЫШУ!" },
+        { AdvertismentManager.Showpoint.BonusGame4h, "Посмотри видео и получи БЕСПЛАТНОЕ ВРАЩЕНИЕ бонусного слота!" },
+        { AdvertismentManager.Showpoint.BonusGame24h, "Посмотри видео и получи БЕСПЛАТНУЮ БОНУС ИГРУ!" },
+        { AdvertismentManager.Showpoint.RiskGameAttempt, "Посмотри видео и получи ЕЩЁ ОДНУ ПОПЫТКУ!" },
     };
 
     public void ShowDescryption(AdvertismentManager.Showpoint showpoint)
