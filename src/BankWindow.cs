@@ -9,7 +9,7 @@ public class BankWindow : BaseWindow
     public Action<Product> purchaseSuccessListener;
     public Action<Product, PurchaseFailureReason> purchaseFailListener;
 
-    public List<BankItem> bankItems = new List<BankItem>();
+    public List<BankItem> bankItems;
     public BankItem cheapItem;
     public BankItem optionalItem;
     public Image _bonusProgressFill;

@@ -5,7 +5,7 @@ using SlotCore;
 
 public class FiveInRowView : BaseSuperAnimation
 {
-    [SerializeField] List<SpriteRenderer> icons = new List<SpriteRenderer>();
+    [SerializeField] List<SpriteRenderer> icons;
 
     public void Show(Sprite[] winSprites)
     {

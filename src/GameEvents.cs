@@ -95,8 +95,7 @@ public static class GameEvents
     }
 
     /// <summary>
-    /// Calls a snapshot of the listeners, skipping any removed by an earlier one. A listener that
-    /// throws is logged and the rest still run.
+    /// Calls a snapshot of the listeners, skipping any removed by an earlier one.
     /// </summary>
     static void Deliver(string type, object data)
     {
@@ -116,14 +115,7 @@ public static class GameEvents
                 if (!_listeners[type].Contains(listener))
                     continue;
             }
-            try
-            {
-                listener(data);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            listener(data);
         }
     }
 

@@ -362,8 +362,9 @@ public class MathLogicController
         currentPattern = Patterns[patternData.patternIndex];
         currentRecievedEvents = patternData.recievedEvents;
         currentEventPositions = patternData.eventsPositions;
-        // Event positions are drawn only when none were saved, so they stay fixed across restarts.
-        if (currentEventPositions.Count == 0)
+        // Event positions are drawn only when none were saved or the saved ones do not fit the
+        // pattern (a new config), so they stay fixed across restarts.
+        if (currentEventPositions.Count != (currentPattern.Events?.Length ?? 0) || currentEventPositions.Any(p => p >= currentPattern.SpinAmount))
         {
             currentEventPositions = CalcEventsPotisions(currentPattern);
         }

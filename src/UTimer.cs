@@ -92,15 +92,8 @@ public class UTimer
                 else
                     timer._finished = true;
 
-                try
-                {
-                    if (timer._callback != null)
-                        timer._callback();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                if (timer._callback != null)
+                    timer._callback();
             }
             timers.RemoveAll(t => t._finished);
         }

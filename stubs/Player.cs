@@ -57,7 +57,6 @@ public static class Player
                     core.gSound.sounds.Add(new SoundItem { type = cue, clip = new AudioClip { name = cue.ToString() } });
             if (root is Camera camera) camera.orthographicSize = Screen.height / 2f; // one unit per pixel
             if (root is ParalaxView paralax) { Set(paralax, "stepMove", 100f); Set(paralax, "durationAnimation", 0.25f); }
-            foreach (var view in root.GetComponentsInChildren<UserStatsView>(true)) Set(view, "_pages", new List<RectTransform>());
             foreach (var bar in root.GetComponentsInChildren<ProgressBar>(true)) // the sprite bar drawn with its material
                 if (bar.GetType() == typeof(ProgressBar) && bar.GetComponent<SpriteRenderer>() == null) bar.gameObject.AddComponent<SpriteRenderer>();
         }
@@ -79,9 +78,10 @@ public static class Player
             go.SetActive(false);
             go.transform.SetParent(games.transform, false);
             go.transform.localPosition = new Vector3(games.stepMove * i, 0, 0);
-            go.AddComponent<Image>();
-            go.AddComponent<BoxCollider2D>();
-            Set(go.AddComponent<DrawcallableContentController>(), "_additionalComponents", new List<Behaviour>());
+            go.transform.localScale = new Vector3(0.8f, 0.8f, 1); // out of focus, as SetStateGame(false) leaves a tile
+            go.AddComponent<Image>().color = Color.gray;
+            go.AddComponent<BoxCollider2D>().enabled = false;
+            go.AddComponent<DrawcallableContentController>();
             go.GetComponent<VisibilityChecker>().clippingViewport = viewport;
             var tile = (GameView)go.AddComponent(games is GamesLevelView ? typeof(GameLevelView) : typeof(GameView));
             tile.id = i + 1;
@@ -128,7 +128,15 @@ public static class Player
     static void SlotContent(LoadGame load, string scene)
     {
         new GameObject("RISKGAME");
-        load.slot = UnityEngine.Object.FindObjectOfType<Slot>().transform;
+        var slot = UnityEngine.Object.FindObjectOfType<Slot>();
+        load.slot = slot.transform;
+        for (int i = 0; i < slot.payTable.Length; i++) // the symbols' own views, child i showing symbol i
+        {
+            var symbol = new GameObject("symbol" + i);
+            symbol.SetActive(false);
+            symbol.transform.SetParent(slot.transform, false);
+            Set(symbol.AddComponent<SlotView>(), "_sprites", Sprites("symbol" + i + "_", 2));
+        }
         load.currentScenes = (Scenes)Enum.Parse(typeof(Scenes), scene);
 
         var blur = UnityEngine.Object.FindObjectOfType<SlotBlurAnimator>();
@@ -171,11 +179,20 @@ public static class Player
     static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
     static object Get(object target, string name) { return Field(target, name).GetValue(target); }
 
+    /// <summary>What the prefab of a view built at run time holds beyond the wired references.</summary>
+    static void PrefabContent(Component view)
+    {
+        if (view is FiveInRowView five) // the five symbol icons
+            Set(five, "icons", Enumerable.Range(0, 5).Select(i => Child<SpriteRenderer>(five, "icon" + i)).ToList());
+        if (view is BigWinWindow window) window.gameObject.AddComponent<BigWinAnimation>();
+    }
+
     /// <summary>Loads the scene; the next frame creates its roots.</summary>
     public static void Start(string scene = "Preloader")
     {
         Engine.SceneTable = SceneRoots;
         Engine.SceneContent = SceneContent;
+        Engine.PrefabContent = PrefabContent;
         Engine.LoadScene(scene);
     }
 
@@ -201,5 +218,24 @@ public class LoaderAnimation : MonoBehaviour
     {
         yield return new WaitForSeconds(length);
         GetComponent<AnimatorEvent>().FinishAnim();
+    }
+}
+
+/// <summary>
+/// The big-win window's animation clip: its keys call BigWinWindow.OnWinValueShow when the win
+/// value comes in and OnAnimationComplete at its end, as the clip's animation events do.
+/// </summary>
+public class BigWinAnimation : MonoBehaviour
+{
+    public float valueShow = 0.5f;
+    public float length = 1f;
+
+    IEnumerator Start()
+    {
+        var window = GetComponent<BigWinWindow>();
+        yield return new WaitForSeconds(valueShow);
+        window.OnWinValueShow();
+        yield return new WaitForSeconds(length - valueShow);
+        window.OnAnimationComplete();
     }
 }

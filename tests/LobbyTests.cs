@@ -111,7 +111,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void Lobby_opens_on_the_page_of_the_last_slot()
+    public void Lobby_opens_on_the_page_of_the_last_slot_with_the_other_tiles_out_of_focus()
     {
         if (Isolated.Redirect()) return;
         Isolated.Boot();
@@ -121,6 +121,12 @@ public class LobbyTests
         Assert.Equal(3, Find<GamesView>("GamesView").CurrentPage);
         Assert.True(GameObject.Find("GamesView/pageIndicator/page3").activeSelf);
         Assert.Equal(1.6f, Tile(3).transform.localScale.x, 2);
+        foreach (int page in new[] { 1, 2, 4 }) // the tiles not in focus, as the scene holds them
+        {
+            Assert.Equal(0.8f, Tile(page).transform.localScale.x, 2);
+            Assert.Equal(Color.gray, Tile(page).GetComponent<Image>().color);
+            Assert.False(Tile(page).GetComponent<BoxCollider2D>().enabled);
+        }
         Isolated.NoErrors();
     }
 

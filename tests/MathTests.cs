@@ -217,6 +217,24 @@ public class MathTests
     }
 
     [Fact]
+    public void A_new_config_with_a_shorter_pattern_draws_the_saved_event_positions_anew()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.Boot();
+        EnterSlot();
+        Spin(1);
+        // The player spun under a config whose event sat on spin 25; the new config's pattern has 10 spins.
+        var saved = StorageManager.LoadPatternData();
+        saved.eventsPositions = new System.Collections.Generic.List<int> { 25 };
+        StorageManager.SavePatternData(saved);
+        MathLogicController.ConfigPatternsData.beginnerPatterns[0].SpinAmount = 10;
+        EnterSlot();
+        Assert.Equal(10, Spins(1).Length);
+        Assert.InRange(EventsOnTheirSpins(MathLogicController.currentPattern)[0], 0, 9);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
     public void The_pattern_test_screen_draws_the_set_and_moves_the_player()
     {
         if (Isolated.Redirect()) return;

@@ -109,7 +109,7 @@ public class SlotTests
     }
 
     [Fact]
-    public void Five_sevens_show_five_in_a_row_then_the_big_win_window_with_its_video_offer()
+    public void Five_sevens_show_their_symbols_then_the_big_win_counts_up_and_its_video_adds_ten_percent_once_a_day()
     {
         if (Isolated.Redirect()) return;
         Enter();
@@ -119,25 +119,39 @@ public class SlotTests
         Click(bot.buttonSpin);
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FiveInRowView>() != null, 3f));
         var five = Object.FindObjectOfType<FiveInRowView>();
+        Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("symbol6_0", five.transform.Find("icon" + i).GetComponent<SpriteRenderer>().sprite.name));
         Engine.Run(1f);
         Click(five.GetComponentInChildren<SlotButton>());
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<BigWinWindow>() != null, 3f));
         Assert.Equal("1800", Text(bot, "txtWin"));
 
+        // The window's clip starts the count; at its end the video is offered.
         var window = Object.FindObjectOfType<BigWinWindow>();
-        window.OnWinValueShow();
-        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<RewardVideoPurposeWindow>() != null, 3f));
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<RewardVideoPurposeWindow>() != null, 5f));
         Assert.Equal("1800", window.winValueText.GetComponent<TextMeshPro>().text);
         int coins = user.Coins;
-        GameEvents.Dispatch(GameEvents.ON_EXTRA_BIG_WIN_REWARD);
-        Assert.Equal(coins + 180, user.Coins);
+        Object.FindObjectOfType<RewardVideoPurposeWindow>().buttonOK.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => user.Coins == coins + 180, 2f));
         Assert.Equal("1980", Text(bot, "txtWin"));
+        Assert.InRange(GameCore.Instance.currentUnixTime - StorageManager.GetLastBigWinExtraRewardVideoPurposeTime(), 0, 5);
 
         window.btnClose.onClick.Invoke();
         Engine.Run(1f);
         Click(bot.buttonSpin);
         Assert.Equal(coins + 180 - 9, user.Coins);
         Assert.True(five == null);
+
+        // The next big win of the day counts up without the offer.
+        Engine.Run(2f);
+        NextField(Enumerable.Repeat(6, 15).ToArray());
+        Click(bot.buttonSpin);
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FiveInRowView>() != null, 3f));
+        Engine.Run(1f);
+        Click(Object.FindObjectOfType<FiveInRowView>().GetComponentInChildren<SlotButton>());
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<BigWinWindow>() != null, 3f));
+        Engine.Run(5f);
+        Assert.Equal("1800", Object.FindObjectOfType<BigWinWindow>().winValueText.GetComponent<TextMeshPro>().text);
+        Assert.Null(Object.FindObjectOfType<RewardVideoPurposeWindow>());
         Isolated.NoErrors();
     }
 

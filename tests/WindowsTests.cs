@@ -212,16 +212,30 @@ public class WindowsTests
     }
 
     [Fact]
-    public void Leave_game_ok_quits()
+    public void Leave_game_ok_quits_and_the_next_start_has_the_profile_as_it_was_at_quit()
     {
-        if (Isolated.Redirect()) return;
+        Isolated.DataFolder();
+        Isolated.Run(GetType(), nameof(SpinAndLeave));
+        Isolated.Run(GetType(), nameof(StartAfterLeaving));
+    }
+
+    public void SpinAndLeave()
+    {
         Isolated.Boot();
         Control(Windows.LeaveGame).Show();
         CloseWith<LeaveGameWindow>(View<LeaveGameWindow>().buttonNo);
         Assert.False(Engine.Quitting);
+        GameCore.Instance.User.CurrentSpin = 42; // a change that waits for the save at quit
         Control(Windows.LeaveGame).Show();
         View<LeaveGameWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.Quitting);
+        Isolated.NoErrors();
+    }
+
+    public void StartAfterLeaving()
+    {
+        Isolated.Boot();
+        Assert.Equal(42, GameCore.Instance.User.CurrentSpin);
     }
 
     [Fact]

@@ -26,6 +26,8 @@ namespace UnityEngine
         public static Func<string, Type[]> SceneTable = name => null;
         /// <summary>What the scene file holds beyond the wired references, set by the host before Awake.</summary>
         public static Action<string, List<Component>> SceneContent = (name, roots) => { };
+        /// <summary>What a prefab holds beyond the wired references, set by the host on a component added at run time.</summary>
+        public static Action<Component> PrefabContent = c => { };
         /// <summary>Per-frame work of the plug-in stand-ins (tweens).</summary>
         public static event Action OnFrame;
         /// <summary>Clears the plug-in stand-ins' state with the engine's.</summary>
@@ -85,6 +87,10 @@ namespace UnityEngine
                             var child = Child(c, f.Name).gameObject;
                             f.SetValue(c, Create(child, ft));
                         }
+                        else if (ft.IsArray && f.GetValue(c) == null)
+                            f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null)
+                            f.SetValue(c, Activator.CreateInstance(ft));
                         else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract
                                  && ft.GetConstructor(Type.EmptyTypes) != null)
                         {
@@ -134,27 +140,27 @@ namespace UnityEngine
                 if (child.gameObject.active) ActiveChanged(child.gameObject, nowActive);
         }
 
-        static MethodInfo Message(Type type, string name)
+        static MethodInfo Message(Type type, string name, int args = 0)
         {
-            string key = type.FullName + ":" + name;
+            string key = type.FullName + ":" + name + ":" + args;
             lock (messages)
             {
                 if (messages.TryGetValue(key, out var m)) return m;
                 for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    m = t.GetMethods(Members).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0);
+                    m = t.GetMethods(Members).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
                 messages[key] = m;
                 return m;
             }
         }
 
         /// <summary>Calls a message by name; an exception is logged and the game goes on, as in Unity.</summary>
-        public static void Call(Component c, string name)
+        public static void Call(Component c, string name, params object[] args)
         {
-            var m = Message(c.GetType(), name);
+            var m = Message(c.GetType(), name, args.Length);
             if (m == null) return;
             try
             {
-                var result = m.Invoke(c, null);
+                var result = m.Invoke(c, args.Length == 0 ? null : args);
                 if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { Fail(e.InnerException); }
@@ -338,14 +344,14 @@ namespace UnityEngine
             op.isDone = true;
         }
 
-        static void Each(string message, Func<MonoBehaviour, bool> when = null)
+        static void Each(string message, Func<MonoBehaviour, bool> when = null, params object[] args)
         {
             foreach (var go in AllObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (var c in go.components.ToList())
                     if (c is MonoBehaviour mb && !c.destroyed && c.awoken && mb.enabled && go.activeInHierarchy && (when == null || when(mb)))
-                        Call(mb, message);
+                        Call(mb, message, args);
             }
         }
 
@@ -399,9 +405,16 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The end of the program: OnApplicationQuit to every script.</summary>
+        /// <summary>The host sends the game to the background (true) or brings it back (false): OnApplicationPause to every script.</summary>
+        public static void Pause(bool paused)
+        {
+            Each("OnApplicationPause", null, paused);
+        }
+
+        /// <summary>The end of the program: OnApplicationQuit to every script, once.</summary>
         public static void Quit()
         {
+            if (Quitting) return;
             Each("OnApplicationQuit");
             Quitting = true;
         }

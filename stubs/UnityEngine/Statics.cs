@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("[Application] OpenURL " + url); }
 
-        public static void Quit() { Debug.Log("[Application] Quit"); Engine.Quitting = true; }
+        public static void Quit() { Debug.Log("[Application] Quit"); Engine.Quit(); }
 
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadScene(name); }
     }
