@@ -133,6 +133,7 @@ public class SlotTests
         Object.FindObjectOfType<RewardVideoPurposeWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => user.Coins == coins + 180, 2f));
         Assert.Equal("1980", Text(bot, "txtWin"));
+        Assert.Equal("BigWinExtraBonus", AppodealAds.Unity.Api.Appodeal.Shown.Last());
         Assert.InRange(GameCore.Instance.currentUnixTime - StorageManager.GetLastBigWinExtraRewardVideoPurposeTime(), 0, 5);
 
         window.btnClose.onClick.Invoke();
