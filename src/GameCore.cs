@@ -13,6 +13,7 @@ public class GameCore : MonoBehaviour
     public GyroService gyroService;
     public WindowLogicView windowLogicView;
     public WindowControlManager windowControlManager;
+    public NotificacionSheduller notificacionSheduller;
 
     private UserInfo _user;
     private IAnalyticsSubscriber _analytics;
@@ -80,6 +81,7 @@ public class GameCore : MonoBehaviour
             .Subscribe<BonusSafeStartContract>("TrackEvent:BonusSafeStart")
             .Subscribe<BonusSafeCompleteContract>("TrackEvent:BonusSafeComplete");
         gSound.Initialization(_user.Settings);
+        notificacionSheduller.Initizalization(_user.Settings);
         windowControlManager = new WindowControlManager(windowLogicView);
 
         string[] changes = { GameEvents.CHANGE_COINS, GameEvents.INC_EXP, GameEvents.UNLOCK_GAME, GameEvents.BONUS_SET_TIMER,
@@ -110,6 +112,41 @@ public class GameCore : MonoBehaviour
     void OnApplicationQuit()
     {
         StorageManager.SaveUserInfo(_user);
+        OnApplicationPause(true);
+    }
+
+    /// <summary>
+    /// In the background the player is reminded of each running timer when it ends; back in the
+    /// game the reminders are cleared.
+    /// </summary>
+    void OnApplicationPause(bool pause)
+    {
+        notificacionSheduller.ClearAll();
+        if (!pause)
+        {
+            return;
+        }
+        PostNotification(Notification.HourBonus, EventsManager.BonusTimer);
+        if (_user.DailyGame.CountBonusSpin <= 0)
+        {
+            PostNotification(Notification.BonusSlotGame, _user.DailyGame.BonusTimer);
+        }
+        if (_user.StrongBoxGame.CountBonusSpin <= 0)
+        {
+            PostNotification(Notification.BonusSafeGame, _user.StrongBoxGame.BonusTimer);
+        }
+        PostNotification(Notification.Offer48, _user.offer48Timer);
+        PostNotification(Notification.Offer24, _user.offer24Timer);
+        PostNotification(Notification.Offer1, _user.offer1Timer);
+        PostNotification(Notification.ShakeAndWin, _user.shakeAnWinTimer);
+    }
+
+    void PostNotification(Notification type, UTimer timer)
+    {
+        if (timer != null && timer.leftTime > 0)
+        {
+            notificacionSheduller.PostNotification(type, (int)System.Math.Ceiling(timer.leftTime));
+        }
     }
 
     public bool IsInSlot()

@@ -22,6 +22,7 @@ public class NotificacionSheduller : MonoBehaviour
     {
         if(!isInited)
         {
+            isInited = true;
             DontDestroyOnLoad(this);
             notificationConfigs = new List<NotificationConfig>
             {
@@ -68,6 +69,10 @@ public class NotificacionSheduller : MonoBehaviour
                     message = "Можно выиграть до 500 монет!"
                 },
             };
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 

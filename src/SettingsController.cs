@@ -36,6 +36,7 @@ public class SettingsController : BaseWindowController {
 
     void ClickNotification () {
         settings.Notification = !settings.Notification;
+        GameCore.Instance.notificacionSheduller.Initizalization(settings);
         view.buttonNotification.image.sprite = settings.Notification ? view.ToggleOnSprite : view.ToggleOffSprite;
         TrackButtonClick(LobbyButtons.Notiffications_toggle);
     }

@@ -35,6 +35,7 @@ public class ShakeAndWinController : BaseWindowController {
         Screen.autorotateToLandscapeLeft = false;
         Screen.autorotateToLandscapeRight = false;
         StorageManager.UpdateLastShakeAndWinShotTime();
+        GameCore.Instance.User.shakeAnWinTimer = StorageManager.GetShakeAndWinTimer();
         _currentWinValue = 0;
     }
 

@@ -210,6 +210,7 @@ public class StorageManager
         result.offer48Timer = GetOfferTimer(installTime, 172800);
         result.offer24Timer = GetOfferTimer(installTime, 86400);
         result.offer1Timer = GetOfferTimer(installTime, 3600);
+        result.shakeAnWinTimer = GetShakeAndWinTimer();
 
         //offer ends
         Dictionary<string, int> offers = StorageManager.GetPurchasedOffers();
@@ -270,6 +271,21 @@ public class StorageManager
             // The callback only unregisters the timer itself; result is captured by reference, so
             // it is assigned before the timer fires.
             result = UTimer.SetTimeout(delegate () { UTimer.RemoveTimer(result); }, nextOfferTime);
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Returns a timer that fires when Shake & Win may show again, a day after its last show, or
+    /// null once it may.
+    /// </summary>
+    public static UTimer GetShakeAndWinTimer()
+    {
+        int leftTime = TransfuseController.SHOW_INTERVAL - (Globals.GetUnixTime() - GetLastShakeAndWinTime());
+        UTimer result = null;
+        if (leftTime > 0)
+        {
+            result = UTimer.SetTimeout(delegate () { UTimer.RemoveTimer(result); }, leftTime);
         }
         return result;
     }

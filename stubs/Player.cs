@@ -17,7 +17,7 @@ public static class Player
     static readonly Dictionary<string, Type[]> sceneRoots = new Dictionary<string, Type[]>
     {
         { "Preloader", new[] { typeof(GameCore), typeof(MathConfigLoader), typeof(AdvertismentManager), typeof(CompleteProject.Purchaser),
-            typeof(LoaderView), typeof(Preloader) } },
+            typeof(LoaderView), typeof(Preloader), typeof(NotificacionSheduller) } },
         { "lobby", new[] { typeof(Camera), typeof(LobbyView), typeof(CoinsView), typeof(GamesView), typeof(ParalaxView),
             typeof(SwipeManager), typeof(CheckScreenAction), typeof(UICameraAnimator) } },
     };

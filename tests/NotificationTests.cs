@@ -1,0 +1,50 @@
+using System.Linq;
+using Assets.SimpleAndroidNotifications;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Local notifications, posted when the host pauses the game and cleared when it comes back.</summary>
+public class NotificationTests
+{
+    /// <summary>Seconds until the notification of that title, or -1 if none is posted.</summary>
+    static int Delay(string title)
+    {
+        var entry = NotificationManager.Scheduled.SingleOrDefault(e => e.Title == title);
+        return entry == null ? -1 : (int)entry.Delay.TotalSeconds;
+    }
+
+    [Fact]
+    public void A_pause_posts_one_notification_per_running_timer_resume_clears_them_and_the_setting_stops_them()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.Boot();
+        var user = GameCore.Instance.User;
+        GameEvents.Dispatch(GameEvents.CLICK_BONUS);
+        // The last free bonus spin, through the events the bonus slot's spin sends (LoadBonusGame).
+        GameEvents.Dispatch(GameEvents.PICK_FREE_BONUS);
+        user.DailyGame.AddGameCount(-1);
+        Engine.Run(60f);
+
+        Engine.Pause(true);
+        Assert.InRange(Delay("БЕСПЛАТНЫЙ БОНУС готов!"), 3535, 3545);
+        Assert.InRange(Delay("ТОЛЬКО ЛУЧШИМ ИГРОКАМ!"), 14335, 14345);
+        Assert.Equal(-1, Delay("ЕЖЕДНЕВНЫЙ БОНУС ГОТОВ!"));
+        // A new player's offer ends 72 h after the install.
+        Assert.InRange(Delay("До конца РАСПРОДАЖИ 48ч!"), 86300, 86400);
+        Assert.InRange(Delay("Последний день АКЦИИ!"), 172700, 172800);
+        Assert.InRange(Delay("Остался ВСЕГО 1 ЧАС!"), 255500, 255600);
+        Assert.Equal(-1, Delay("ТРЯСИ И ВЫИГРАЙ"));
+        Assert.Equal(5, NotificationManager.Scheduled.Count);
+        Engine.Pause(false);
+        Assert.Empty(NotificationManager.Scheduled);
+
+        // Notification off in Settings: a pause posts nothing.
+        GameObject.Find("LobbyView/btnSound").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Object.FindObjectOfType<SettingsWindow>().buttonNotification.onClick.Invoke();
+        Assert.False(user.Settings.Notification);
+        Engine.Pause(true);
+        Assert.Empty(NotificationManager.Scheduled);
+        Assert.Same(GameCore.Instance.notificacionSheduller, Object.FindObjectOfType<NotificacionSheduller>());
+        Isolated.NoErrors();
+    }
+}
