@@ -17,8 +17,12 @@ public class NotificationTests
     public void A_pause_posts_one_notification_per_running_timer_resume_clears_them_and_the_setting_stops_them()
     {
         if (Isolated.Redirect()) return;
+        Input.isGyroAvailable = true;
         Isolated.Boot();
         var user = GameCore.Instance.User;
+        // The promo's close opens Shake & Win, which may show again in a day.
+        Object.FindObjectOfType<TransfuseWindow>().buttonClose.onClick.Invoke();
+        Assert.NotNull(Object.FindObjectOfType<ShakeAndWinWindow>());
         GameEvents.Dispatch(GameEvents.CLICK_BONUS);
         // The last free bonus spin, through the events the bonus slot's spin sends (LoadBonusGame).
         GameEvents.Dispatch(GameEvents.PICK_FREE_BONUS);
@@ -33,8 +37,8 @@ public class NotificationTests
         Assert.InRange(Delay("До конца РАСПРОДАЖИ 48ч!"), 86300, 86400);
         Assert.InRange(Delay("Последний день АКЦИИ!"), 172700, 172800);
         Assert.InRange(Delay("Остался ВСЕГО 1 ЧАС!"), 255500, 255600);
-        Assert.Equal(-1, Delay("ТРЯСИ И ВЫИГРАЙ"));
-        Assert.Equal(5, NotificationManager.Scheduled.Count);
+        Assert.InRange(Delay("ТРЯСИ И ВЫИГРАЙ"), 86300, 86400);
+        Assert.Equal(6, NotificationManager.Scheduled.Count);
         Engine.Pause(false);
         Assert.Empty(NotificationManager.Scheduled);
 

@@ -229,6 +229,7 @@ public class WindowsTests
         Control(Windows.LeaveGame).Show();
         View<LeaveGameWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.Quitting);
+        Assert.Equal(3, Assets.SimpleAndroidNotifications.NotificationManager.Scheduled.Count); // the offer's reminders
         Isolated.NoErrors();
     }
 
