@@ -121,6 +121,7 @@ public class DailyGame : IGame, IDisposable
         {
             UTimer.RemoveTimer(_bonusTimer);
             _bonusTimer = null;
+            _lastTimeBonusSpin = -1;
         }
         else
         {
@@ -145,6 +146,11 @@ public class DailyGame : IGame, IDisposable
 
     private void PickBonusGame(object data)
     {
+        // The cooldown starts when the last game is taken.
+        if (CountBonusSpin > 0)
+        {
+            return;
+        }
         // Setting the property runs UpdateTimer, so the start event below carries the new cooldown
         // timer.
         LastTimeBonusSpin = Globals.GetUnixTime();
@@ -153,6 +159,7 @@ public class DailyGame : IGame, IDisposable
 
     private void UpdateTimer()
     {
+        UTimer.RemoveTimer(_bonusTimer);
         if(_lastTimeBonusSpin == -1)
         {
             _bonusTimer = null;

@@ -20,6 +20,15 @@ public static class Player
             typeof(LoaderView), typeof(Preloader) } },
         { "lobby", new[] { typeof(Camera), typeof(LobbyView), typeof(CoinsView), typeof(GamesView), typeof(ParalaxView),
             typeof(SwipeManager), typeof(CheckScreenAction), typeof(UICameraAnimator) } },
+        { "BonusGame", new[] { typeof(LoadBonusGame), typeof(SimpleSlotController), typeof(SimpleSlot) } },
+        { "SafeGame", new[] { typeof(LoadSafeGame), typeof(SafeGameView) } },
+    };
+
+    /// <summary>The daily bonus slot's symbols as its Inspector holds them: name, chance, double and triple win.</summary>
+    public static readonly (string name, float chance, int doubleWin, int tripleWin)[] BonusSymbols =
+    {
+        ("cherry", 30, 10, 50), ("lemon", 25, 20, 100), ("orange", 20, 30, 150),
+        ("plum", 15, 50, 250), ("bell", 7, 100, 500), ("seven", 3, 250, 1000),
     };
 
     /// <summary>The lobby carousel's slots in page order: scene and unlock cost (0 = open from the start).</summary>
@@ -52,6 +61,8 @@ public static class Player
             if (root is LoaderView loader) LoaderContent(loader);
             if (root is LoadGame load) SlotContent(load, scene);
             if (root is GamesView games) CarouselContent(games);
+            if (root is SimpleSlot bonusSlot) BonusSlotContent(bonusSlot);
+            if (root is SafeGameView safeView) SafeGameContent(safeView);
             if (root is GameCore core) // the sound table: a blank clip for every cue
                 foreach (SoundEnums cue in Enum.GetValues(typeof(SoundEnums)))
                     core.gSound.sounds.Add(new SoundItem { type = cue, clip = new AudioClip { name = cue.ToString() } });
@@ -146,6 +157,77 @@ public static class Player
         UnityEngine.Object.FindObjectOfType<BonusView>().stateBonusIcons = Sprites("bonus", 2);
     }
 
+    /// <summary>
+    /// The daily bonus slot: three reels side by side and the symbols with their chances and wins,
+    /// each symbol a prefab (a sprite that blinks on a win) kept on an inactive shelf.
+    /// </summary>
+    static void BonusSlotContent(SimpleSlot slot)
+    {
+        var shelf = new GameObject("SymbolPrefabs");
+        shelf.SetActive(false);
+        shelf.transform.SetParent(slot.transform, false);
+        var symbols = new List<SimpleSlotSymbolData>();
+        foreach (var symbol in BonusSymbols)
+        {
+            var prefab = new GameObject(symbol.name);
+            prefab.transform.SetParent(shelf.transform, false);
+            prefab.AddComponent<Blink>().GetComponent<SpriteRenderer>().sprite = new Sprite { name = symbol.name };
+            symbols.Add(new SimpleSlotSymbolData { prefab = prefab, chance = symbol.chance, doubleWin = symbol.doubleWin, tripleWin = symbol.tripleWin });
+        }
+        var size = new Vector2(1.5f, 1.5f);
+        var reels = Enumerable.Range(0, 3).Select(i => Child<SimpleSlotReel>(slot, "reel" + i)).ToList();
+        reels.ForEach(reel => reel.transform.localPosition = new Vector3((reels.IndexOf(reel) - 1) * size.x, 0, 0));
+        Set(slot, "_reels", reels);
+        Set(slot, "_symbolSize", size);
+        Set(slot, "_symbolsConfig", symbols);
+    }
+
+    /// <summary>
+    /// The safe game: five safes (the second and fourth stay for round 3), the prize art of each
+    /// round, and the start button, the pickup button, the win and the light ray hidden at first.
+    /// </summary>
+    static void SafeGameContent(SafeGameView view)
+    {
+        var safes = new List<SafeBonusItem>();
+        for (int i = 0; i < 5; i++)
+        {
+            var safe = Child<SafeBonusItem>(view, "safe" + (i + 1));
+            safe.gameObject.AddComponent<BoxCollider2D>();
+            Set(safe, "_inThirdRound", i == 1 || i == 3);
+            safes.Add(safe);
+        }
+        Set(view, "_safeItems", safes);
+        Set(view, "_coinsSprites", Sprites("coins", 5).ToList());
+        Set(view, "_multiplierSprites", Sprites("multiplier", 5).ToList());
+        Set(view, "_jackpotSprites", Sprites("jackpot", 2).ToList());
+        foreach (var hidden in new[] { view.buttonSpin.gameObject, view.buttonPickup.gameObject, (GameObject)Get(view, "_win"), (GameObject)Get(view, "_superGameRay") })
+            hidden.SetActive(false);
+    }
+
+    /// <summary>What a window's prefab holds, for the views the window registry makes at run time.</summary>
+    static void PrefabContent(Component view)
+    {
+        if (view is BankBonusWindow bonusShop) BonusShopContent(bonusShop);
+    }
+
+    /// <summary>
+    /// The bonus shop: three items, each with its name text and an IAPButton whose purchase events
+    /// the Inspector wires to the window.
+    /// </summary>
+    static void BonusShopContent(BankBonusWindow window)
+    {
+        window.bankBonusItems = new List<BankBonusItem>();
+        window.bankBonusTexts = new List<Text>();
+        for (int i = 0; i < 3; i++)
+        {
+            var item = Child<BankBonusItem>(window, "item" + (i + 1));
+            item.iapButton.onPurchaseComplete.AddListener(window.ProductSuccessBuy);
+            item.iapButton.onPurchaseFailed.AddListener(window.ProdactBuyFail);
+            window.bankBonusItems.Add(item);
+            window.bankBonusTexts.Add(Child<Text>(item, "name"));
+        }
+    }
+
     static T Child<T>(Component parent, string name) where T : Component
     {
         var go = new GameObject(name);
@@ -176,6 +258,7 @@ public static class Player
     {
         Engine.SceneTable = SceneRoots;
         Engine.SceneContent = SceneContent;
+        Engine.PrefabContent = PrefabContent;
         Engine.LoadScene(scene);
     }
 

@@ -43,7 +43,7 @@ namespace SlotCore
 			_slotController.AvailableSpin = true;
 
 			_buttonPrizeTable.onClick.AddListener(OnTableButtonClick);
-			_buttonLobby.onClick.AddListener(OnButtonLobbyClick);
+			_buttonLobby.onClick.AddListener(GoToLobby);
 			_buttonAddSpins.onClick.AddListener(OnBttonAddSpinsClick);
 			_purchaseButton.onClick.AddListener(OnPurchaseButtonClick);
 
@@ -130,9 +130,9 @@ namespace SlotCore
 		void OnSpin()
 		{
 			// Decrements on every spin reported by the slot controller; AvailableSpin is expected
-			// to block spins at zero.
-			GameEvents.Dispatch (GameEvents.PICK_FREE_BONUS, null, true);				
+			// to block spins at zero. The pick after the last game starts the cooldown.
 			_dailyGame.AddGameCount (-1);
+			GameEvents.Dispatch (GameEvents.PICK_FREE_BONUS, null, true);				
 		}
 
 

@@ -26,6 +26,9 @@ namespace UnityEngine
         public static Func<string, Type[]> SceneTable = name => null;
         /// <summary>What the scene file holds beyond the wired references, set by the host before Awake.</summary>
         public static Action<string, List<Component>> SceneContent = (name, roots) => { };
+        /// <summary>What a prefab holds beyond the wired references, for a view the game makes at run time
+        /// (new GameObject + AddComponent), set by the host before Awake.</summary>
+        public static Action<Component> PrefabContent = c => { };
         /// <summary>Per-frame work of the plug-in stand-ins (tweens).</summary>
         public static event Action OnFrame;
         /// <summary>Clears the plug-in stand-ins' state with the engine's.</summary>

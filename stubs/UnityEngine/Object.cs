@@ -116,6 +116,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = Engine.Create(this, type);
+            Engine.PrefabContent(c);
             Engine.Wake(c);
             return c;
         }
