@@ -1,7 +1,9 @@
 using System.Linq;
 using SlotCore;
+using AppodealAds.Unity.Api;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -27,6 +29,15 @@ public class BonusSceneTests
     {
         return View<SimpleSlot>().GetComponentsInChildren<SimpleSlotReel>().Select(reel => reel.transform.Cast<Transform>()
             .Where(s => s.localPosition.y == 0).Select(s => s.name.Replace("(Clone)", "")).FirstOrDefault()).ToArray();
+    }
+
+    /// <summary>Runs hours of game time in frames of ten seconds.</summary>
+    static void RunLong(float seconds)
+    {
+        Time.deltaTime = Time.fixedDeltaTime = 10f;
+        Engine.Run(seconds);
+        Time.deltaTime = 1f / 60f;
+        Time.fixedDeltaTime = 0.02f;
     }
 
     [Fact]
@@ -63,6 +74,63 @@ public class BonusSceneTests
         Assert.True(purchase.activeSelf);
         spin.onClick.Invoke();
         Assert.Equal(0, User.DailyGame.CountBonusSpin);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Bonus_slot_cooldown_gives_back_exactly_one_game_after_4_hours()
+    {
+        if (Isolated.Redirect()) return;
+        Enter("dailyGameBtn");
+        var spin = Find<Button>("SimpleSlotController/_buttonSpin");
+        spin.onClick.Invoke();
+        Engine.Run(7f);
+        Assert.InRange(User.DailyGame.BonusTimer.leftTime, 14390f, 14400f);
+        Assert.False(spin.interactable);
+        RunLong(14400f);
+        Assert.Equal(1, User.DailyGame.CountBonusSpin);
+        Assert.Null(User.DailyGame.BonusTimer);
+        Assert.Equal("1", Find<Text>("LoadBonusGame/_txtSpinAmount").text);
+        Assert.True(spin.interactable);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Without_spins_the_ad_tip_shows_and_purchase_opens_the_spin_shop_with_a_video_that_adds_a_spin()
+    {
+        if (Isolated.Redirect()) return;
+        StoreStandIn.Prices["bonus_spin_3"] = 2.5m;
+        Enter("dailyGameBtn");
+        var tip = GameObject.Find("LoadBonusGame/_adsRewardTip");
+        Assert.False(tip.activeSelf);
+        Find<Button>("SimpleSlotController/_buttonSpin").onClick.Invoke();
+        Engine.Run(7f);
+        Assert.True(tip.activeSelf);
+        Find<Button>("LoadBonusGame/_purchaseButton").onClick.Invoke();
+        Assert.False(tip.activeSelf);
+        var shop = View<BankBonusWindow>();
+        Assert.Equal(new[] { "1 Вращение", "3 Вращения", "9 Вращений" }, shop.bankBonusTexts.Select(text => text.text));
+        Assert.Equal("bonus_spin_3", shop.bankBonusItems[1].GetProductID());
+        Assert.Equal("2.5 USD", shop.bankBonusItems[1].priceText.text);
+        View<RewardVideoPurposeWindow>().buttonOK.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => User.DailyGame.CountBonusSpin == 1, 2f));
+        Assert.Null(User.DailyGame.BonusTimer);
+        Assert.True(Find<Button>("SimpleSlotController/_buttonSpin").interactable);
+        Assert.Equal("1", Find<Text>("LoadBonusGame/_txtSpinAmount").text);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Bonus_slot_prize_table_opens_and_lobby_leaves_with_the_interstitial()
+    {
+        if (Isolated.Redirect()) return;
+        Enter("dailyGameBtn");
+        Find<Button>("LoadBonusGame/_buttonPrizeTable").onClick.Invoke();
+        View<BonusTableWindow>().buttonClose.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => View<BonusTableWindow>() == null, 2f));
+        Find<Button>("LoadBonusGame/_buttonLobby").onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "lobby", 2f));
+        Assert.Equal("BackToLobby", Appodeal.Shown.Last());
         Isolated.NoErrors();
     }
 }
