@@ -16,10 +16,9 @@ public class BonusSceneTests
 
     static T View<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
-    /// <summary>Boots into the lobby and presses the daily slot's ("dailyGameBtn") or the safe's ("safeGameBtn") button.</summary>
+    /// <summary>Presses the lobby's daily slot ("dailyGameBtn") or safe ("safeGameBtn") button and waits out the intro.</summary>
     static void Enter(string button)
     {
-        Isolated.Boot();
         Find<Button>("LobbyView/" + button + "/btnBonus").onClick.Invoke();
         Engine.Run(1.5f);
     }
@@ -81,6 +80,7 @@ public class BonusSceneTests
     public void Bonus_slot_cooldown_gives_back_exactly_one_game_after_4_hours()
     {
         if (Isolated.Redirect()) return;
+        Isolated.Boot();
         Enter("dailyGameBtn");
         var spin = Find<Button>("SimpleSlotController/_buttonSpin");
         spin.onClick.Invoke();
@@ -100,6 +100,7 @@ public class BonusSceneTests
     {
         if (Isolated.Redirect()) return;
         StoreStandIn.Prices["bonus_spin_3"] = 2.5m;
+        Isolated.Boot();
         Enter("dailyGameBtn");
         var tip = GameObject.Find("LoadBonusGame/_adsRewardTip");
         Assert.False(tip.activeSelf);
@@ -124,6 +125,7 @@ public class BonusSceneTests
     public void Bonus_slot_prize_table_opens_and_lobby_leaves_with_the_interstitial()
     {
         if (Isolated.Redirect()) return;
+        Isolated.Boot();
         Enter("dailyGameBtn");
         Find<Button>("LoadBonusGame/_buttonPrizeTable").onClick.Invoke();
         View<BonusTableWindow>().buttonClose.onClick.Invoke();
@@ -132,5 +134,172 @@ public class BonusSceneTests
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "lobby", 2f));
         Assert.Equal("BackToLobby", Appodeal.Shown.Last());
         Isolated.NoErrors();
+    }
+
+    static readonly int[] SafeCoins = { 100, 250, 500, 750, 1000 };
+
+    /// <summary>The index of the prize art an open safe shows in that renderer ("coins3" -> 3).</summary>
+    static int Art(SafeBonusItem safe, string renderer)
+    {
+        var sprite = safe.transform.Find(renderer).GetComponent<SpriteRenderer>();
+        Assert.True(sprite.enabled);
+        return sprite.sprite.name[sprite.sprite.name.Length - 1] - '0';
+    }
+
+    /// <summary>Clicks a safe, reads its prize art, then waits for its door.</summary>
+    static int Open(SafeBonusItem safe, string renderer, float wait = 1.1f)
+    {
+        Engine.Call(safe, "OnMouseDown");
+        int art = Art(safe, renderer);
+        Engine.Run(wait);
+        return art;
+    }
+
+    /// <summary>Starts a safe game, opens a safe in rounds 1 and 2 and picks up; the win.</summary>
+    static int PlayAndPickUp()
+    {
+        var view = View<SafeGameView>();
+        var safes = view.SafeItemsList;
+        view.buttonSpin.onClick.Invoke();
+        int coins = SafeCoins[Open(safes[0], "coins")];
+        Assert.Equal("Round 2", Find<TextMeshPro>("SafeGameView/_textRound").text);
+        int win = coins * (Open(safes[4], "scale", 0) + 1);
+        Assert.True(view.buttonPickup.gameObject.activeSelf);
+        view.buttonPickup.onClick.Invoke();
+        return win;
+    }
+
+    [Fact]
+    public void Safe_game_plays_coins_then_multiplier_then_double_or_half_and_pays_into_the_coins()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.Boot();
+        User.StrongBoxGame.AddGameCount(29);
+        Enter("safeGameBtn");
+        var view = View<SafeGameView>();
+        var safes = view.SafeItemsList;
+        int starts = 0;
+        var rewards = new System.Collections.Generic.List<int>();
+        GameEvents.addListener("TrackEvent:BonusSafeStart", data => starts++);
+        GameEvents.addListener("TrackEvent:BonusSafeComplete", data => rewards.Add(((BonusSafeCompleteContract)data).reward));
+        Random.InitState(11);
+        bool doubled = false, halved = false;
+        for (int game = 1; !(doubled && halved); game++)
+        {
+            Assert.True(game < 30, "30 games without both a doubled and a halved win");
+            int coins = User.Coins, win;
+            if (game == 1)
+                win = PlayAndPickUp();
+            else
+            {
+                view.buttonSpin.onClick.Invoke();
+                win = SafeCoins[Open(safes[0], "coins")] * (Open(safes[4], "scale") + 1);
+                Assert.Equal("Round 3", Find<TextMeshPro>("SafeGameView/_textRound").text);
+                Assert.Equal(new[] { false, true, false, true, false }, safes.Select(safe => safe.gameObject.activeSelf));
+                Assert.Equal(game == 2, View<SafeInfoWindow>() != null);
+                if (game == 2) View<SafeInfoWindow>().buttonClose.onClick.Invoke();
+                if (Open(safes[1], "jackPot") == 0) { win *= 2; doubled = true; }
+                else
+                {
+                    Assert.Equal(0, Art(safes[3], "jackPot"));
+                    Engine.Run(1.1f);
+                    win /= 2;
+                    halved = true;
+                }
+            }
+            Assert.Equal(coins + win, User.Coins);
+            Assert.Equal(30 - game, User.StrongBoxGame.CountBonusSpin);
+            Assert.Equal(game, starts);
+            Assert.Equal(win, rewards.Last());
+            Assert.Equal(doubled, View<RateUsWindow>() != null);
+            Assert.True(view.buttonSpin.gameObject.activeSelf);
+        }
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Without_safe_games_start_opens_no_internet_offline_else_the_game_shop_with_a_video_that_adds_a_game()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.Boot();
+        User.StrongBoxGame.AddGameCount(-1);
+        Enter("safeGameBtn");
+        var view = View<SafeGameView>();
+        Assert.True(GameObject.Find("SafeGameView/_adsTip").activeSelf);
+        view.buttonTable.onClick.Invoke();
+        View<SafeTableWindow>().buttonClose.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => View<SafeTableWindow>() == null, 2f));
+        Application.internetReachability = NetworkReachability.NotReachable;
+        view.buttonSpin.onClick.Invoke();
+        Assert.NotNull(View<NoInternetWindow>());
+        Assert.Null(View<BankBonusWindow>());
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        view.buttonSpin.onClick.Invoke();
+        Assert.Equal("3 Бонус Игры", View<BankBonusWindow>().bankBonusTexts[1].text);
+        View<RewardVideoPurposeWindow>().buttonOK.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => User.StrongBoxGame.CountBonusSpin == 1, 2f));
+        Assert.Equal("1", view.textCountSpin.text);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Safe_cooldown_starts_with_the_last_game_and_gives_back_exactly_one_after_24_hours()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.Boot();
+        User.StrongBoxGame.AddGameCount(1);
+        Enter("safeGameBtn");
+        var timer = GameObject.Find("SafeGameView/_timer");
+        PlayAndPickUp();
+        Assert.Null(User.StrongBoxGame.BonusTimer);
+        Assert.False(timer.activeSelf);
+        PlayAndPickUp();
+        Assert.InRange(User.StrongBoxGame.BonusTimer.leftTime, 86390f, 86400f);
+        Assert.True(timer.activeSelf);
+        Assert.StartsWith("23:59:", Find<Text>("SafeGameView/_textTimer").text);
+        RunLong(86400f);
+        Assert.Equal(1, User.StrongBoxGame.CountBonusSpin);
+        Assert.Null(User.StrongBoxGame.BonusTimer);
+        Assert.Equal("1", View<SafeGameView>().textCountSpin.text);
+        Assert.False(timer.activeSelf);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void The_game_shop_sells_games_as_the_store_answers_and_a_bought_game_ends_the_cooldown_for_good()
+    {
+        Isolated.DataFolder();
+        Isolated.Run(GetType(), nameof(BuyGamesInTheCooldown));
+        Isolated.Run(GetType(), nameof(NoCooldownAfterRestart));
+    }
+
+    public void BuyGamesInTheCooldown()
+    {
+        Isolated.Boot();
+        Enter("safeGameBtn");
+        PlayAndPickUp();
+        Assert.NotNull(User.StrongBoxGame.BonusTimer);
+        View<SafeGameView>().buttonBank.onClick.Invoke();
+        var shop = View<BankBonusWindow>();
+        Assert.Equal(new[] { "1 Бонус Игра", "3 Бонус Игры", "9 Бонус Игр" }, shop.bankBonusTexts.Select(text => text.text));
+        var buy = shop.bankBonusItems[1].iapButton.GetComponent<Button>();
+        buy.onClick.Invoke();
+        Assert.NotNull(View<PurchaseFailWindow>());
+        Assert.Equal(0, User.StrongBoxGame.CountBonusSpin);
+        StoreStandIn.Pays = true;
+        buy.onClick.Invoke();
+        Assert.NotNull(View<PurchaseSuccessWindow>());
+        Assert.Equal(3, User.StrongBoxGame.CountBonusSpin);
+        Assert.Equal("3", View<SafeGameView>().textCountSpin.text);
+        Assert.Null(User.StrongBoxGame.BonusTimer);
+        Engine.Quit();
+        Isolated.NoErrors();
+    }
+
+    public void NoCooldownAfterRestart()
+    {
+        Isolated.Boot();
+        Assert.Equal(3, User.StrongBoxGame.CountBonusSpin);
+        Assert.Null(User.StrongBoxGame.BonusTimer);
     }
 }
