@@ -1,7 +1,7 @@
 // Stand-in for the host: the Unity player that starts the game. It holds the scene table (scene
 // name -> the root scripts of that scene, as the scene files would place them) and what the scene
-// files hold beyond the wired references (list items, Inspector values), loads the first scene and
-// runs the game loop for the given game time.
+// files and window prefabs hold beyond the wired references (list items, Inspector values, wired
+// events), loads the first scene and runs the game loop for the given game time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
