@@ -13,6 +13,8 @@ public class NotificationTests
         return entry == null ? -1 : (int)entry.Delay.TotalSeconds;
     }
 
+    static void Click(string path) { GameObject.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); }
+
     [Fact]
     public void A_pause_posts_one_notification_per_running_timer_resume_clears_them_and_the_setting_stops_them()
     {
@@ -24,10 +26,14 @@ public class NotificationTests
         Object.FindObjectOfType<TransfuseWindow>().buttonClose.onClick.Invoke();
         Assert.NotNull(Object.FindObjectOfType<ShakeAndWinWindow>());
         GameEvents.Dispatch(GameEvents.CLICK_BONUS);
-        // The last free bonus spin, through the events the bonus slot's spin sends (LoadBonusGame).
-        GameEvents.Dispatch(GameEvents.PICK_FREE_BONUS);
-        user.DailyGame.AddGameCount(-1);
-        Engine.Run(60f);
+        // The last free bonus spin, in the daily bonus slot, then back to the lobby.
+        Click("LobbyView/dailyGameBtn/btnBonus");
+        Engine.Run(1.5f);
+        Click("SimpleSlotController/_buttonSpin");
+        Engine.Run(30f);
+        Click("LoadBonusGame/_buttonLobby");
+        Engine.Run(30f);
+        Assert.Equal("lobby", Engine.ActiveScene);
 
         Engine.Pause(true);
         Assert.InRange(Delay("БЕСПЛАТНЫЙ БОНУС готов!"), 3535, 3545);
@@ -43,7 +49,7 @@ public class NotificationTests
         Assert.Empty(NotificationManager.Scheduled);
 
         // Notification off in Settings: a pause posts nothing.
-        GameObject.Find("LobbyView/btnSound").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Click("LobbyView/btnSound");
         Object.FindObjectOfType<SettingsWindow>().buttonNotification.onClick.Invoke();
         Assert.False(user.Settings.Notification);
         Engine.Pause(true);
