@@ -149,9 +149,10 @@ public class GameCore : MonoBehaviour
         }
     }
 
+    /// <summary>In a slot machine, whose patterns are computed anew after a purchase (not the safe game).</summary>
     public bool IsInSlot()
     {
-        return slotController != null;
+        return slotController is SlotCore.SlotController;
     }
 
     /// <summary>

@@ -288,7 +288,7 @@ public class BonusSceneTests
         Assert.Equal(0, User.StrongBoxGame.CountBonusSpin);
         StoreStandIn.Pays = true;
         buy.onClick.Invoke();
-        Assert.NotNull(View<PurchaseSuccessWindow>());
+        Assert.True(View<PurchaseSuccessWindow>().buttonOK.interactable);
         Assert.Equal(3, User.StrongBoxGame.CountBonusSpin);
         Assert.Equal("3", View<SafeGameView>().textCountSpin.text);
         Assert.Null(User.StrongBoxGame.BonusTimer);
