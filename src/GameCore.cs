@@ -77,6 +77,8 @@ public class GameCore : MonoBehaviour
             .Subscribe<RewardVideoPopupAgreeContract>("TrackEvent:RewardVideoPopupAgree")
             .Subscribe<RewardVideoPopupDenyContract>("TrackEvent:RewardVideoPopupDeny")
             .Subscribe<RiskGameContract>("TrackEvent:RiskGame")
+            .Subscribe<BonusGamePlayContract>("TrackEvent:BonusGamePlay")
+            .Subscribe<BonusGameCompleteContract>("TrackEvent:BonusGameComplete")
             .Subscribe<BonusSafeStartContract>("TrackEvent:BonusSafeStart")
             .Subscribe<BonusSafeCompleteContract>("TrackEvent:BonusSafeComplete");
         gSound.Initialization(_user.Settings);

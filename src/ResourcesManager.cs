@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -41,5 +43,35 @@ public class ResourcesManager
     public Sprite GetIcon(Scenes game)
     {
         return GetSprite(Paths.BASE_ART + game);
+    }
+
+    /// <summary>
+    /// A sprite by its art file path; the callback gets it at once.
+    /// </summary>
+    public void GetSingleSprite(string url, Action<Sprite> done)
+    {
+        done(GetSprite(Path.ChangeExtension(url, null)));
+    }
+
+    /// <summary>
+    /// A game's own cards of one suit (RiskGames/&lt;game&gt;/&lt;suit&gt;/&lt;file&gt;), named after their files.
+    /// </summary>
+    public void GetCardByGame(CardType type, string game, Action<List<Sprite>> done, string[] files)
+    {
+        var cards = new List<Sprite>();
+        foreach (var file in files)
+            cards.Add(GetSprite(Paths.RISK_ART + game + "/" + type + "/" + Path.ChangeExtension(file, null)));
+        done(cards);
+    }
+
+    /// <summary>
+    /// The shared cards 2..10 and A of one suit, named "2".."10", "A".
+    /// </summary>
+    public List<Sprite> GetBaseCardByType(CardType type)
+    {
+        var cards = new List<Sprite>();
+        foreach (var file in Paths.RISK_CARD_BASE)
+            cards.Add(GetSprite(Paths.RISK_ART + type + "/" + Path.ChangeExtension(file, null)));
+        return cards;
     }
 }

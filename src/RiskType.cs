@@ -5,5 +5,10 @@ public enum RiskType
     /// </summary>
     WIN,
     LOSE,
-    STANDOFF
+    STANDOFF,
+    /// <summary>
+    /// The picked card beats the dealer's card.
+    /// </summary>
+    HIGH,
+    LOW
 }

@@ -127,7 +127,7 @@ public static class Player
     /// </summary>
     static void SlotContent(LoadGame load, string scene)
     {
-        new GameObject("RISKGAME");
+        var riskGame = new GameObject("RISKGAME");
         load.slot = UnityEngine.Object.FindObjectOfType<Slot>().transform;
         load.currentScenes = (Scenes)Enum.Parse(typeof(Scenes), scene);
 
@@ -144,13 +144,136 @@ public static class Player
         Set(view, "_sprites", Sprites("symbol", 2));
         Set(view, "_winAnim", Sprites("win", 4));
         UnityEngine.Object.FindObjectOfType<BonusView>().stateBonusIcons = Sprites("bonus", 2);
+        RiskContent(load, riskGame.transform);
+    }
+
+    /// <summary>The slot scenes with a bonus game: the game and its sound; the others have none.</summary>
+    static readonly Dictionary<Scenes, (RiskGame game, SoundEnums sound)> BonusGames = new Dictionary<Scenes, (RiskGame, SoundEnums)>
+    {
+        { Scenes.Chukcha, (RiskGame.CHUKCHA, SoundEnums.BONUSGAME_CHUKCHA) },
+        { Scenes.CrazyMonkey, (RiskGame.MONKEY, SoundEnums.BONUSGAME_MONKEY) },
+        { Scenes.CrazyMonkey2, (RiskGame.MONKEY, SoundEnums.BONUSGAME_MONKEY2) },
+        { Scenes.FairyLand2, (RiskGame.FAIRYLAND, SoundEnums.BONUSGAME_FAIRYLAND) },
+        { Scenes.FruitCocktail, (RiskGame.FRUIT, SoundEnums.BONUSGAME_FRUIT) },
+        { Scenes.FruitCocktail2, (RiskGame.FRUIT2, SoundEnums.BONUSGAME_FRUIT) },
+        { Scenes.Garage, (RiskGame.GARAGE, SoundEnums.BONUSGAME_GARAGE) },
+        { Scenes.Gnome, (RiskGame.GNOME, SoundEnums.BONUSGAME_GNOME) },
+        { Scenes.Island, (RiskGame.ISLAND, SoundEnums.BONUSGAME_ISLAND) },
+        { Scenes.Keks, (RiskGame.KEKS, SoundEnums.BONUSGAME_KEKS) },
+        { Scenes.LuckyDrink, (RiskGame.DRINK, SoundEnums.BONUSGAME_DRINK) },
+        { Scenes.LuckyHaunter, (RiskGame.HAUNTER, SoundEnums.BONUSGAME_HAUNTER) },
+        { Scenes.Pirate, (RiskGame.PIRATE, SoundEnums.BONUSGAME_PIRATE) },
+        { Scenes.Resident, (RiskGame.SAFE, SoundEnums.BONUSGAME_RESIDENT) },
+        { Scenes.RockClimber, (RiskGame.ClIMBER, SoundEnums.BONUSGAME_ROCKCLIMBER) },
+        { Scenes.SweetLife, (RiskGame.SWEET, SoundEnums.BONUSGAME_SWEETLIFE) },
+        { Scenes.SweetLife2, (RiskGame.SWEET, SoundEnums.BONUSGAME_SWEETLIFE) },
+    };
+
+    /// <summary>The view each bonus game finds under RISKGAME, with what its prefab holds.</summary>
+    static readonly Dictionary<RiskGame, Action<Transform>> BonusViews = new Dictionary<RiskGame, Action<Transform>>
+    {
+        { RiskGame.SAFE, SafeRiskContent },
+        { RiskGame.MONKEY, parent => View<MonkeyRiskView>(parent, null) },
+        { RiskGame.KEKS, parent => View<KeksRiskView>(parent, null) },
+        { RiskGame.GNOME, parent => View<GnomeRiskVeiw>(parent, null) },
+        { RiskGame.FRUIT, parent => View<FruitCocktailRiskView>(parent, null) },
+        { RiskGame.FRUIT2, parent => View<FruitCocktailRiskView>(parent, null) },
+        { RiskGame.HAUNTER, parent => View<HaunterRiskView>(parent, null) },
+        { RiskGame.GARAGE, parent => View<GarageRiskView>(parent, null) },
+        { RiskGame.DRINK, parent => View<DrinkRiskView>(parent, null) },
+        { RiskGame.ISLAND, parent => View<IslandRiskView>(parent, null) },
+        { RiskGame.SWEET, parent => View<SweetLifeRiskView>(parent, null) },
+        { RiskGame.CHUKCHA, parent => View<ChukchaRiskView>(parent, null) },
+        { RiskGame.ClIMBER, parent => View<ClimberRiskView>(parent, null) },
+        { RiskGame.PIRATE, parent => View<PirateBarrelsRiskView>(parent, null) },
+        { RiskGame.FAIRYLAND, parent => View<FairyLand2RiskView>(parent, null) },
+    };
+
+    /// <summary>
+    /// The scene's gamble (CARD2 where the slot has a bonus game, else CARD), bonus game and its
+    /// sound in LoadGame, and under RISKGAME the two card views and the bonus game's view.
+    /// </summary>
+    static void RiskContent(LoadGame load, Transform riskGame)
+    {
+        bool bonus = BonusGames.TryGetValue(load.currentScenes, out var game);
+        load.bonusGame = bonus ? game.game : RiskGame.NONE;
+        load.bonusGameSound = game.sound;
+        load.risk = bonus ? RiskGame.CARD2 : RiskGame.CARD;
+
+        View<RiskView>(riskGame, view =>
+        {
+            Set(view, "iconsCard", new[] { new Sprite { name = "back" }, new Sprite { name = "red" }, new Sprite { name = "black" } });
+            Set(view, "cards", Enumerable.Range(0, 5).Select(i => Child<SpriteRenderer>(view, "card" + i)).ToArray());
+        });
+        View<RiskCard2View>(riskGame, view =>
+        {
+            Set(view, "cardsInField", Enumerable.Range(0, 4).Select(i => Child<RiskCardItem>(view, "cardItem" + i)).ToList());
+            foreach (var suit in new[] { "clubsCards", "diamondsCards", "heartsCards", "peaksCards" })
+                Set(view, suit, new[] { "J", "Q", "K", "joker" }.Select(name => new Sprite { name = name }).ToList());
+            Set(view, "baseArt", new[] { "back", "backCard", "btnDealer", "btnPick" }.Select(name => new Sprite { name = name }).ToList());
+        });
+        if (bonus)
+            BonusViews[game.game](riskGame);
+    }
+
+    /// <summary>
+    /// Resident's safe game: five safes in round 1, two doors in round 2, the safe-man with his
+    /// shield, the art of the safes (one per safe and the empty one), the locks and doors, and the
+    /// round banner whose clip turns its animator off at its end.
+    /// </summary>
+    static void SafeRiskContent(Transform parent)
+    {
+        View<SafeRiskView>(parent, view =>
+        {
+            Set(view, "locks", Sprites("lock", 2).ToList());
+            Set(view, "artIcons", Sprites("art", 6).ToList());
+            Set(view, "backsDoors", Sprites("door", 2).ToList());
+            var man = Child<SafeMan>(view, "safeMan");
+            Set(man, "stateMan", Sprites("safeMan", 2));
+            view.gamePersonage = man;
+            var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
+            Set(view, "_roundList", rounds);
+            var safes = Enumerable.Range(0, 5).Select(i => (ThimbleItem)Child<SafeRiskItem>(rounds[0], "safe" + i)).ToList();
+            safes.ForEach(safe => Set(Get(safe, "safeMan"), "stateMan", Sprites("safeMan", 2)));
+            Set(view, "_thimbleItemsList", safes);
+            Set(view, "_secondRoundItemsList", Enumerable.Range(0, 2).Select(i => (SecondRoundRiskItem)Child<DoorItem>(rounds[1], "door" + i)).ToList());
+            var clip = ((Component)Get(view, "roundAnimator")).gameObject.AddComponent<AnimationClipEvents>();
+            clip.events = (AnimatorEvent)Get(view, "_roundAnimatorEvents");
+        });
+    }
+
+    /// <summary>
+    /// A risk view as its prefab holds it under RISKGAME: off screen until shown, its lists and
+    /// items set before it wakes (a list the prefab leaves alone is empty).
+    /// </summary>
+    static T View<T>(Transform parent, Action<T> content) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(1000, 1000, 1000);
+        var view = go.AddComponent<T>();
+        content?.Invoke(view);
+        foreach (var c in go.GetComponentsInChildren<Component>(true))
+            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetValue(c) == null
+                        && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+        go.SetActive(true);
+        return view;
     }
 
     static T Child<T>(Component parent, string name) where T : Component
     {
+        return Child<T>(parent.gameObject, name);
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     static Sprite[] Sprites(string name, int count)
@@ -201,5 +324,23 @@ public class LoaderAnimation : MonoBehaviour
     {
         yield return new WaitForSeconds(length);
         GetComponent<AnimatorEvent>().FinishAnim();
+    }
+}
+
+/// <summary>
+/// An animation clip with one event at its end: each time its Animator is enabled, the clip plays
+/// for its length and then calls AnimatorEvent.FinishAnim, as the clip's event does.
+/// </summary>
+public class AnimationClipEvents : MonoBehaviour
+{
+    public AnimatorEvent events;
+    public float length = 1f;
+    float _started = -1f;
+
+    void Update()
+    {
+        if (!GetComponent<Animator>().enabled) { _started = -1f; return; }
+        if (_started < 0f) _started = Time.time;
+        else if (Time.time - _started >= length) { _started = -1f; events.FinishAnim(); }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace SlotCore
 {
     /// <summary>
-    /// Bottom bar of a slot: the spin, autospin, lines, bet and max bet buttons, and the lines,
+    /// Bottom bar of a slot: the spin, autospin, lines, bet, max bet and gamble buttons, and the lines,
     /// bet, total bet and win texts.
     /// </summary>
     public class BotView : MonoBehaviour
@@ -14,6 +14,7 @@ namespace SlotCore
         [SerializeField] SlotButton btnLines;
         [SerializeField] SlotButton btnBet;
         [SerializeField] SlotButton btnMaxBet;
+        [SerializeField] SlotButton btnRisk;
 
         [SerializeField] TextMeshPro txtLines;
         [SerializeField] TextMeshPro txtBet;
@@ -29,6 +30,9 @@ namespace SlotCore
         public SlotButton buttonBet { get { return btnBet; } }
 
         public SlotButton buttonMaxBet { get { return btnMaxBet; } }
+
+        /// <summary>Gambles the last win with the slot's risk game.</summary>
+        public SlotButton buttonRisk { get { return btnRisk; } }
 
         /// <summary>
         /// Shows the lines, the bet per line and their product, for example 9, 2 and 18.

@@ -76,8 +76,9 @@ namespace SlotCore
 
 		protected T GetView<T>()
 		{
-			// Requires an object named "RISKGAME" in the scene.
-			var result = GameObject.Find("RISKGAME").GetComponentInChildren<T>();
+			// Requires an object named "RISKGAME" in the scene. A view closed by an earlier game is
+			// inactive and is found all the same.
+			var result = GameObject.Find("RISKGAME").GetComponentInChildren<T>(true);
 			return result;
 		}
 		

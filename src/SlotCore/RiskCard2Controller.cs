@@ -55,6 +55,7 @@ namespace SlotCore
             _riskView.Close();
             _riskView.eCloseCard += CloseCards;
             _riskView.eOpensCard += ShowAllCard;
+            _riskView.buttonClose.OnClick += Close;
 
             _slotName = SceneManager.GetActiveScene().name;
         }
@@ -63,6 +64,7 @@ namespace SlotCore
         {
             _riskView.eCloseCard -= CloseCards;
             _riskView.eOpensCard -= ShowAllCard;
+            _riskView.buttonClose.OnClick -= Close;
         }
 
        

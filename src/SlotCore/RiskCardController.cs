@@ -6,8 +6,8 @@ using System;
 namespace SlotCore
 {
     /// <summary>
-    /// Red/black card gamble with falling odds per win; the result reports the whole current money,
-    /// not the gain.
+    /// Red/black card gamble with falling odds per win; the result reports the gain over the stake,
+    /// as the card high/low gamble does.
     /// </summary>
     public class RiskCardController : RiskBaseController
     {
@@ -18,6 +18,7 @@ namespace SlotCore
         /// </summary>
         private int[] chance = { 66,40, 25};
         private int currentMoney;
+        private int _totalBet;
         private int currentStreak;
         private List<int> lastCards = new List<int>();
         private bool click = true;
@@ -58,6 +59,7 @@ namespace SlotCore
         {
             currentStreak = 0;
             currentMoney = data.TotalBet;
+            _totalBet = data.TotalBet;
             _closeView = closeView;
             _riskView.Show(data.TotalBet, lastCards);
         }
@@ -74,11 +76,12 @@ namespace SlotCore
             ClickCard(2);
         }
 
-        private void Close()
+        public override void Close()
         {
             _riskView.Close();
             RiskResponseData result = new RiskResponseData();
-            result.CountWin = currentMoney;
+            // The gain: a stake of 50 doubled once gives 50, a loss gives -50.
+            result.CountWin = currentMoney - _totalBet;
             result.IsWin = true;
             result.TypeGame = _type;
             _closeView(result);
@@ -124,7 +127,7 @@ namespace SlotCore
             }
             else
             {
-                // A loss zeroes the money, so Close reports a win of 0.
+                // A loss zeroes the money, so Close reports the stake as lost.
                 currentMoney = 0;
                 _startDelayTimer = UTimer.SetTimeout(() =>
                 {

@@ -58,8 +58,8 @@ namespace SlotCore
             {
                 if (index + 1 > this.cards.Length)
                     break;
-                // Value 1 shows black; every other value shows red.
-                this.cards[index].sprite = stack[i] == 1 ? this.iconsCard[(int)SlotCore.SpriteType.Black] : this.iconsCard[(int)SlotCore.SpriteType.Red];
+                // Value 1 shows red; every other value shows black, as the controller numbers them.
+                this.cards[index].sprite = stack[i] == 1 ? this.iconsCard[(int)SlotCore.SpriteType.Red] : this.iconsCard[(int)SlotCore.SpriteType.Black];
                 index++;
             }
         }

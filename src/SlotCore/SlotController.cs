@@ -6,7 +6,8 @@ namespace SlotCore
 	/// <summary>
 	/// Drives a main slot machine: lines and bet, spins whose fields come from the payout
 	/// patterns, paying the kit's wins into the user's coins, big wins, five in a row, free spins,
-	/// autospin and the top and bottom bars.
+	/// autospin, the gamble of a win and the bonus game of the slot's scene, and the top and
+	/// bottom bars.
 	/// </summary>
 	public class SlotController : BaseSlotController
 	{
@@ -42,6 +43,12 @@ namespace SlotCore
 		private int _freeSpinsLeft;
 		private int _freeSpinsWin;
 		private UTimer _nextSpinTimer;
+		private RiskGame _risk;
+		private RiskGame _bonusGame;
+		private IRiskGame _riskGame;
+		private bool _riskOffered;
+		private bool _bonusPending;
+		private int _plannedWin;
 
 		public SoundEnums BonusGameSound { get; set; }
 
@@ -66,6 +73,8 @@ namespace SlotCore
 			_sceneName = sceneName;
 			_lines = _modelGame.MaxLine;
 			_betIndex = 0;
+			_risk = data.risk;
+			_bonusGame = data.bonusGame;
 		}
 
 		public override void StartGame()
@@ -75,6 +84,7 @@ namespace SlotCore
 			_botView.buttonLines.OnClick += ClickLines;
 			_botView.buttonBet.OnClick += ClickBet;
 			_botView.buttonMaxBet.OnClick += ClickMaxBet;
+			_botView.buttonRisk.OnClick += ClickRisk;
 			_topView.buttonShop.OnClick += ClickShop;
 			_topView.buttonLobby.OnClick += ClickLobby;
 			_topView.buttonSetting.OnClick += ClickSettings;
@@ -92,6 +102,7 @@ namespace SlotCore
 			ShowProgress();
 			ShowBet();
 			_botView.SetWin("0");
+			OfferRisk(false);
 
 			_mathLogic = new MathLogicController();
 			_mathLogic.SetUpSlot(_mainSlot);
@@ -104,6 +115,7 @@ namespace SlotCore
 			_botView.buttonLines.OnClick -= ClickLines;
 			_botView.buttonBet.OnClick -= ClickBet;
 			_botView.buttonMaxBet.OnClick -= ClickMaxBet;
+			_botView.buttonRisk.OnClick -= ClickRisk;
 			_topView.buttonShop.OnClick -= ClickShop;
 			_topView.buttonLobby.OnClick -= ClickLobby;
 			_topView.buttonSetting.OnClick -= ClickSettings;
@@ -117,6 +129,8 @@ namespace SlotCore
 			GameEvents.removeListener(GameEvents.ON_EXTRA_BIG_WIN_REWARD_RECIEVE, OnExtraBigWinReward);
 
 			UTimer.RemoveTimer(_nextSpinTimer);
+			if (_riskGame != null)
+				_riskGame.DisposeController();
 			_mathLogic.DisposeThread();
 
 			if (redirectToLobby)
@@ -136,6 +150,8 @@ namespace SlotCore
 
 		void ClickAutoSpin()
 		{
+			if (_riskGame != null)
+				return;
 			if (_typeGame == TypeGame.AUTOSPIN)
 			{
 				_typeGame = TypeGame.STANDART;
@@ -199,7 +215,7 @@ namespace SlotCore
 
 		bool CanChangeBet()
 		{
-			return _typeGame == TypeGame.STANDART && !_spinning;
+			return _typeGame == TypeGame.STANDART && !_spinning && _riskGame == null;
 		}
 
 		#endregion
@@ -213,7 +229,7 @@ namespace SlotCore
 		/// </summary>
 		void Spin()
 		{
-			if (!_computed || _spinning || _waitFiveInRow || _waitBigWin || (_blurAnimator != null && !_blurAnimator.IsActionEnable))
+			if (!_computed || _spinning || _waitFiveInRow || _waitBigWin || _riskGame != null || (_blurAnimator != null && !_blurAnimator.IsActionEnable))
 				return;
 
 			bool free = _typeGame == TypeGame.FREESPIN;
@@ -230,6 +246,8 @@ namespace SlotCore
 			int[] field = _mathLogic.GetCurrentSpin(_lines);
 			if (!_mainSlot.spin(field, free))
 				return;
+			_plannedWin = MathLogicController.CurrentSlotCast.coinsWin;
+			OfferRisk(false);
 
 			_spinning = true;
 			_spinId = User.CurrentSpin;
@@ -276,6 +294,11 @@ namespace SlotCore
 			PlaySound(SoundEnums.STOPREEL);
 
 			_lastWin = data.totalWon;
+			// The slot's bonus game pays the bonus scatters instead of the kit.
+			_bonusPending = _bonusGame != RiskGame.NONE && _mainSlot.refs.wins.bonusScatters >= 3;
+			if (_bonusPending)
+				_lastWin -= _mainSlot.scatterPays[Mathf.Min(_mainSlot.refs.wins.bonusScatters, _mainSlot.scatterPays.Length - 1)]
+					* _mainSlot.refs.credits.betPerLine * _mainSlot.refs.lines.linesPlayed;
 			if (_lastWin > 0)
 			{
 				_currentBalance.AddBalance(_lastWin);
@@ -305,12 +328,19 @@ namespace SlotCore
 		}
 
 		/// <summary>
-		/// After the wins are shown: starts or adds free spins for three or more free-spin
-		/// scatters, then plays the next free spin or autospin, or ends the free spins with their
-		/// total. The bonus-game scatter starts nothing yet.
+		/// After the wins are shown: plays the bonus game of three or more bonus scatters and goes
+		/// on when it ends; starts or adds free spins for three or more free-spin scatters, then
+		/// plays the next free spin or autospin, or ends the free spins with their total, or
+		/// offers the gamble of the win.
 		/// </summary>
 		void Continue()
 		{
+			if (_bonusPending)
+			{
+				StartBonusGame();
+				return;
+			}
+
 			int matches = _mainSlot.refs.wins.freeSpinScatters;
 			if (matches >= 3)
 			{
@@ -334,6 +364,10 @@ namespace SlotCore
 			{
 				UTimer.RemoveTimer(_nextSpinTimer);
 				_nextSpinTimer = UTimer.SetTimeout(NextSpin, NEXT_SPIN_DELAY);
+			}
+			else
+			{
+				OfferRisk(_lastWin > 0 && _risk != RiskGame.NONE);
 			}
 		}
 
@@ -431,6 +465,89 @@ namespace SlotCore
 				patternSpinId = MathLogicController.currentPatternSpinIndex,
 				patternId = MathLogicController.CurrentPatternIndex,
 				rails = string.Join(",", field)
+			});
+		}
+
+		#endregion
+
+		#region Risk and bonus games
+
+		/// <summary>
+		/// The gamble control of the bottom bar takes clicks only while the last win may be gambled.
+		/// </summary>
+		void OfferRisk(bool offered)
+		{
+			_riskOffered = offered;
+			_botView.buttonRisk.activate = offered;
+		}
+
+		/// <summary>
+		/// Gambles the last win, which the coins already hold; the game reports the gain, which
+		/// is negative after a loss.
+		/// </summary>
+		void ClickRisk()
+		{
+			if (!_riskOffered || _riskGame != null)
+				return;
+			OfferRisk(false);
+			PlayRiskGame(_risk, _lastWin, _lastWin, Bet, 3, result =>
+			{
+				_currentBalance.AddBalance(result.CountWin);
+				_lastWin += result.CountWin;
+				ShowWin(_lastWin);
+			});
+		}
+
+		/// <summary>
+		/// The bonus game pays what the pattern planned for this spin (coins at bet 1 per line),
+		/// so its stake is the bet per line; then the spin goes on.
+		/// </summary>
+		void StartBonusGame()
+		{
+			_bonusPending = false;
+			int matches = _mainSlot.refs.wins.bonusScatters;
+			PlaySound(BonusGameSound);
+			GameEvents.Dispatch("TrackEvent:BonusGamePlay", new BonusGamePlayContract
+			{
+				slotName = _sceneName,
+				userLevel = User.Level,
+				userExp = User.CurrentExp,
+				spinId = _spinId
+			});
+			PlayRiskGame(_bonusGame, _plannedWin, Bet, Bet, matches, result =>
+			{
+				_currentBalance.AddBalance(result.CountWin);
+				_lastWin += result.CountWin;
+				if (_typeGame == TypeGame.FREESPIN)
+					_freeSpinsWin += result.CountWin;
+				ShowWin(_lastWin);
+				GameEvents.Dispatch("TrackEvent:BonusGameComplete", new BonusGameCompleteContract
+				{
+					slotName = _sceneName,
+					userLevel = User.Level,
+					userExp = User.CurrentExp,
+					spinId = _spinId,
+					winCoins = result.CountWin
+				});
+				Continue();
+			});
+		}
+
+		/// <summary>
+		/// Shows a risk game over the slot; the slot waits for its result, then the controller is
+		/// let go (its view stays in the scene for the next game).
+		/// </summary>
+		void PlayRiskGame(RiskGame type, int winValue, int totalBet, int betPerLine, int matches, System.Action<RiskResponseData> onResult)
+		{
+			_riskGame = RiskGameFabric.GetController(type);
+			_riskGame.Initialization(type, _sceneName, _slotView);
+			_riskGame.WinValue = winValue;
+			_riskGame.Show(RiskGameFabric.GetRiskData(type, totalBet, _lines, betPerLine, matches), result =>
+			{
+				var game = _riskGame;
+				_riskGame = null;
+				game.DisposeController();
+				onResult(result);
 			});
 		}
 

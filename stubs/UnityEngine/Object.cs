@@ -132,9 +132,9 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            var found = GetComponentsInChildren<T>();
+            var found = GetComponentsInChildren<T>(includeInactive);
             return found.Length > 0 ? found[0] : default(T);
         }
 
