@@ -121,9 +121,13 @@ public class SecondRoundRiskItem : MonoBehaviour
         HOTween.To(this, 1, parms);
     }
 
+    /// <summary>
+    /// Hides the prize and takes clicks again, for the next game in a reused view.
+    /// </summary>
     public virtual void ResetItem()
     {
         _textMesh.enabled = false;
+        _state = true;
     }
 
     private void Update()
