@@ -36,10 +36,10 @@ public class RiskTests
         Assert.True(Engine.RunUntil(() => slot.state == SlotState.ready, 5f));
     }
 
-    /// <summary>Symbols 3-5, each reel shifted by a row; symbol 0 on the middle row of the first reels pays a line.</summary>
+    /// <summary>Reels of 3 and of 4 in turn, which pay nothing; symbol 0 on the middle row of the first reels pays a line.</summary>
     static int[] Field(int zeros = 0, int bonusScatters = 0)
     {
-        var field = Enumerable.Range(0, 15).Select(i => (i / 3 + i % 3) % 3 + 3).ToArray();
+        var field = Enumerable.Range(0, 15).Select(i => i / 3 % 2 + 3).ToArray();
         for (int r = 0; r < zeros; r++) field[r * 3 + 1] = 0;
         for (int r = 0; r < bonusScatters; r++) field[r * 3] = 8;
         return field;
@@ -85,8 +85,19 @@ public class RiskTests
         var bot = Object.FindObjectOfType<BotView>();
         var user = GameCore.Instance.User;
         Assert.False(Offered(bot));
+        // No bonus game here: three bonus scatters pay as the kit pays them (2 x 9), and the next spin ends the offer.
+        int coins = user.Coins;
+        Spin(Field(0, 3));
+        Assert.Equal(coins - 9 + 18, user.Coins);
+        Assert.True(Offered(bot));
+        Engine.Run(1f);
+        Spin(Field());
+        Assert.False(Offered(bot));
+
+        Engine.Run(1f);
         Spin(Field(3));
-        int win = int.Parse(Text(bot, "txtWin")), coins = user.Coins;
+        int win = int.Parse(Text(bot, "txtWin"));
+        coins = user.Coins;
         Assert.True(win > 0 && Offered(bot));
 
         Click(bot.buttonRisk);
@@ -216,6 +227,7 @@ public class RiskTests
         {
             Pick(safe);
             var text = safe.transform.Find("textMesh");
+            Assert.StartsWith("art", safe.transform.Find("icons").GetComponent<SpriteRenderer>().sprite.name);
             Assert.True(safe.transform.Find("safeMan/protection").GetComponent<SpriteRenderer>().enabled); // the second chance
             Engine.Run(0.6f);
             Assert.Equal(-0.16f, text.localPosition.y, 3); // the "xN" slide
