@@ -38,6 +38,12 @@ public class RiskDrinkController : RiskThimblesBaseController
     protected override void LogicMultiplier(ThimbleItem item)
     {
         int tempMulty = _gameChances[_currentItem].Prize;
+        // There is no round 2, so the last bottle shows what would be left for it.
+        if (_currentItem == _itemsCount - 1)
+        {
+            tempMulty += _secondRoundWinValue;
+            _secondRoundWinValue = 0;
+        }
         _currentMulti += tempMulty;
         ShowWinOrLoose(item, tempMulty);
    }

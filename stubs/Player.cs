@@ -195,14 +195,14 @@ public static class Player
     static readonly Dictionary<RiskGame, Action<Transform>> BonusViews = new Dictionary<RiskGame, Action<Transform>>
     {
         { RiskGame.SAFE, SafeRiskContent },
-        { RiskGame.MONKEY, parent => View<MonkeyRiskView>(parent, null) },
-        { RiskGame.KEKS, parent => View<KeksRiskView>(parent, null) },
-        { RiskGame.GNOME, parent => View<GnomeRiskVeiw>(parent, null) },
+        { RiskGame.MONKEY, MonkeyRiskContent },
+        { RiskGame.KEKS, KeksRiskContent },
+        { RiskGame.GNOME, GnomeRiskContent },
         { RiskGame.FRUIT, parent => View<FruitCocktailRiskView>(parent, null) },
         { RiskGame.FRUIT2, parent => View<FruitCocktailRiskView>(parent, null) },
-        { RiskGame.HAUNTER, parent => View<HaunterRiskView>(parent, null) },
-        { RiskGame.GARAGE, parent => View<GarageRiskView>(parent, null) },
-        { RiskGame.DRINK, parent => View<DrinkRiskView>(parent, null) },
+        { RiskGame.HAUNTER, HaunterRiskContent },
+        { RiskGame.GARAGE, GarageRiskContent },
+        { RiskGame.DRINK, DrinkRiskContent },
         { RiskGame.ISLAND, parent => View<IslandRiskView>(parent, null) },
         { RiskGame.SWEET, parent => View<SweetLifeRiskView>(parent, null) },
         { RiskGame.CHUKCHA, parent => View<ChukchaRiskView>(parent, null) },
@@ -262,6 +262,89 @@ public static class Player
             var clip = ((Component)Get(view, "roundAnimator")).gameObject.AddComponent<AnimationClipEvents>();
             clip.events = (AnimatorEvent)Get(view, "_roundAnimatorEvents");
         });
+    }
+
+    /// <summary>
+    /// Crazy Monkey's ropes: five ropes, each dropping the prize or one of three empty things, the
+    /// monkey beside them (it shows its second-chance face as the gnome does) and two round-2 chests.
+    /// </summary>
+    static void MonkeyRiskContent(Transform parent)
+    {
+        View<MonkeyRiskView>(parent, view =>
+        {
+            view.gamePersonage = Child<GnomePersonage>(view, "monkey");
+            ThimbleRounds<RopeItem, SecondRoundRiskItem>(view, "rope", "chest",
+                rope => Set(rope, "_looseItemSprites", Sprites("loose", 3).ToList()));
+        });
+    }
+
+    /// <summary>Keks's five doors, the cook beside them, two round-2 doors.</summary>
+    static void KeksRiskContent(Transform parent)
+    {
+        View<KeksRiskView>(parent, view =>
+        {
+            view.gamePersonage = Child<GnomePersonage>(view, "cook");
+            ThimbleRounds<KeksDoorItem, SecondRoundRiskItem>(view, "door", "superDoor");
+        });
+    }
+
+    /// <summary>Gnome's five wagons with their levers, the gnome, two round-2 chests with arrows.</summary>
+    static void GnomeRiskContent(Transform parent)
+    {
+        View<GnomeRiskVeiw>(parent, view =>
+        {
+            view.gamePersonage = Child<GnomePersonage>(view, "gnome");
+            ThimbleRounds<GnomeWagonItem, GnomeChestItem>(view, "wagon", "chest");
+        });
+    }
+
+    /// <summary>Lucky Haunter's five caps and round 2's two sides, the arrow flipping every 0.3 s.</summary>
+    static void HaunterRiskContent(Transform parent)
+    {
+        View<HaunterRiskView>(parent, view =>
+        {
+            Set(view, "_markerAnimationDelay", 0.3f);
+            ThimbleRounds<HaunterCapItem, SecondRoundRiskItem>(view, "cap", "side");
+        });
+    }
+
+    /// <summary>
+    /// Garage's five numbered boxes (the number lit in turn 0.3 s each, yellow on white), a prize
+    /// block for each, two round-2 boxes.
+    /// </summary>
+    static void GarageRiskContent(Transform parent)
+    {
+        View<GarageRiskView>(parent, view =>
+        {
+            Set(view, "_boxNumberShineColor", Color.yellow);
+            Set(view, "_boxNumberCommonColor", Color.white);
+            Set(view, "_boxNumberShineDuration", 0.3f);
+            Set(view, "_prizeBlocks", Enumerable.Range(0, 5).Select(i => Child<Fade>(view, "prizeBlock" + i)).ToList());
+            ThimbleRounds<GarageBoxItem, SecondRoundRiskItem>(view, "box", "superBox");
+        });
+    }
+
+    /// <summary>Lucky Drink's five bottles, each showing its character for 1 s; no round 2.</summary>
+    static void DrinkRiskContent(Transform parent)
+    {
+        View<DrinkRiskView>(parent, view =>
+        {
+            var bottles = Enumerable.Range(0, 5).Select(i => (ThimbleItem)Child<DrinkBoxItem>(view, "bottle" + i)).ToList();
+            bottles.ForEach(bottle => Set(bottle, "_personageShowDuration", 1f));
+            Set(view, "_thimbleItemsList", bottles);
+        });
+    }
+
+    /// <summary>A thimble game's two rounds: five items in round 1, two in round 2.</summary>
+    static void ThimbleRounds<TItem, TSecond>(ThimblesBaseRiskView view, string item, string second, Action<TItem> content = null)
+        where TItem : ThimbleItem where TSecond : SecondRoundRiskItem
+    {
+        var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
+        Set(view, "_roundList", rounds);
+        var items = Enumerable.Range(0, 5).Select(i => Child<TItem>(rounds[0], item + i)).ToList();
+        if (content != null) items.ForEach(content);
+        Set(view, "_thimbleItemsList", items.Cast<ThimbleItem>().ToList());
+        Set(view, "_secondRoundItemsList", Enumerable.Range(0, 2).Select(i => (SecondRoundRiskItem)Child<TSecond>(rounds[1], second + i)).ToList());
     }
 
     /// <summary>
