@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using SlotCore;
@@ -27,11 +28,11 @@ public class BonusGamesTests
     static string Sprite(Component parent, string path) { return Find(parent, path).GetComponent<SpriteRenderer>().sprite?.name; }
 
     /// <summary>
-    /// Spins three bonus scatters, planned to pay `planned` (bet 1 per line), then picks each item
-    /// of round 1 in turn, `wait` s apart (`picked` looks at it then), then, if round 2 shows, its
-    /// last item (`second` looks at round 2 before and after, and asks for it); waits for the game to close and
-    /// checks that the coins changed by the spin's stake and exactly the game's pay.
-    /// `started` looks at the game before the first pick.
+    /// Spins three bonus scatters, planned to pay `planned` (bet 1 per line); `started` looks at
+    /// the game, then it picks each item of round 1 in turn, `wait` s apart (`picked` looks at it
+    /// then), then, if round 2 shows, its last item (`second` looks at round 2 before and after,
+    /// and asks for it); waits for the game to close and checks that the coins changed by the
+    /// spin's stake and exactly the game's pay.
     /// </summary>
     static T Play<T>(int planned, float wait, Action<ThimbleItem, int> picked = null, Action<SecondRoundRiskItem, bool> second = null,
         Action started = null) where T : ThimblesBaseRiskView
@@ -84,7 +85,7 @@ public class BonusGamesTests
     /// After a loss the second chance lets exactly one more pick in (the next item, or round 2
     /// after the last); `picked` holds for each item whether it was accepted and what it showed.
     /// </summary>
-    static void SavedOnce(System.Collections.Generic.List<bool?> picked)
+    static void SavedOnce(List<bool?> picked)
     {
         int loss = picked.IndexOf(false);
         Assert.True(loss >= 0, "no loss");
@@ -92,7 +93,7 @@ public class BonusGamesTests
     }
 
     /// <summary>The face after a pick: won; the first loss uses up the second chance; a later one loses.</summary>
-    static string Face(bool win, System.Collections.Generic.List<bool?> picked)
+    static string Face(bool win, List<bool?> picked)
     {
         return win ? "_winSprite" : picked.IndexOf(false) == picked.Count - 1 ? "_faceSprite" : "_looseSprite";
     }
@@ -107,7 +108,7 @@ public class BonusGamesTests
         foreach (int planned in new[] { 60, 20 })
         {
             int shown = 0;
-            var picked = new System.Collections.Generic.List<bool?>();
+            var picked = new List<bool?>();
             var view = Play<MonkeyRiskView>(planned, 2f, (rope, i) =>
             {
                 bool hidden = !Find(rope, "_rope").GetComponent<SpriteRenderer>().enabled;
@@ -147,7 +148,7 @@ public class BonusGamesTests
         Enter(Scenes.Gnome);
         foreach (int planned in new[] { 60, 20 })
         {
-            var picked = new System.Collections.Generic.List<bool?>();
+            var picked = new List<bool?>();
             Play<GnomeRiskVeiw>(planned, 2f, (wagon, i) =>
             {
                 bool turned = Sprite(wagon, "_lever") == "_leverDownSprite", win = Find(wagon, "_gold").gameObject.activeSelf;
@@ -203,11 +204,12 @@ public class BonusGamesTests
         {
             Assert.All(numbers, number => Assert.Equal(Color.white, number.color));
             Assert.Equal("_winSprite", Sprite(box, "_box"));
+            Assert.StartsWith("x", Text(box, "_textMesh"));
             Assert.Equal(i + 1, blocks.Count(block => block.color.a == 1f));
         }, started: () =>
         {
             Assert.All(blocks, block => Assert.Equal(0f, block.color.a));
-            var lit = new System.Collections.Generic.HashSet<int>();
+            var lit = new HashSet<int>();
             Engine.RunUntil(() => { lit.UnionWith(Enumerable.Range(0, 5).Where(k => numbers[k].color.Equals(Color.yellow))); return false; }, 1.6f);
             Assert.Equal(5, lit.Count);
         });
@@ -215,18 +217,34 @@ public class BonusGamesTests
         Isolated.NoErrors();
     }
 
+    /// <summary>After an empty or the last bottle: 1 s of its character, then 3 s to the close.</summary>
+    static Action<ThimbleItem, int> Closes(DrinkRiskView view)
+    {
+        bool closing = false;
+        return (bottle, i) =>
+        {
+            if (closing || i < 4 && Sprite(bottle, "_personage") != "_looseSprite") return;
+            closing = true;
+            Engine.Run(1.8f);
+            Assert.Equal(Vector3.zero, view.transform.localPosition);
+            Engine.Run(0.2f);
+            Assert.Equal(1000, view.transform.localPosition.x);
+        };
+    }
+
     [Fact]
     public void Drink_bottles_show_their_character_then_close_3_s_after_an_empty_or_the_last_bottle_which_shows_all_that_is_left()
     {
         if (Isolated.Redirect()) return;
         Enter(Scenes.LuckyDrink);
-        // 20 is reached within the first bottles: the next one is empty and the game closes 3 s later.
-        var view = Play<DrinkRiskView>(20, 2.1f);
+        var view = Object.FindObjectOfType<DrinkRiskView>();
+        // 20 is reached within the first bottles: the next one is empty, and the game closes.
+        Play<DrinkRiskView>(20, 2.1f, Closes(view));
         var opened = view.GetComponentsInChildren<DrinkBoxItem>().Where(bottle => Sprite(bottle, "_personage") == "_looseSprite");
         Assert.Single(opened);
         Assert.Equal("20", Text(view, "_textWin"));
         // 60 is more than five bottles draw: the last shows the rest, and the pay is what was shown.
-        Play<DrinkRiskView>(60, 2.1f);
+        Play<DrinkRiskView>(60, 2.1f, Closes(view));
         Assert.Equal(60, Shown(view));
         Assert.Equal("60", Text(view, "_textWin"));
         Isolated.NoErrors();
