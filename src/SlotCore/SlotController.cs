@@ -439,13 +439,15 @@ namespace SlotCore
 		}
 
 		/// <summary>
-		/// The video added 10 % to the big win (already paid by the window); shows the new total.
+		/// The video added 10 % to the big win (already paid by the window); shows the new total,
+		/// which is the win a gamble then stakes.
 		/// </summary>
 		void OnExtraBigWinReward(object data)
 		{
 			int[] amounts = (int[])data;
 			if (_typeGame == TypeGame.FREESPIN)
 				_freeSpinsWin += amounts[0];
+			_lastWin = amounts[1];
 			ShowWin(amounts[1]);
 		}
 
