@@ -164,12 +164,14 @@ public class ClimberRiskView : SlotCore.ThimblesBaseRiskView
         });
     }
 
-    public void ActivateTouches()
+    /// <summary>
+    /// Only the zone the climber stands in takes touches; past the top none does.
+    /// </summary>
+    public void ActivateTouches(int currentZone)
     {
-        this._thimbleItemsList.ForEach(item =>
-        {
-            ((ClimberZoneItem)item).SetState(true);
-        });
+        DeactivateTouches();
+        if (currentZone < this._thimbleItemsList.Count)
+            ((ClimberZoneItem)this._thimbleItemsList[currentZone]).SetState(true);
     }
 
     public override void OnDestroy()

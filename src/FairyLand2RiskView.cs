@@ -28,6 +28,11 @@ public class FairyLand2RiskView : ThimblesBaseRiskView
         _leaves.ForEach(leaf => leaf.AddClickHandler(handler));
     }
 
+    public override void RemoveItemsClickHandler(Action<ThimbleItem> handler)
+    {
+        _leaves.ForEach(leaf => leaf.RemoveClickHandler(handler));
+    }
+
     public void ShowCanvas()
     {
         _canvas.enabled = true;

@@ -79,6 +79,10 @@ public class RiskChukchaController : RiskThimblesBaseController
             _prizeRecieved[rand] = prize;
         }
         LogList(_prizeRecieved, "Calculate prize");
+        // The holes go on and pay as they show: the plan is the split, and round 2 comes from the picks.
+        for (int i = 0; i < _gameChances.Count; i++)
+            _gameChances[i] = new ChanceItem<int>(0, i < _prizeRecieved.Count ? _prizeRecieved[i] : 0);
+        _secondRoundWinValue = 0;
     }
 
     protected override void ClickThimble(ThimbleItem item)
@@ -97,8 +101,8 @@ public class RiskChukchaController : RiskThimblesBaseController
     {
         if (!ItemsTouchesEnabled) return;
         
-        // The second round pays what the first round left of WinValue.
-        _secondRoundWinValue = WinValue - _currentMulti;
+        // The second round pays what the first round left of WinValue (nothing when the split overshot it).
+        _secondRoundWinValue = Mathf.Max(0, WinValue - _currentMulti);
 
         ItemsTouchesEnabled = false;
         base.ClickSecondRoundThimble(item);
@@ -150,7 +154,8 @@ public class RiskChukchaController : RiskThimblesBaseController
 
     protected override void OnLastItemCompleteAnimation()
     {
-        _riskView.SetWinPrize(_currentCoin * _currentMulti, base.OnLastItemCompleteAnimation);
+        // After an empty hole the delayed close ends the game; only a full round goes on to round 2.
+        _riskView.SetWinPrize(_currentCoin * _currentMulti, _superGame ? base.OnLastItemCompleteAnimation : (System.Action)null);
     }
 
     protected void ShowWinOrLoose(ThimbleItem item, int tempMulty, int prizeIndex)

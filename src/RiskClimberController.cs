@@ -37,7 +37,7 @@ public class RiskClimberController : RiskThimblesBaseController
         _riskView.ShowPersonage(_currentZone);
         _riskView.WinZone.Reset();
         _riskView.BlinkArrows(_currentZone);
-        _riskView.ActivateTouches();
+        _riskView.ActivateTouches(_currentZone);
     }
 
     protected override void ClickThimble(ThimbleItem item)
@@ -90,9 +90,9 @@ public class RiskClimberController : RiskThimblesBaseController
 
         _riskView.FitPositionToZone(_currentZone, 0.5f);
         _riskView.ShowPersonage(_currentZone);
-        _riskView.SetZonePrize(item.Index, _lastMulti * _currentCoin);
+        _riskView.SetZonePrize(_currentZone - 1, _lastMulti * _currentCoin);
         _riskView.BlinkArrows(_currentZone);
-        _riskView.ActivateTouches();
+        _riskView.ActivateTouches(_currentZone);
 
         // The final zone triggers the win reward, which then closes the game.
         if (_currentZone == ZONES_AMOUNT)

@@ -121,7 +121,7 @@ public class RiskFruitCocktailController : RiskBaseController
 
         // Once the accumulated win goes over WinValue, the roulette is forced to BlackScreen,
         // which costs an attempt.
-        if (_currentWin * _currentCoin > WinValue) {
+        if (_currentWin > WinValue * _currentCoin) {
             _rouletPrize = (int)CocktailId.BlackScreen;
         }
         else

@@ -198,17 +198,17 @@ public static class Player
         { RiskGame.MONKEY, parent => View<MonkeyRiskView>(parent, null) },
         { RiskGame.KEKS, parent => View<KeksRiskView>(parent, null) },
         { RiskGame.GNOME, parent => View<GnomeRiskVeiw>(parent, null) },
-        { RiskGame.FRUIT, parent => View<FruitCocktailRiskView>(parent, null) },
-        { RiskGame.FRUIT2, parent => View<FruitCocktailRiskView>(parent, null) },
+        { RiskGame.FRUIT, FruitRiskContent },
+        { RiskGame.FRUIT2, FruitRiskContent },
         { RiskGame.HAUNTER, parent => View<HaunterRiskView>(parent, null) },
         { RiskGame.GARAGE, parent => View<GarageRiskView>(parent, null) },
         { RiskGame.DRINK, parent => View<DrinkRiskView>(parent, null) },
-        { RiskGame.ISLAND, parent => View<IslandRiskView>(parent, null) },
-        { RiskGame.SWEET, parent => View<SweetLifeRiskView>(parent, null) },
-        { RiskGame.CHUKCHA, parent => View<ChukchaRiskView>(parent, null) },
-        { RiskGame.ClIMBER, parent => View<ClimberRiskView>(parent, null) },
-        { RiskGame.PIRATE, parent => View<PirateBarrelsRiskView>(parent, null) },
-        { RiskGame.FAIRYLAND, parent => View<FairyLand2RiskView>(parent, null) },
+        { RiskGame.ISLAND, IslandRiskContent },
+        { RiskGame.SWEET, SweetRiskContent },
+        { RiskGame.CHUKCHA, ChukchaRiskContent },
+        { RiskGame.ClIMBER, ClimberRiskContent },
+        { RiskGame.PIRATE, PirateRiskContent },
+        { RiskGame.FAIRYLAND, FairyLandRiskContent },
     };
 
     /// <summary>
@@ -435,6 +435,182 @@ public static class Player
         Start(scene);
         Engine.Run(seconds);
         Engine.Quit();
+    }
+
+    /// <summary>A view's two round objects (round 2 hidden until its super game) as its prefab holds them.</summary>
+    static List<GameObject> TwoRounds(Component view)
+    {
+        var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
+        Set(view, "_roundList", rounds);
+        return rounds;
+    }
+
+    static List<TMPro.TextMeshPro> TextRow(Component parent, string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Child<TMPro.TextMeshPro>(parent, name + i)).ToList();
+    }
+
+    /// <summary>
+    /// Fruit Cocktail's bonus game: a slot of three reels over the seven fruits (ids as CocktailId),
+    /// a roulette ring of the fruits and the black screen, and a win text beside each reel.
+    /// </summary>
+    static void FruitRiskContent(Transform parent)
+    {
+        View<FruitCocktailRiskView>(parent, view =>
+        {
+            var fruits = new List<int> { 1, 2, 3, 4, 5, 6, 8 };
+            var slot = (FruitCocktailSlot)Get(view, "_slot");
+            Set(slot, "_slotItemsIDs", fruits);
+            Set(slot, "_lines", Enumerable.Range(0, 3).Select(i => Child<FruitCocktailSlotLine>(slot, "line" + i)).ToList());
+            var ring = fruits.Append((int)CocktailId.BlackScreen).ToList();
+            Set(view, "_rouletteIds", ring);
+            Set(view, "_rouletteCells", ring.Select(id => Child<SpriteRenderer>(view, "cell" + id)).ToList());
+            Set(view, "_slotWinTexts", TextRow(view, "lineWin", 3));
+        });
+    }
+
+    /// <summary>
+    /// Chukcha's fishing: the chukcha, five ice holes (a fish per prize of the table, a boot for
+    /// nothing), the prize table 2/5/10/15 with its lights, two totem eyes in round 2, and the win
+    /// text that counts up.
+    /// </summary>
+    static void ChukchaRiskContent(Transform parent)
+    {
+        View<ChukchaRiskView>(parent, view =>
+        {
+            view.gamePersonage = Child<SweetLifePersonage>(view, "chukcha");
+            var rounds = TwoRounds(view);
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 5).Select(i =>
+            {
+                var hole = Child<ChukchaHoleItem>(rounds[0], "hole" + i);
+                Set(hole, "_prizeSprites", Sprites("fish", 4));
+                return (ThimbleItem)hole;
+            }).ToList());
+            Set(view, "_secondRoundItemsList", Enumerable.Range(0, 2).Select(i => Child<SecondRoundRiskItem>(rounds[1], "eye" + i)).ToList());
+            Set(view, "_prizeTexts", TextRow(view, "prize", 4));
+            Set(view, "_prizeHighlights", Enumerable.Range(0, 4).Select(i => Child<SpriteRenderer>(view, "prizeLight" + i)).ToList());
+            ((Component)Get(view, "_textWin")).gameObject.AddComponent<FluentText>();
+        });
+    }
+
+    /// <summary>
+    /// Rock Climber: five zones up the rock, each with five ropes (a climber, a cave and an arrow
+    /// on each; the climb of a win is one zone high), a prize text per zone, and the top with a
+    /// rising climber per rope.
+    /// </summary>
+    static void ClimberRiskContent(Transform parent)
+    {
+        View<ClimberRiskView>(parent, view =>
+        {
+            Set(view, "_zoneHeight", 2f);
+            Set(view, "_txtZonePrizes", TextRow(view, "zonePrize", 5));
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 5).Select(z =>
+            {
+                var zone = Child<ClimberZoneItem>(view, "zone" + z);
+                Set(zone, "_ropeItems", Enumerable.Range(0, 5).Select(r =>
+                {
+                    var rope = Child<ClimberRopeItem>(zone, "rope" + r);
+                    ((Transform)Get(rope, "_personageWinPosition")).localPosition = new Vector3(0, 2, 0);
+                    ((Transform)Get(rope, "_personageLoosePosition")).localPosition = new Vector3(0, 1, 0);
+                    return rope;
+                }).ToList());
+                return (ThimbleItem)zone;
+            }).ToList());
+            var top = (ClimberWinZone)Get(view, "_winZone");
+            Set(top, "_risePersonages", Enumerable.Range(0, 5).Select(i => Child<Fade>(top, "rise" + i)).ToList());
+        });
+    }
+
+    /// <summary>
+    /// Pirate's barrels: a ring of twelve barrels (a jewel per prize 1/3/10/20), the player's and
+    /// the other die, and the prize table with the count of each prize.
+    /// </summary>
+    static void PirateRiskContent(Transform parent)
+    {
+        View<PirateBarrelsRiskView>(parent, view =>
+        {
+            Set(view, "_barrels", Enumerable.Range(0, 12).Select(i =>
+            {
+                var barrel = Child<PirateBarrel>(view, "barrel" + i);
+                Set(barrel, "_prizeItemSprites", Sprites("jewel", 4).ToList());
+                return barrel;
+            }).ToList());
+            Set(view, "_prizeValues", TextRow(view, "prizeValue", 4));
+            Set(view, "_prizeCurrentMulties", TextRow(view, "prizeCount", 4));
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 2).Select(i =>
+            {
+                var bone = Child<PirateBoneItem>(view, "bone" + i);
+                Set(bone, "_blurSprites", Sprites("blur", 3).ToList());
+                Set(bone, "_boneSprites", Sprites("bone", 6).ToList());
+                return (ThimbleItem)bone;
+            }).ToList());
+        });
+    }
+
+    /// <summary>
+    /// Fairy Land: the start and four zones of three leaves each, a prize item per zone and the
+    /// last one for round 2, and three pairs of eyes in the dark of round 2.
+    /// </summary>
+    static void FairyLandRiskContent(Transform parent)
+    {
+        View<FairyLand2RiskView>(parent, view =>
+        {
+            var rounds = TwoRounds(view);
+            Set(view, "_leaves", Enumerable.Range(0, 15).Select(i =>
+            {
+                var leaf = Child<FairyLandLeaf>(rounds[0], "leaf" + i);
+                leaf.Index = i % 3;
+                leaf.gameObject.AddComponent<SpriteRenderer>();
+                leaf.transform.localPosition = new Vector3(i % 3 - 1, i / 3, 0);
+                return leaf;
+            }).ToList());
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 5).Select(i => Child<ThimbleItem>(rounds[0], "zonePrize" + i)).ToList());
+            Set(view, "_secondRoundItemsList", Enumerable.Range(0, 3).Select(i =>
+            {
+                var eyes = Child<FairyLandEyesItem>(rounds[1], "eyes" + i);
+                eyes.Index = i;
+                return (SecondRoundRiskItem)eyes;
+            }).ToList());
+        });
+    }
+
+    /// <summary>
+    /// Sweet Life: the bear waiting in the middle, five hives (a lid that fades, the bear's face, a
+    /// bee enemy on a loss) and three honey barrels in round 2.
+    /// </summary>
+    static void SweetRiskContent(Transform parent)
+    {
+        View<SweetLifeRiskView>(parent, view =>
+        {
+            view.gamePersonage = (SweetLifePersonage)Get(view, "_personage");
+            var rounds = TwoRounds(view);
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 5).Select(i => (ThimbleItem)Child<SweetLifeHiveItem>(rounds[0], "hive" + i)).ToList());
+            Set(view, "_secondRoundItemsList", Enumerable.Range(0, 3).Select(i => (SecondRoundRiskItem)Child<SweetLifeBarrelItem>(rounds[1], "barrel" + i)).ToList());
+        });
+    }
+
+    /// <summary>
+    /// Island: five markers (the treasure or the pirate shown 1.5 s), a prize display per marker,
+    /// the island growing from half size, and in round 2 the pirate and three hams.
+    /// </summary>
+    static void IslandRiskContent(Transform parent)
+    {
+        View<IslandRiskView>(parent, view =>
+        {
+            view.gamePersonage = Child<SweetLifePersonage>(view, "pirate");
+            var rounds = TwoRounds(view);
+            Set(view, "_thimbleItemsList", Enumerable.Range(0, 5).Select(i =>
+            {
+                var marker = Child<IslandMarkerItem>(rounds[0], "marker" + i);
+                Set(marker, "_personageShowDuration", 1.5f);
+                return (ThimbleItem)marker;
+            }).ToList());
+            Set(view, "_textDisplays", TextRow(view, "display", 5));
+            Set(view, "_textDisplayMarkers", Enumerable.Range(0, 5).Select(i => Child<SpriteRenderer>(view, "displayMarker" + i)).ToList());
+            Set(view, "_smallestState", new IslandState { position = new Vector2(0, -1), scale = 0.5f });
+            Set(view, "_largestState", new IslandState { position = Vector2.zero, scale = 1f });
+            Set(view, "_secondRoundItemsList", Enumerable.Range(0, 3).Select(i => (SecondRoundRiskItem)Child<IslandHamItem>(rounds[1], "ham" + i)).ToList());
+        });
     }
 }
 

@@ -161,7 +161,7 @@ namespace SlotCore
                 _secondRoundItemsList.ForEach((item) => item.ResetItem());
         }
 
-        public void RemoveItemsClickHandler(System.Action<ThimbleItem> handler)
+        public virtual void RemoveItemsClickHandler(System.Action<ThimbleItem> handler)
         {
             if (NullUtil.IsNotNull(_thimbleItemsList))
                 _thimbleItemsList.ForEach((item) => item.RemoveClickHandler(handler));

@@ -1,0 +1,75 @@
+using System.Linq;
+using System.Threading;
+using SlotCore;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The bonus games FRUIT, ISLAND, SWEET, CHUKCHA, CLIMBER, PIRATE and FAIRYLAND, each started from
+/// its own slot by three bonus scatters, as a player gets there from the lobby.
+/// </summary>
+public class BonusGames2Tests
+{
+    static void Enter(Scenes scene)
+    {
+        Isolated.Boot();
+        LoaderView.I.ShowIntroLoader(scene);
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == scene.ToString() && !LoaderView.I.gameObject.activeSelf; }, 60f),
+            "the slot did not open");
+    }
+
+    static void Pick(Component item) { Engine.Call(item, "OnMouseDown"); }
+
+    static string Text(Component item, string child = "_textMesh") { return item.transform.Find(child).GetComponent<TMP_Text>().text; }
+
+    static int Completed() { return AppMetrica.Instance.Events.Count(e => e.Name == "BonusGameComplete"); }
+
+    /// <summary>
+    /// Spins three bonus scatters (reels of 3 and 4 around them pay nothing) as the pattern's next
+    /// spin, planned to pay `planned` bets; the bonus game opens. Returns the coins before the spin.
+    /// </summary>
+    static int Scatters(int planned)
+    {
+        var cast = MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex];
+        cast.field = Enumerable.Range(0, 15).Select(i => i % 3 == 0 && i < 9 ? 8 : i / 3 % 2 + 3).ToArray();
+        cast.coinsWin = planned;
+        int coins = GameCore.Instance.User.Coins;
+        Engine.Call(Object.FindObjectOfType<BotView>().buttonSpin, "OnMouseUp");
+        Engine.Run(1.5f);
+        return coins;
+    }
+
+    /// <summary>
+    /// Waits for the bonus game to end and checks that the coins changed by the spin's stake and
+    /// exactly what the game paid, which it returns.
+    /// </summary>
+    static int Paid(int coins, int games, int bet = 1)
+    {
+        Assert.True(Engine.RunUntil(() => Completed() > games, 120f), "the bonus game did not end");
+        var complete = AppMetrica.Instance.Events.Last(e => e.Name == "BonusGameComplete");
+        int win = System.Convert.ToInt32(complete.Parameters["winCoins"]);
+        Assert.Equal(coins - 9 * bet + win, GameCore.Instance.User.Coins);
+        return win;
+    }
+
+    [Fact]
+    public void Fruit_plays_rounds_without_input_until_the_win_passes_the_plan_then_pays_the_total()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.FruitCocktail);
+        Engine.Call(Object.FindObjectOfType<BotView>().buttonBet, "OnMouseUp");
+        int games = Completed(), coins = Scatters(20);
+        var view = Object.FindObjectOfType<FruitCocktailRiskView>();
+        Assert.Equal(Vector3.zero, view.transform.localPosition);
+        Assert.Equal("2", Text(view, "_textBet"));
+        Assert.Equal("1", Text(view, "_textAttempts"));
+        // Each round the light stops on the roulette's fruit; a fruit on a reel pays its multiplier times the bet.
+        int win = Paid(coins, games, 2);
+        Assert.True(win > 20 * 2, "the black screen came before the win passed the plan: " + win);
+        Assert.Equal(win.ToString(), Text(view, "_textWin"));
+        Assert.True(view.transform.Find("_blackScreen").GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(1000, view.transform.localPosition.x);
+        Isolated.NoErrors();
+    }
+}
