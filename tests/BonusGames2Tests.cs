@@ -72,4 +72,46 @@ public class BonusGames2Tests
         Assert.Equal(1000, view.transform.localPosition.x);
         Isolated.NoErrors();
     }
+
+    /// <summary>
+    /// Picks the holes in turn until one is empty or all are picked, then an eye of round 2;
+    /// returns the bets shown.
+    /// </summary>
+    static int Fish(ChukchaRiskView view)
+    {
+        int shown = 0;
+        foreach (var hole in view.GetComponentsInChildren<ChukchaHoleItem>())
+        {
+            Pick(hole);
+            Engine.Run(1.2f);
+            if (!hole.transform.Find("_textMesh").gameObject.activeSelf) return shown;
+            Assert.Contains(Text(hole), new[] { "x2", "x5", "x10", "x15" });
+            shown += int.Parse(Text(hole).Substring(1));
+        }
+        var round2 = view.transform.Find("round2").gameObject;
+        Assert.True(Engine.RunUntil(() => round2.activeSelf, 30f), "round 2 did not open");
+        var eye = round2.GetComponentsInChildren<SecondRoundRiskItem>()[0];
+        Pick(eye);
+        var text = eye.transform.Find("_textMesh").GetComponent<TMP_Text>();
+        return shown + (text.enabled ? int.Parse(text.text) : 0);
+    }
+
+    [Fact]
+    public void Chukcha_holes_pay_what_they_show_an_empty_hole_ends_it_and_round_two_pays_the_rest()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.Chukcha);
+        var view = Object.FindObjectOfType<ChukchaRiskView>();
+        // 51 splits into 15 15 15 5 2 (one over): five full holes and nothing left for round 2;
+        // 60 leaves round 2 the rest; 5 splits into 2 2 2 (one over), and the fourth hole is empty.
+        foreach (var (planned, paid) in new[] { (51, 52), (60, 60), (5, 6) })
+        {
+            int games = Completed(), coins = Scatters(planned);
+            Assert.Equal(paid, Fish(view));
+            Assert.Equal(paid, Paid(coins, games));
+            Engine.Run(3f);
+            Assert.Equal(games + 1, Completed());
+        }
+        Isolated.NoErrors();
+    }
 }
