@@ -114,4 +114,36 @@ public class BonusGames2Tests
         }
         Isolated.NoErrors();
     }
+
+    [Fact]
+    public void Climber_climbs_one_rope_of_the_current_zone_at_a_time_to_the_top_prize_or_falls_on_a_zero()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.RockClimber);
+        var view = Object.FindObjectOfType<ClimberRiskView>();
+        ClimberRopeItem Rope(int zone, int rope) => view.transform.Find("zone" + zone + "/rope" + rope).GetComponent<ClimberRopeItem>();
+        // 60 bets: five zones of 5..10 each and the rest at the top; 12 bets: a zero by the third zone.
+        foreach (var planned in new[] { 60, 12 })
+        {
+            int games = Completed(), coins = Scatters(planned), shown = 0, zone = 0;
+            for (; zone < 5; zone++)
+            {
+                Pick(Rope((zone + 1) % 5, 0)); // not this zone's rope: not taken
+                Pick(Rope(zone, 4 - zone)); // each rope once: 4, 3, 2 ...
+                Assert.True(Rope(zone, 4 - zone).transform.Find("_personage").gameObject.activeSelf);
+                var prize = view.transform.Find("zonePrize" + zone);
+                if (!Engine.RunUntil(() => prize.gameObject.activeSelf, 10f)) break; // the fall
+                shown += int.Parse(prize.GetComponent<TMP_Text>().text);
+            }
+            if (zone == 5)
+            {
+                Pick(Rope(4, 1)); // past the top no rope is taken
+                Assert.True(Engine.RunUntil(() => Completed() > games, 15f));
+                shown += int.Parse(Text(view, "_winZone/_txtWinrize"));
+            }
+            Assert.Equal(planned, shown);
+            Assert.Equal(planned, Paid(coins, games));
+        }
+        Isolated.NoErrors();
+    }
 }
