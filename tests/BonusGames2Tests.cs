@@ -146,4 +146,25 @@ public class BonusGames2Tests
         }
         Isolated.NoErrors();
     }
+
+    [Fact]
+    public void Pirate_die_rolls_to_full_barrels_until_the_plan_is_reached_then_an_empty_barrel_ends_it()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.Pirate);
+        var view = Object.FindObjectOfType<PirateBarrelsRiskView>();
+        // 34 bets split into 20, 10, 3 and 1, one per full barrel.
+        int games = Completed(), coins = Scatters(34), rolls = 0;
+        while (Completed() == games && rolls++ < 20)
+        {
+            Pick(view.GetComponentsInChildren<PirateBoneItem>()[0]);
+            Engine.Run(6f);
+        }
+        int[] values = { 1, 3, 10, 20 };
+        int won = Enumerable.Range(0, 4).Sum(i => values[i] * int.Parse(Text(view, "prizeCount" + i)));
+        Assert.True(won >= 34 && rolls > 4);
+        Assert.Equal(won, Paid(coins, games));
+        Assert.Equal(won.ToString(), Text(view, "_textWin"));
+        Isolated.NoErrors();
+    }
 }
