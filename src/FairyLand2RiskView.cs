@@ -44,11 +44,12 @@ public class FairyLand2RiskView : ThimblesBaseRiskView
     }
 
     /// <summary>
-    /// Every leaf afloat again, and the flashlight and the promo off.
+    /// Every leaf afloat again, the zones' prizes hidden, and the flashlight and the promo off.
     /// </summary>
     public void InitLeafPositions()
     {
         _leaves.ForEach(leaf => leaf.GetComponent<SpriteRenderer>().sprite = _leafSprite);
+        _thimbleItemsList.ForEach(item => item.gameObject.GetComponentInChildren<TMPro.TextMeshPro>(true).gameObject.SetActive(false));
         _flashLight.enabled = false;
         _promo.SetActive(false);
     }

@@ -167,4 +167,40 @@ public class BonusGames2Tests
         Assert.Equal(won.ToString(), Text(view, "_textWin"));
         Isolated.NoErrors();
     }
+
+    [Fact]
+    public void FairyLand_leaf_jumps_zone_by_zone_to_the_eyes_of_round_two_and_a_second_game_plays_alike()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.FairyLand2);
+        var view = Object.FindObjectOfType<FairyLand2RiskView>();
+        FairyLandLeaf Leaf(int zone, int leaf) => view.transform.Find("round1/leaf" + (zone * 3 + leaf)).GetComponent<FairyLandLeaf>();
+        // 60 bets: four zones of 5..10, and round 2 pays the rest with the last prize; 12 bets: a zero by the fourth zone.
+        foreach (var planned in new[] { 60, 12 })
+        {
+            int games = Completed(), coins = Scatters(planned), shown = 0, zone = 1;
+            for (; zone <= 4; zone++)
+            {
+                Pick(Leaf(zone % 4 + 1, 0)); // not the next zone: no jump
+                Pick(Leaf(zone, 1));
+                Engine.Run(1f);
+                var prize = view.transform.Find("round1/zonePrize" + (zone - 1) + "/_textMesh");
+                if (!prize.gameObject.activeSelf) break;
+                shown += int.Parse(prize.GetComponent<TMP_Text>().text.Substring(1));
+            }
+            if (zone > 4)
+            {
+                var round2 = view.transform.Find("round2").gameObject;
+                Assert.True(Engine.RunUntil(() => round2.activeSelf, 5f), "round 2 did not open");
+                var eyes = round2.GetComponentsInChildren<FairyLandEyesItem>()[1];
+                Pick(eyes);
+                shown += int.Parse(Text(eyes));
+            }
+            else
+                Assert.Equal("_leafLooseSprite", Leaf(zone, 1).GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(planned, shown);
+            Assert.Equal(planned, Paid(coins, games));
+        }
+        Isolated.NoErrors();
+    }
 }
