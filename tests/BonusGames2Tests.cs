@@ -203,4 +203,67 @@ public class BonusGames2Tests
         }
         Isolated.NoErrors();
     }
+
+    [Fact]
+    public void Sweet_hives_show_the_bears_win_or_the_enemy_and_round_two_barrels_pay_the_rest()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.SweetLife2);
+        var view = Object.FindObjectOfType<SweetLifeRiskView>();
+        // 60 bets: five hives of 5..10 and round 2 pays the rest; 12 bets: an empty hive by the third.
+        foreach (var planned in new[] { 60, 12 })
+        {
+            int games = Completed(), coins = Scatters(planned), shown = 0;
+            bool lost = false;
+            foreach (var hive in view.GetComponentsInChildren<SweetLifeHiveItem>())
+            {
+                Pick(hive);
+                lost = hive.transform.Find("_personage/_face").GetComponent<SpriteRenderer>().sprite.name == "_looseRoundSprite";
+                Assert.Equal(lost, hive.transform.Find("_enemyItem").gameObject.activeSelf);
+                if (lost) break;
+                shown += int.Parse(Text(hive).Substring(1));
+                Engine.Run(1.2f);
+            }
+            if (!lost)
+            {
+                var round2 = view.transform.Find("round2").gameObject;
+                Assert.True(Engine.RunUntil(() => round2.activeSelf, 30f), "round 2 did not open");
+                var barrel = round2.GetComponentsInChildren<SweetLifeBarrelItem>()[2];
+                Pick(barrel);
+                shown += int.Parse(Text(barrel));
+            }
+            Assert.Equal(planned, shown);
+            Assert.Equal(planned, Paid(coins, games));
+        }
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void Island_markers_grow_the_island_drain_the_prizes_into_the_total_and_round_two_pays_the_rest()
+    {
+        if (Isolated.Redirect()) return;
+        Enter(Scenes.Island);
+        var view = Object.FindObjectOfType<IslandRiskView>();
+        var island = view.transform.Find("_island");
+        int games = Completed(), coins = Scatters(60), shown = 0;
+        for (int i = 0; i < 5; i++)
+        {
+            var marker = view.transform.Find("round1/marker" + i).GetComponent<IslandMarkerItem>();
+            Pick(marker);
+            Assert.Equal("_winSprite", marker.transform.Find("_personage").GetComponent<SpriteRenderer>().sprite.name);
+            shown += int.Parse(Text(view, "display" + i));
+            float size = island.localScale.x;
+            Engine.Run(1.6f);
+            Assert.True(island.localScale.x > size);
+        }
+        Assert.True(Engine.RunUntil(() => Text(view, "display0") == "PAID", 5f));
+        var round2 = view.transform.Find("round2").gameObject;
+        Assert.True(Engine.RunUntil(() => round2.activeSelf, 30f), "round 2 did not open");
+        Assert.Equal(shown.ToString(), Text(view, "_textWin"));
+        var ham = round2.GetComponentsInChildren<IslandHamItem>()[0];
+        Pick(ham);
+        Assert.Equal(60, shown + int.Parse(Text(ham)));
+        Assert.Equal(60, Paid(coins, games));
+        Isolated.NoErrors();
+    }
 }
