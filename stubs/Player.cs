@@ -460,7 +460,7 @@ public static class Player
         {
             var fruits = new List<int> { 1, 2, 3, 4, 5, 6, 8 };
             var slot = (FruitCocktailSlot)Get(view, "_slot");
-            Set(slot, "_slotItemsIDs", fruits);
+            Set(slot, "_slotItemsIDs", fruits.Append(fruits[0]).ToList()); // the strip ends on its first fruit again, where it wraps
             Set(slot, "_lines", Enumerable.Range(0, 3).Select(i => Child<FruitCocktailSlotLine>(slot, "line" + i)).ToList());
             var ring = fruits.Append((int)CocktailId.BlackScreen).ToList();
             Set(view, "_rouletteIds", ring);
