@@ -465,11 +465,11 @@ public class MathLogicController
         {
             var slotCase = data[i];
             var winValue = slotCase.coinsWin;
-            // Wins of 50 and above never count as ordinary wins; only those up to 200 are big-win
-            // candidates.
+            // Wins of 50 and above never count as ordinary wins; only those up to 200 that start no
+            // bonus game are big-win candidates.
             if (50 <= winValue)
             {
-                if (winValue <= 200)
+                if (winValue <= 200 && ScatterType.BonusGame != slotCase.scatterData.scatterType)
                 {
                     bigWinSpins.Add(i);
                 }

@@ -82,6 +82,8 @@ public class RiskTests
     {
         if (Isolated.Redirect()) return;
         Enter(Scenes.AztecTreasure);
+        // The draws below are seeded: first the math worker ends its compute of the next pattern.
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return MathLogicController._nextPatternGeneratedSpins.Count == 5; }, 60f));
         var bot = Object.FindObjectOfType<BotView>();
         var user = GameCore.Instance.User;
         Assert.False(Offered(bot));
