@@ -359,12 +359,6 @@ public static class Player
         go.transform.localPosition = new Vector3(1000, 1000, 1000);
         var view = go.AddComponent<T>();
         content?.Invoke(view);
-        foreach (var c in go.GetComponentsInChildren<Component>(true))
-            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetValue(c) == null
-                        && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
         go.SetActive(true);
         return view;
     }
