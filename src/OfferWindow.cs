@@ -9,7 +9,7 @@ public class OfferWindow : BaseWindow
     public Action<Product> purchaseSuccessListener;
     public Action<Product, PurchaseFailureReason> purchaseFailListener;
 
-    public List<BankItem> bankItems = new List<BankItem>();
+    public List<BankItem> bankItems;
     public Button buttonClose;
     public Text textLeftTime;
     public GameObject items;

@@ -253,8 +253,7 @@ public static class Player
             var man = Child<SafeMan>(view, "safeMan");
             Set(man, "stateMan", Sprites("safeMan", 2));
             view.gamePersonage = man;
-            var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
-            Set(view, "_roundList", rounds);
+            var rounds = TwoRounds(view);
             var safes = Enumerable.Range(0, 5).Select(i => (ThimbleItem)Child<SafeRiskItem>(rounds[0], "safe" + i)).ToList();
             safes.ForEach(safe => Set(Get(safe, "safeMan"), "stateMan", Sprites("safeMan", 2)));
             Set(view, "_thimbleItemsList", safes);
@@ -335,12 +334,19 @@ public static class Player
         });
     }
 
+    /// <summary>A view's two round objects (round 2 hidden until its super game) as its prefab holds them.</summary>
+    static List<GameObject> TwoRounds(Component view)
+    {
+        var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
+        Set(view, "_roundList", rounds);
+        return rounds;
+    }
+
     /// <summary>A thimble game's two rounds: five items in round 1, two in round 2.</summary>
     static void ThimbleRounds<TItem, TSecond>(ThimblesBaseRiskView view, string item, string second, Action<TItem> content = null)
         where TItem : ThimbleItem where TSecond : SecondRoundRiskItem
     {
-        var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
-        Set(view, "_roundList", rounds);
+        var rounds = TwoRounds(view);
         var items = Enumerable.Range(0, 5).Select(i => Child<TItem>(rounds[0], item + i)).ToList();
         if (content != null) items.ForEach(content);
         Set(view, "_thimbleItemsList", items.Cast<ThimbleItem>().ToList());
@@ -512,14 +518,6 @@ public static class Player
         Start(scene);
         Engine.Run(seconds);
         Engine.Quit();
-    }
-
-    /// <summary>A view's two round objects (round 2 hidden until its super game) as its prefab holds them.</summary>
-    static List<GameObject> TwoRounds(Component view)
-    {
-        var rounds = new List<GameObject> { Child<Transform>(view, "round1").gameObject, Child<Transform>(view, "round2").gameObject };
-        Set(view, "_roundList", rounds);
-        return rounds;
     }
 
     static List<TMPro.TextMeshPro> TextRow(Component parent, string name, int count)

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using SlotCore;
 using TMPro;
 using UnityEngine;
@@ -11,14 +10,6 @@ using Xunit;
 /// </summary>
 public class BonusGames2Tests
 {
-    static void Enter(Scenes scene)
-    {
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(scene);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == scene.ToString() && !LoaderView.I.gameObject.activeSelf; }, 60f),
-            "the slot did not open");
-    }
-
     static void Pick(Component item) { Engine.Call(item, "OnMouseDown"); }
 
     static string Text(Component item, string child = "_textMesh") { return item.transform.Find(child).GetComponent<TMP_Text>().text; }
@@ -31,11 +22,8 @@ public class BonusGames2Tests
     /// </summary>
     static int Scatters(int planned)
     {
-        var cast = MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex];
-        cast.field = Enumerable.Range(0, 15).Select(i => i % 3 == 0 && i < 9 ? 8 : i / 3 % 2 + 3).ToArray();
-        cast.coinsWin = planned;
         int coins = GameCore.Instance.User.Coins;
-        Engine.Call(Object.FindObjectOfType<BotView>().buttonSpin, "OnMouseUp");
+        Isolated.Spin(Isolated.Field(3), planned);
         Engine.Run(1.5f);
         return coins;
     }
@@ -57,7 +45,7 @@ public class BonusGames2Tests
     public void Fruit_plays_rounds_without_input_until_the_win_passes_the_plan_then_pays_the_total()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.FruitCocktail);
+        Isolated.EnterSlot(Scenes.FruitCocktail);
         Engine.Call(Object.FindObjectOfType<BotView>().buttonBet, "OnMouseUp");
         int games = Completed(), coins = Scatters(20);
         var view = Object.FindObjectOfType<FruitCocktailRiskView>();
@@ -100,7 +88,7 @@ public class BonusGames2Tests
     public void Chukcha_holes_pay_what_they_show_an_empty_hole_ends_it_and_round_two_pays_the_rest()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Chukcha);
+        Isolated.EnterSlot(Scenes.Chukcha);
         var view = Object.FindObjectOfType<ChukchaRiskView>();
         // 51 splits into 15 15 15 5 2 (one over): five full holes and nothing left for round 2;
         // 60 leaves round 2 the rest; 5 splits into 2 2 2 (one over), and the fourth hole is empty.
@@ -119,7 +107,7 @@ public class BonusGames2Tests
     public void Climber_climbs_one_rope_of_the_current_zone_at_a_time_to_the_top_prize_or_falls_on_a_zero()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.RockClimber);
+        Isolated.EnterSlot(Scenes.RockClimber);
         var view = Object.FindObjectOfType<ClimberRiskView>();
         ClimberRopeItem Rope(int zone, int rope) => view.transform.Find("zone" + zone + "/rope" + rope).GetComponent<ClimberRopeItem>();
         // 60 bets: five zones of 5..10 each and the rest at the top; 12 bets: a zero by the third zone.
@@ -151,7 +139,7 @@ public class BonusGames2Tests
     public void Pirate_die_rolls_to_full_barrels_until_the_plan_is_reached_then_an_empty_barrel_ends_it()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Pirate);
+        Isolated.EnterSlot(Scenes.Pirate);
         var view = Object.FindObjectOfType<PirateBarrelsRiskView>();
         // 34 bets split into 20, 10, 3 and 1, one per full barrel.
         int games = Completed(), coins = Scatters(34), rolls = 0;
@@ -172,7 +160,7 @@ public class BonusGames2Tests
     public void FairyLand_leaf_jumps_zone_by_zone_to_the_eyes_of_round_two_and_a_second_game_plays_alike()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.FairyLand2);
+        Isolated.EnterSlot(Scenes.FairyLand2);
         var view = Object.FindObjectOfType<FairyLand2RiskView>();
         FairyLandLeaf Leaf(int zone, int leaf) => view.transform.Find("round1/leaf" + (zone * 3 + leaf)).GetComponent<FairyLandLeaf>();
         // 60 bets: four zones of 5..10, and round 2 pays the rest with the last prize; 12 bets: a zero by the fourth zone.
@@ -208,7 +196,7 @@ public class BonusGames2Tests
     public void Sweet_hives_show_the_bears_win_or_the_enemy_and_round_two_barrels_pay_the_rest()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.SweetLife2);
+        Isolated.EnterSlot(Scenes.SweetLife2);
         var view = Object.FindObjectOfType<SweetLifeRiskView>();
         // 60 bets: five hives of 5..10 and round 2 pays the rest; 12 bets: an empty hive by the third.
         foreach (var planned in new[] { 60, 12 })
@@ -242,7 +230,7 @@ public class BonusGames2Tests
     public void Island_markers_grow_the_island_drain_the_prizes_into_the_total_and_round_two_pays_the_rest()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Island);
+        Isolated.EnterSlot(Scenes.Island);
         var view = Object.FindObjectOfType<IslandRiskView>();
         var island = view.transform.Find("_island");
         int games = Completed(), coins = Scatters(60), shown = 0;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using SlotCore;
 using TMPro;
 using UnityEngine;
@@ -11,14 +10,6 @@ using Object = UnityEngine.Object;
 /// <summary>The pick bonus games, each started from its slot by three bonus scatters.</summary>
 public class BonusGamesTests
 {
-    static void Enter(Scenes scene)
-    {
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(scene);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == scene.ToString() && !LoaderView.I.gameObject.activeSelf; }, 60f),
-            "the slot did not open");
-    }
-
     static void Pick(Component item) { Engine.Call(item, "OnMouseDown"); }
 
     static Transform Find(Component parent, string path) { return parent.transform.Find(path); }
@@ -39,10 +30,7 @@ public class BonusGamesTests
     {
         var user = GameCore.Instance.User;
         int coins = user.Coins;
-        var cast = MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex];
-        cast.field = Enumerable.Range(0, 15).Select(i => i % 3 == 0 && i < 9 ? 8 : i / 3 % 2 + 3).ToArray();
-        cast.coinsWin = planned;
-        Engine.Call(Object.FindObjectOfType<BotView>().buttonSpin, "OnMouseUp");
+        Isolated.Spin(Isolated.Field(3), planned);
         var view = Object.FindObjectOfType<T>();
         Assert.True(Engine.RunUntil(() => view.transform.localPosition == Vector3.zero, 10f), "the bonus game did not start");
         Assert.Equal("0", Text(view, "_textWin"));
@@ -102,7 +90,7 @@ public class BonusGamesTests
     public void Monkey_ropes_drop_a_prize_or_a_loss_play_on_from_the_fall_with_a_second_chance_then_round_2()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.CrazyMonkey);
+        Isolated.EnterSlot(Scenes.CrazyMonkey);
         // 60 is more than the ropes draw: every rope pays, round 2 pays the rest. 20 is reached
         // within the first four: a loss falls, and the second game plays on past it once.
         foreach (int planned in new[] { 60, 20 })
@@ -134,7 +122,7 @@ public class BonusGamesTests
     public void Keks_doors_show_their_wins_and_round_2_brings_its_promo()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Keks);
+        Isolated.EnterSlot(Scenes.Keks);
         var view = Play<KeksRiskView>(60, 1.1f, (door, i) => Assert.Equal("_winSprite", Sprite(door, "_door")),
             (door, picked) => Assert.True(Find(door.transform.parent.parent, "_secondRoundPromo").gameObject.activeSelf));
         Assert.Equal("60", Text(view, "_textWin"));
@@ -145,7 +133,7 @@ public class BonusGamesTests
     public void Gnome_wagons_turn_the_lever_pour_gold_or_drain_with_a_second_chance_and_round_2_chests_hide_their_arrows()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Gnome);
+        Isolated.EnterSlot(Scenes.Gnome);
         foreach (int planned in new[] { 60, 20 })
         {
             var picked = new List<bool?>();
@@ -172,7 +160,7 @@ public class BonusGamesTests
     public void Haunter_caps_keep_a_running_total_count_it_2_s_after_round_1_and_the_arrow_stops_on_the_picked_side()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.LuckyHaunter);
+        Isolated.EnterSlot(Scenes.LuckyHaunter);
         int total = 0;
         var view = Play<HaunterRiskView>(60, 1.1f, (cap, i) =>
         {
@@ -196,7 +184,7 @@ public class BonusGamesTests
     public void Garage_box_numbers_light_in_turn_until_a_pick_and_each_win_lights_a_prize_block()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Garage);
+        Isolated.EnterSlot(Scenes.Garage);
         var view = Object.FindObjectOfType<GarageRiskView>();
         var numbers = view.GetComponentsInChildren<GarageBoxItem>().Select(box => Find(box, "_number").GetComponent<TMP_Text>()).ToList();
         var blocks = view.GetComponentsInChildren<Fade>().Select(block => block.GetComponent<SpriteRenderer>()).ToList();
@@ -236,7 +224,7 @@ public class BonusGamesTests
     public void Drink_bottles_show_their_character_then_close_3_s_after_an_empty_or_the_last_bottle_which_shows_all_that_is_left()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.LuckyDrink);
+        Isolated.EnterSlot(Scenes.LuckyDrink);
         var view = Object.FindObjectOfType<DrinkRiskView>();
         // 20 is reached within the first bottles: the next one is empty, and the game closes.
         Play<DrinkRiskView>(20, 2.1f, Closes(view));

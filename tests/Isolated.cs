@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using UnityEngine;
@@ -69,6 +70,39 @@ public static class Isolated
     {
         Player.Start();
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Globals.CurrentLobby.ToString(), 30f), "the lobby did not load");
+    }
+
+    /// <summary>Boots into the lobby and launches the slot through the intro loader.</summary>
+    public static void EnterSlot(Scenes scene)
+    {
+        Boot();
+        LoaderView.I.ShowIntroLoader(scene);
+        Assert.True(Engine.RunUntil(() => Loaded(scene.ToString()), 60f), "the slot did not open");
+    }
+
+    /// <summary>The scene is in and the loader gone, which waits for the math worker (real time).</summary>
+    public static bool Loaded(string scene)
+    {
+        System.Threading.Thread.Sleep(1);
+        return Engine.ActiveScene == scene && !LoaderView.I.gameObject.activeSelf;
+    }
+
+    /// <summary>Reels of 3 and of 4 in turn, which pay nothing, with the bonus scatter 8 on the top row of the first reels.</summary>
+    public static int[] Field(int bonusScatters = 0)
+    {
+        return Enumerable.Range(0, 15).Select(i => i % 3 == 0 && i / 3 < bonusScatters ? 8 : i / 3 % 2 + 3).ToArray();
+    }
+
+    /// <summary>
+    /// Makes the pattern's next spin show this field, planned to pay `planned` (coins at bet 1 per
+    /// line), and presses Spin.
+    /// </summary>
+    public static void Spin(int[] field, int planned = 0)
+    {
+        var cast = MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex];
+        cast.field = field;
+        cast.coinsWin = planned;
+        Engine.Call(UnityEngine.Object.FindObjectOfType<SlotCore.BotView>().buttonSpin, "OnMouseUp");
     }
 
     /// <summary>No script threw while the game ran.</summary>

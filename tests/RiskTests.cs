@@ -8,14 +8,6 @@ using Xunit;
 /// <summary>The gamble and the bonus game of a slot, entered from the lobby as a player does.</summary>
 public class RiskTests
 {
-    static void Enter(Scenes scene)
-    {
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(scene);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == scene.ToString() && !LoaderView.I.gameObject.activeSelf; }, 60f),
-            "the slot did not open");
-    }
-
     static void Click(SlotButton button) { Engine.Call(button, "OnMouseUp"); }
 
     static void Pick(Component item) { Engine.Call(item, "OnMouseDown"); }
@@ -28,20 +20,16 @@ public class RiskTests
     /// </summary>
     static void Spin(int[] field, int planned = 0)
     {
-        var cast = MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex];
-        cast.field = field;
-        cast.coinsWin = planned;
         var slot = Object.FindObjectOfType<Slot>();
-        Click(Object.FindObjectOfType<BotView>().buttonSpin);
+        Isolated.Spin(field, planned);
         Assert.True(Engine.RunUntil(() => slot.state == SlotState.ready, 5f));
     }
 
     /// <summary>Reels of 3 and of 4 in turn, which pay nothing; symbol 0 on the middle row of the first reels pays a line.</summary>
     static int[] Field(int zeros = 0, int bonusScatters = 0)
     {
-        var field = Enumerable.Range(0, 15).Select(i => i / 3 % 2 + 3).ToArray();
+        var field = Isolated.Field(bonusScatters);
         for (int r = 0; r < zeros; r++) field[r * 3 + 1] = 0;
-        for (int r = 0; r < bonusScatters; r++) field[r * 3] = 8;
         return field;
     }
 
@@ -81,7 +69,7 @@ public class RiskTests
     public void Card_gamble_wins_by_streak_chance_shows_the_drawn_colour_loses_to_zero_and_collects()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.AztecTreasure);
+        Isolated.EnterSlot(Scenes.AztecTreasure);
         // The draws below are seeded: first the math worker ends its compute of the next pattern.
         Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return MathLogicController._nextPatternGeneratedSpins.Count == 5; }, 60f));
         var bot = Object.FindObjectOfType<BotView>();
@@ -144,7 +132,7 @@ public class RiskTests
     public void Card2_gamble_doubles_on_a_higher_card_offers_a_video_round_after_a_loss_and_collects()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Garage);
+        Isolated.EnterSlot(Scenes.Garage);
         var bot = Object.FindObjectOfType<BotView>();
         var user = GameCore.Instance.User;
         bool accepted = false, refused = false, collected = false;
@@ -212,7 +200,7 @@ public class RiskTests
     public void Bonus_scatters_start_the_safe_game_which_pays_the_planned_win_over_two_rounds()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Resident);
+        Isolated.EnterSlot(Scenes.Resident);
         var user = GameCore.Instance.User;
         var bot = Object.FindObjectOfType<BotView>();
         int coins = user.Coins;
@@ -286,7 +274,7 @@ public class RiskTests
     public void A_second_gamble_and_a_second_safe_game_in_the_same_slot_play_like_the_first()
     {
         if (Isolated.Redirect()) return;
-        Enter(Scenes.Resident);
+        Isolated.EnterSlot(Scenes.Resident);
         var user = GameCore.Instance.User;
         var bot = Object.FindObjectOfType<BotView>();
         for (int n = 0; n < 2; n++)

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using SlotCore;
 using TMPro;
 using UnityEngine;
@@ -12,17 +11,8 @@ public class SlotTests
     /// <summary>Boots into the lobby and launches the slot through the intro loader.</summary>
     static Slot Enter()
     {
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(Scenes.Resident);
-        Assert.True(Engine.RunUntil(() => Loaded("Resident"), 60f), "the slot did not open");
+        Isolated.EnterSlot(Scenes.Resident);
         return Object.FindObjectOfType<Slot>();
-    }
-
-    /// <summary>The scene is in and the loader gone, which waits for the math worker (real time).</summary>
-    static bool Loaded(string scene)
-    {
-        Thread.Sleep(1);
-        return Engine.ActiveScene == scene && !LoaderView.I.gameObject.activeSelf;
     }
 
     static void Click(SlotButton button) { Engine.Call(button, "OnMouseUp"); }
@@ -52,7 +42,7 @@ public class SlotTests
         Assert.IsType<SlotController>(controller);
 
         GameEvents.Dispatch(GameEvents.ON_PAYMENT_SUCCESS);
-        Assert.True(Engine.RunUntil(() => GameCore.Instance.slotController != controller && Loaded("Resident"), 60f), "the slot did not reload");
+        Assert.True(Engine.RunUntil(() => GameCore.Instance.slotController != controller && Isolated.Loaded("Resident"), 60f), "the slot did not reload");
 
         Click(Object.FindObjectOfType<TopView>().buttonLobby);
         Object.FindObjectOfType<GoToLobbyWindow>().buttonOK.onClick.Invoke();
