@@ -201,6 +201,11 @@ public class AdvertismentManager : MonoBehaviour, IRewardedVideoAdListener, IInt
             case Showpoint.BonusGame4h: break;
             case Showpoint.BonusGame24h: break;
             case Showpoint.HourlyBonus:
+                // The video ends the running cooldown, also for the next start, before any
+                // listener hears of it.
+                UTimer.RemoveTimer(EventsManager.BonusTimer);
+                EventsManager.BonusTimer = null;
+                GameCore.Instance.User.TimeClickBonus = Globals.GetUnixTime() - EventsManager.HOURLY_BONUS_TIMER_DELAY;
                 GameEvents.Dispatch(GameEvents.RESPAWN_BONUS, null, true);
                 StorageManager.UpdateLastHourlyBonusRewardVideoPurposeTime();
                 break;

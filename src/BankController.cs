@@ -122,7 +122,6 @@ public class BankController : BaseWindowController {
 
     private void RespawnBonus(object data)
     {
-        UTimer.RemoveTimer(EventsManager.BonusTimer);
         EventsManager.BonusTimer = null;
         UpdateBonusProgress();
         view.HideAdRewardTip();

@@ -12,7 +12,7 @@ public class BaseWindow : MonoBehaviour, IWindow
     public Windows Type
     {
         get { return type; }
-        set { type = value; }
+        private set { type = value; }
     }
 
     public RectTransform RectTransform

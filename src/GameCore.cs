@@ -42,11 +42,6 @@ public class GameCore : MonoBehaviour
 
     void Awake()
     {
-        if (Instance != null && Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
         Instance = this;
         DontDestroyOnLoad(gameObject);
 
@@ -86,7 +81,7 @@ public class GameCore : MonoBehaviour
         notificacionSheduller.Initizalization(_user.Settings);
         windowControlManager = new WindowControlManager(windowLogicView);
 
-        string[] changes = { GameEvents.CHANGE_COINS, GameEvents.INC_EXP, GameEvents.UNLOCK_GAME, GameEvents.BONUS_SET_TIMER,
+        string[] changes = { GameEvents.CHANGE_COINS, GameEvents.INC_EXP, GameEvents.UNLOCK_GAME, GameEvents.BONUS_SET_TIMER, GameEvents.RESPAWN_BONUS,
             GameEvents.CHANGE_COUNT_BONUS, GameEvents.CHANGE_COUNT_BONUS_SAFE, GameEvents.START_TIMER_BONUS, GameEvents.START_TIMER_BONUS_SAFE };
         foreach (string change in changes)
         {

@@ -80,9 +80,6 @@ public static class GameEvents
 
     public static void Dispatch(string type, object data = null, bool deliverNow = true)
     {
-        if (type == null)
-            return;
-
         if (!deliverNow)
         {
             lock (_queue)

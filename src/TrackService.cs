@@ -48,9 +48,7 @@ public static class TrackService
         if (!StorageManager.IsUserPayer())
         {
             StorageManager.SetUserAsPayer();
-            // TurnOnPayer needs the math config; without it there are no patterns to switch.
-            if (MathLogicController.ConfigPatternsData != null)
-                MathLogicController.TurnOnPayer();
+            MathLogicController.TurnOnPayer();
         }
 
         GameEvents.Dispatch("TrackEvent:IAPSucces", new IAPSuccesContract

@@ -58,7 +58,6 @@ public class WindowLogicView : MonoBehaviour, ILogicViewWindow
             GameObject view = new GameObject(type.ToString());
             view.transform.SetParent(transform, false);
             window = (BaseWindow)view.AddComponent(_viewTypes[type]);
-            window.Type = type;
             _opened.Add(window);
         }
         window.Open();

@@ -224,9 +224,10 @@ public static class Player
 
         View<RiskView>(riskGame, view =>
         {
+            view.transform.localPosition = Vector3.zero; // on screen: it shows and hides itself with SetActive
             Set(view, "iconsCard", new[] { new Sprite { name = "back" }, new Sprite { name = "red" }, new Sprite { name = "black" } });
             Set(view, "cards", Enumerable.Range(0, 5).Select(i => Child<SpriteRenderer>(view, "card" + i)).ToArray());
-        });
+        }).gameObject.SetActive(false);
         View<RiskCard2View>(riskGame, view =>
         {
             Set(view, "cardsInField", Enumerable.Range(0, 4).Select(i => Child<RiskCardItem>(view, "cardItem" + i)).ToList());
@@ -372,6 +373,8 @@ public static class Player
     /// <summary>Sets what a view's prefab holds when the game builds the view at run time.</summary>
     static void PrefabContent(Component view)
     {
+        if (view is BaseWindow prefab) // each window's prefab, named by its type, holds that type
+            Set(prefab, "type", Enum.Parse(typeof(Windows), prefab.name));
         if (view is BankWindow bank)
         {
             bank.bankItems = ShopItems(bank.transform, "shop_coins_", 7, bank.ProductSuccessBuy, bank.ProdactBuyFail);
@@ -379,7 +382,10 @@ public static class Player
             bank.optionalItem = bank.bankItems[6];
         }
         if (view is OfferWindow offer)
+        {
             offer.bankItems = ShopItems(offer.items.transform, "offer_coins_", 3, offer.ProductSuccessBuy, offer.ProdactBuyFail);
+            offer.commingSoon.SetActive(false);
+        }
         if (view is FiveInRowView five) // the five symbol icons
             Set(five, "icons", Enumerable.Range(0, 5).Select(i => Child<SpriteRenderer>(five, "icon" + i)).ToList());
         if (view is BigWinWindow window) window.gameObject.AddComponent<BigWinAnimation>();

@@ -21,12 +21,6 @@ public class AdsTests
         Engine.Run(0.5f);
     }
 
-    static void EnterSlot()
-    {
-        LoaderView.I.ShowIntroLoader(Scenes.Resident);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == "Resident" && !LoaderView.I.gameObject.activeSelf; }, 60f));
-    }
-
     [Fact]
     public void Lobby_free_coins_play_the_video_and_pay_the_networks_reward()
     {
@@ -48,8 +42,7 @@ public class AdsTests
     public void Coins_over_in_a_slot_offer_the_video_for_coins_once_a_day()
     {
         if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        EnterSlot();
+        Isolated.EnterSlot(Scenes.Resident);
         var spin = Object.FindObjectOfType<BotView>().buttonSpin;
         User.Coins = 5;
         Engine.Call(spin, "OnMouseUp");
@@ -74,9 +67,15 @@ public class AdsTests
     }
 
     [Fact]
-    public void The_banks_tip_video_ends_the_hourly_cooldown_at_once_and_is_offered_once_a_day()
+    public void The_banks_tip_video_ends_the_hourly_cooldown_also_for_the_next_start_and_is_offered_once_a_day()
     {
-        if (Isolated.Redirect()) return;
+        Isolated.DataFolder();
+        Isolated.Run(GetType(), nameof(WatchInTheLobbysShopAndQuit));
+        Isolated.Run(GetType(), nameof(ClaimAfterTheRestart));
+    }
+
+    public void WatchInTheLobbysShopAndQuit()
+    {
         Isolated.Boot();
         GameObject.Find("LobbyView").GetComponent<LobbyView>().buttonShop.onClick.Invoke();
         var bank = View<BankWindow>();
@@ -88,16 +87,43 @@ public class AdsTests
         Watch();
         Assert.Null(EventsManager.BonusTimer);
         Assert.False(bank.adRewardTip.activeSelf);
+        Assert.True(GameObject.Find("LobbyView/_bonusButton").activeSelf);
+        Engine.Quit();
+        Isolated.NoErrors();
+    }
+
+    public void ClaimAfterTheRestart()
+    {
+        Isolated.Boot();
+        Assert.Null(EventsManager.BonusTimer);
+        Assert.True(GameObject.Find("LobbyView/_bonusButton").activeSelf);
+        GameObject.Find("LobbyView").GetComponent<LobbyView>().buttonShop.onClick.Invoke();
+        var bank = View<BankWindow>();
         bank.buttonCollect.onClick.Invoke();
         Assert.Equal(1300, User.Coins);
-
-        // The first cooldown's hour passes: the second, claimed 600 s later, still runs.
-        Engine.Run(3010f);
-        Assert.NotNull(EventsManager.BonusTimer);
-        Assert.InRange(EventsManager.BonusTimer.leftTime, 580f, 600f);
+        Engine.Run(600f);
         bank.buttonCollect.onClick.Invoke();
         Assert.Null(View<RewardVideoPurposeWindow>());
         Assert.False(bank.adRewardTip.activeSelf);
+        Assert.Equal(1300, User.Coins);
+        Isolated.NoErrors();
+    }
+
+    [Fact]
+    public void In_a_slots_shop_the_tip_video_ends_the_cooldowns_timer()
+    {
+        if (Isolated.Redirect()) return;
+        Isolated.EnterSlot(Scenes.Resident);
+        Engine.Call(Object.FindObjectOfType<TopView>().buttonShop, "OnMouseUp");
+        var bank = View<BankWindow>();
+        bank.buttonCollect.onClick.Invoke();
+        Engine.Run(600f);
+        bank.buttonCollect.onClick.Invoke();
+        Watch();
+        bank.buttonCollect.onClick.Invoke();
+        Engine.Run(3010f); // the first claim's hour ends while the second claim's cooldown runs
+        Assert.InRange(EventsManager.BonusTimer.leftTime, 580f, 600f);
+        bank.buttonCollect.onClick.Invoke();
         Assert.Equal(1300, User.Coins);
         Isolated.NoErrors();
     }

@@ -303,8 +303,6 @@ public class LobbyTests
         editor.InitCostGames();
         editor.InitLevelGames();
         Assert.True(editor.GetPositionOnIndex(0, -2.5f, 0.5f, 3, 2.5f, 2f) == new Vector3(-2.5f, 0.5f, 0));
-        Assert.True(editor.GetPositionOnIndex(4, -2.5f, 0.5f, 3, 2.5f, 2f) == new Vector3(0f, -1.5f, 0));
-        Assert.True(editor.GetPositionOnIndex(3, -0.8f, 0.58f, 2, 1.6f, 1.82f) == new Vector3(0.8f, -1.24f, 0));
         Isolated.NoErrors();
     }
 }

@@ -90,8 +90,10 @@ public class RiskTests
         coins = user.Coins;
         Assert.True(win > 0 && Offered(bot));
 
+        Assert.Null(Object.FindObjectOfType<RiskView>());
         Click(bot.buttonRisk);
         var view = Object.FindObjectOfType<RiskView>();
+        Assert.Equal(Vector3.zero, view.transform.position);
         Assert.Equal("Gamble Amount\n" + win, view.textCurrentMoney.text);
         Assert.Equal("Gamble to Win\n" + 2 * win, view.textNextMoney.text);
         Assert.Equal("back", Sprite(view, "mainCard"));

@@ -154,6 +154,7 @@ public class ShopTests
         Engine.Run(1.01f);
         Assert.StartsWith("47:58:", offer.textLeftTime.text);
         Assert.True(offer.items.activeSelf);
+        Assert.False(offer.commingSoon.activeSelf);
         Assert.Equal(new[] { "offer_coins_1", "offer_coins_2", "offer_coins_3" }, offer.bankItems.Select(item => item.GetProductID()));
         Isolated.NoErrors();
     }
@@ -221,9 +222,7 @@ public class ShopTests
     public void A_purchase_in_a_slot_reloads_it_and_success_ok_waits_for_the_compute()
     {
         if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(Scenes.Resident);
-        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Resident" && !LoaderView.I.gameObject.activeSelf, 60f));
+        Isolated.EnterSlot(Scenes.Resident);
         var controller = GameCore.Instance.slotController;
         Engine.Call(Object.FindObjectOfType<TopView>().buttonShop, "OnMouseUp");
         StoreStandIn.Pays = true;

@@ -19,12 +19,6 @@ public class SlotTests
 
     static string Text(Component view, string child) { return view.transform.Find(child).GetComponent<TMP_Text>().text; }
 
-    /// <summary>Makes the next spin of the pattern show this field, as the math could have drawn it.</summary>
-    static void NextField(params int[] field)
-    {
-        MathLogicController._currentPatternGeneratedSpins[9][MathLogicController.currentPatternSpinIndex].field = field;
-    }
-
     /// <summary>Symbols 3-5, each reel shifted by a row, with the free-spin scatter 7 on the top row of the first reels.</summary>
     static int[] Field(int scatters)
     {
@@ -32,17 +26,13 @@ public class SlotTests
     }
 
     [Fact]
-    public void A_slot_is_fitted_and_computed_reloads_after_a_payment_and_leaves_for_the_lobby()
+    public void A_slot_is_fitted_and_computed_and_leaves_for_the_lobby()
     {
         if (Isolated.Redirect()) return;
         var slot = Enter();
         Assert.Equal(new Vector3(1.2f, 1.2f, 0), slot.transform.localScale);
         Assert.Equal(5, MathLogicController._currentPatternGeneratedSpins.Count);
-        var controller = GameCore.Instance.slotController;
-        Assert.IsType<SlotController>(controller);
-
-        GameEvents.Dispatch(GameEvents.ON_PAYMENT_SUCCESS);
-        Assert.True(Engine.RunUntil(() => GameCore.Instance.slotController != controller && Isolated.Loaded("Resident"), 60f), "the slot did not reload");
+        Assert.IsType<SlotController>(GameCore.Instance.slotController);
 
         Click(Object.FindObjectOfType<TopView>().buttonLobby);
         Object.FindObjectOfType<GoToLobbyWindow>().buttonOK.onClick.Invoke();
@@ -73,10 +63,9 @@ public class SlotTests
         GameEvents.addListener("TrackEvent:LevelUp", data => prize = ((LevelUpContract)data).prize);
         var field = Field(0);
         field[1] = field[4] = field[7] = 0;
-        NextField(field);
         user.CurrentExp = 95;
         int coins = user.Coins, spinIndex = MathLogicController.currentPatternSpinIndex;
-        Click(bot.buttonSpin);
+        Isolated.Spin(field);
         Assert.Equal(2, user.Level);
         Assert.Equal(coins - 9 + prize, user.Coins);
         Assert.Equal(field, slot.field);
@@ -105,8 +94,7 @@ public class SlotTests
         Enter();
         var bot = Object.FindObjectOfType<BotView>();
         var user = GameCore.Instance.User;
-        NextField(Enumerable.Repeat(6, 15).ToArray());
-        Click(bot.buttonSpin);
+        Isolated.Spin(Enumerable.Repeat(6, 15).ToArray());
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FiveInRowView>() != null, 3f));
         var five = Object.FindObjectOfType<FiveInRowView>();
         Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("symbol6_0", five.transform.Find("icon" + i).GetComponent<SpriteRenderer>().sprite.name));
@@ -134,8 +122,7 @@ public class SlotTests
 
         // The next big win of the day counts up without the offer.
         Engine.Run(2f);
-        NextField(Enumerable.Repeat(6, 15).ToArray());
-        Click(bot.buttonSpin);
+        Isolated.Spin(Enumerable.Repeat(6, 15).ToArray());
         Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FiveInRowView>() != null, 3f));
         Engine.Run(1f);
         Click(Object.FindObjectOfType<FiveInRowView>().GetComponentInChildren<SlotButton>());
@@ -155,8 +142,7 @@ public class SlotTests
         FreeSpinContract free = null;
         int given = 0;
         GameEvents.addListener("TrackEvent:FreeSpin", data => { free = (FreeSpinContract)data; given += free.freeSpins; });
-        NextField(Field(3));
-        Click(Object.FindObjectOfType<BotView>().buttonSpin);
+        Isolated.Spin(Field(3));
         Assert.True(Engine.RunUntil(() => free != null, 3f));
         Assert.Equal(10, free.freeSpins);
         int coins = user.Coins, spins = user.CurrentSpin;

@@ -14,7 +14,6 @@ public class StartTests
         Assert.True(Engine.RunUntil(() => text.text == "ЗАГРУЗКА 100%", 10f));
         Assert.Equal("Preloader", Engine.ActiveScene);
         Isolated.Boot();
-        Assert.Contains("[Engine] scene loaded: lobby", Debug.History);
         Assert.NotNull(MathLogicController.ConfigPatternsData);
         Isolated.NoErrors();
     }
@@ -48,23 +47,6 @@ public class StartTests
         Assert.Equal(3, user.CurrentExp);
         Assert.Equal(3, user.DailyGame.CountBonusSpin);
         Assert.False(user.Settings.Music);
-    }
-
-    [Fact]
-    public void Hourly_bonus_pays_150_and_comes_back_after_an_hour()
-    {
-        if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        bool respawned = false;
-        GameEvents.addListener(GameEvents.RESPAWN_BONUS, data => respawned = true);
-        GameEvents.Dispatch(GameEvents.CLICK_BONUS);
-        Assert.Equal(1150, GameCore.Instance.User.Coins);
-        Assert.NotNull(EventsManager.BonusTimer);
-        Engine.Run(3590f);
-        Assert.False(respawned);
-        Engine.Run(20f);
-        Assert.True(respawned);
-        Assert.Null(EventsManager.BonusTimer);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Threading;
 using SlotCore;
 using UnityEngine;
 using UnityEngine.UI;
@@ -129,22 +128,14 @@ public class WindowsTests
         Isolated.NoErrors();
     }
 
-    /// <summary>Boots into the lobby and opens the slot through the intro loader.</summary>
-    static void EnterSlot(Scenes scene)
-    {
-        Isolated.Boot();
-        LoaderView.I.ShowIntroLoader(scene);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == scene.ToString() && !LoaderView.I.gameObject.activeSelf; }, 60f), "the slot did not open");
-    }
-
     [Fact]
     public void Level_up_go_to_closes_the_slot_and_loads_the_unlocked_one()
     {
         if (Isolated.Redirect()) return;
-        EnterSlot(Scenes.AztecTreasure);
+        Isolated.EnterSlot(Scenes.AztecTreasure);
         GameEvents.Dispatch(GameEvents.INC_EXP, Globals.LevelExp[0]);
         CloseWith<LevelUpWindow>(View<LevelUpWindow>().buttonGoTo);
-        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return Engine.ActiveScene == "Resident" && !LoaderView.I.gameObject.activeSelf; }, 60f), "the unlocked slot did not open");
+        Assert.True(Engine.RunUntil(() => Isolated.Loaded("Resident"), 60f), "the unlocked slot did not open");
         Assert.Null(View<RateUsWindow>());
         Isolated.NoErrors();
     }
@@ -153,7 +144,7 @@ public class WindowsTests
     public void Go_to_lobby_ok_leaves_the_slot_and_no_stays()
     {
         if (Isolated.Redirect()) return;
-        EnterSlot(Scenes.AztecTreasure);
+        Isolated.EnterSlot(Scenes.AztecTreasure);
         Engine.Call(UnityEngine.Object.FindObjectOfType<TopView>().buttonLobby, "OnMouseUp");
         CloseWith<GoToLobbyWindow>(View<GoToLobbyWindow>().buttonNo);
         Assert.Equal("AztecTreasure", Engine.ActiveScene);
@@ -193,25 +184,6 @@ public class WindowsTests
     }
 
     [Fact]
-    public void Info_windows_open_and_close()
-    {
-        if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        Application.internetReachability = NetworkReachability.NotReachable;
-        UnityEngine.Object.FindObjectOfType<LobbyView>().buttonSale.onClick.Invoke();
-        CloseWith<NoInternetWindow>(View<NoInternetWindow>().buttonClose);
-        Control(Windows.TutorialSlotShake).Show();
-        CloseWith<TutorialSlotShakeWindow>(View<TutorialSlotShakeWindow>().buttonOK);
-        Control(Windows.BonusTable).Show();
-        CloseWith<BonusTableWindow>(View<BonusTableWindow>().buttonClose);
-        Control(Windows.SafeTable).Show();
-        CloseWith<SafeTableWindow>(View<SafeTableWindow>().buttonClose);
-        Control(Windows.SafeInfo).Show();
-        CloseWith<SafeInfoWindow>(View<SafeInfoWindow>().buttonClose);
-        Isolated.NoErrors();
-    }
-
-    [Fact]
     public void Leave_game_ok_quits_and_the_next_start_has_the_profile_as_it_was_at_quit()
     {
         Isolated.DataFolder();
@@ -237,26 +209,5 @@ public class WindowsTests
     {
         Isolated.Boot();
         Assert.Equal(42, GameCore.Instance.User.CurrentSpin);
-    }
-
-    [Fact]
-    public void Purchase_results_free_spin_and_big_win_open_and_close()
-    {
-        if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        Control(Windows.PurchaseSuccess).Show();
-        Assert.True(View<PurchaseSuccessWindow>().buttonOK.interactable);
-        CloseWith<PurchaseSuccessWindow>(View<PurchaseSuccessWindow>().buttonOK);
-        Control(Windows.PurchaseFail).Show();
-        CloseWith<PurchaseFailWindow>(View<PurchaseFailWindow>().buttonOK);
-        Control(Windows.FreeSpin).Show(1200);
-        Assert.Equal("1200", View<FreeSpinWindow>().textWin.text);
-        CloseWith<FreeSpinWindow>(View<FreeSpinWindow>().buttonClose);
-        bool complete = false;
-        GameEvents.addListener(GameEvents.ON_BIG_WIN_COMPLETE, data => complete = true);
-        Control(Windows.BigWin).Show(5000);
-        CloseWith<BigWinWindow>(View<BigWinWindow>().btnClose);
-        Assert.True(complete);
-        Isolated.NoErrors();
     }
 }

@@ -149,8 +149,6 @@ namespace SlotCore
             // start overlapping timers.
             this.cardsInField.ForEach(x => x.state = false);
             this.AllowClick = false;
-            // No collect until the cards are dealt again: the picked card already decided the round.
-            this.btnClose.activate = false;
 
             // After 0.5 s the other cards are revealed. CloseCards follows at 1 s, so the reveal
             // shows for about half a second.
@@ -179,7 +177,6 @@ namespace SlotCore
 
         private void CloseCards()
         {
-            this.btnClose.activate = true;
             this.CardsInField.ForEach(DisableCard);
             if(eCloseCard != null)
                 eCloseCard();

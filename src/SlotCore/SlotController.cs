@@ -229,7 +229,7 @@ namespace SlotCore
 		/// </summary>
 		void Spin()
 		{
-			if (!_computed || _spinning || _waitFiveInRow || _waitBigWin || _riskGame != null || (_blurAnimator != null && !_blurAnimator.IsActionEnable))
+			if (!_computed || _spinning || _waitFiveInRow || _waitBigWin || _riskGame != null || !_blurAnimator.IsActionEnable)
 				return;
 
 			bool free = _typeGame == TypeGame.FREESPIN;
@@ -255,7 +255,7 @@ namespace SlotCore
 			_mathLogic.StepSpin();
 			PlaySound(SoundEnums.SPIN);
 			_additionalView.DisableWin();
-			for (int i = 0; i < _mainSlot.reels.Length && _blurAnimator != null; i++)
+			for (int i = 0; i < _mainSlot.reels.Length; i++)
 				_blurAnimator.PlayReel(i);
 
 			if (free)
@@ -289,7 +289,7 @@ namespace SlotCore
 			if (!_spinning)
 				return;
 			_spinning = false;
-			for (int i = 0; i < _mainSlot.reels.Length && _blurAnimator != null; i++)
+			for (int i = 0; i < _mainSlot.reels.Length; i++)
 				_blurAnimator.StopReel(i);
 			PlaySound(SoundEnums.STOPREEL);
 
@@ -401,7 +401,7 @@ namespace SlotCore
 
 		/// <summary>
 		/// Shows the five symbols with the icons of the slot's symbol views (child i of the slot
-		/// is symbol i); without them the icons stay blank.
+		/// is symbol i).
 		/// </summary>
 		void ShowFiveInRow(int symbol)
 		{
@@ -409,7 +409,7 @@ namespace SlotCore
 			SlotView[] symbols = _mainSlot.GetComponentsInChildren<SlotView>(true);
 			var icons = new Sprite[_mainSlot.reels.Length];
 			for (int i = 0; i < icons.Length; i++)
-				icons[i] = symbol < symbols.Length ? symbols[symbol].GetMainIcon() : null;
+				icons[i] = symbols[symbol].GetMainIcon();
 			new GameObject("FiveInRow").AddComponent<FiveInRowView>().Show(icons);
 		}
 
