@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using SlotCore;
 
 /// <summary>
@@ -95,6 +96,18 @@ public class GameCore : MonoBehaviour
     void OnUserChange(object data)
     {
         _userChanged = true;
+    }
+
+    /// <summary>
+    /// The device's back key: in the lobby it asks to leave the game, in a game to go back to the lobby.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            bool inLobby = SceneManager.GetActiveScene().name == Globals.CurrentLobby.ToString();
+            windowControlManager.GetControl(inLobby ? Windows.LeaveGame : Windows.GoToLobby).Show();
+        }
     }
 
     void LateUpdate()

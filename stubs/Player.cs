@@ -25,6 +25,7 @@ public static class Player
             typeof(SwipeManager), typeof(CheckScreenAction), typeof(UICameraAnimator) } },
         { "BonusGame", new[] { typeof(LoadBonusGame), typeof(SimpleSlotController), typeof(SimpleSlot) } },
         { "SafeGame", new[] { typeof(LoadSafeGame), typeof(SafeGameView) } },
+        { "MathGraph", new[] { typeof(MathConfigLoader), typeof(MathGraphView), typeof(ShowWhenMathConfigLoaded) } },
     };
 
     /// <summary>The daily bonus slot's symbols as its Inspector holds them: name, chance, double and triple win.</summary>
@@ -34,9 +35,20 @@ public static class Player
         ("plum", 15, 50, 250), ("bell", 7, 100, 500), ("seven", 3, 250, 1000),
     };
 
-    /// <summary>The lobby carousel's slots in page order: scene and unlock cost (0 = open from the start).</summary>
+    /// <summary>
+    /// The lobby carousel's slots in page order, every slot machine scene (AztecTreasure ..
+    /// UnicornMagic): scene and unlock cost (0 = open from the start).
+    /// </summary>
     public static readonly (Scenes scene, int cost)[] LobbySlots =
-        { (Scenes.AztecTreasure, 0), (Scenes.Garage, 5000), (Scenes.Island, 10000), (Scenes.Pirate, 20000) };
+    {
+        (Scenes.AztecTreasure, 0), (Scenes.BananaSplash, 5000), (Scenes.Chukcha, 10000), (Scenes.CrazyMonkey, 15000),
+        (Scenes.CrazyMonkey2, 20000), (Scenes.DolphinsPearl, 25000), (Scenes.FairyLand2, 30000), (Scenes.FruitCocktail, 40000),
+        (Scenes.FruitCocktail2, 50000), (Scenes.Garage, 60000), (Scenes.Gnome, 70000), (Scenes.Gryphons, 80000),
+        (Scenes.Island, 90000), (Scenes.Keks, 100000), (Scenes.LuckyDrink, 120000), (Scenes.LuckyHaunter, 140000),
+        (Scenes.LuckyLady, 160000), (Scenes.MagicPrinces, 180000), (Scenes.MarcoPolo, 200000), (Scenes.Mermeids, 250000),
+        (Scenes.Pirate, 300000), (Scenes.Ramzes2, 350000), (Scenes.Resident, 400000), (Scenes.RockClimber, 450000),
+        (Scenes.SecretForest, 500000), (Scenes.SweetLife, 600000), (Scenes.SweetLife2, 700000), (Scenes.UnicornMagic, 800000),
+    };
 
     /// <summary>The row every slot machine scene (AztecTreasure .. UnicornMagic) shares.</summary>
     static readonly Type[] slotRoots =
@@ -66,6 +78,7 @@ public static class Player
             if (root is GamesView games) CarouselContent(games);
             if (root is SimpleSlot bonusSlot) BonusSlotContent(bonusSlot);
             if (root is SafeGameView safeView) SafeGameContent(safeView);
+            if (root is MathGraphView graph) MathGraphContent(graph);
             if (root is GameCore core) // the sound table: a blank clip for every cue
                 foreach (SoundEnums cue in Enum.GetValues(typeof(SoundEnums)))
                     core.gSound.sounds.Add(new SoundItem { type = cue, clip = new AudioClip { name = cue.ToString() } });
@@ -461,6 +474,20 @@ public static class Player
     }
 
     /// <summary>
+    /// The payout-pattern test screen: its Inspector values (the type buttons' colours, the start
+    /// balance, lines and bet per line), hidden until the scene's MathConfigLoader has the config in.
+    /// </summary>
+    static void MathGraphContent(MathGraphView view)
+    {
+        view.selectedConfigTypeColor = Color.green;
+        view.unselectedConfigTypeColor = Color.white;
+        ((InputField)Get(view, "_startBalanceInput")).text = "1000";
+        ((InputField)Get(view, "_linesInput")).text = "1";
+        ((InputField)Get(view, "_betPerLineInput")).text = "1";
+        view.gameObject.SetActive(false);
+    }
+
+    /// <summary>
     /// The bonus shop: three items, each with its name text and an IAPButton whose purchase events
     /// the Inspector wires to the window.
     /// </summary>
@@ -744,5 +771,20 @@ public class AnimationClipEvents : MonoBehaviour
         if (!GetComponent<Animator>().enabled) { _started = -1f; return; }
         if (_started < 0f) _started = Time.time;
         else if (Time.time - _started >= length) { _started = -1f; events.FinishAnim(); }
+    }
+}
+
+/// <summary>
+/// The pattern test scene's switch: the screen's object is shown once the scene's MathConfigLoader
+/// has the config in, as the tester turns it on in the Editor.
+/// </summary>
+public class ShowWhenMathConfigLoaded : MonoBehaviour
+{
+    public MathConfigLoader loader;
+    public MathGraphView screen;
+
+    void Update()
+    {
+        if (!loader.isAwaitingForResponce && !screen.gameObject.activeSelf) screen.gameObject.SetActive(true);
     }
 }

@@ -122,7 +122,7 @@ public class BonusSceneTests
     }
 
     [Fact]
-    public void Bonus_slot_prize_table_opens_and_lobby_leaves_with_the_interstitial()
+    public void Bonus_slot_prize_table_opens_and_the_back_key_leaves_with_the_interstitial()
     {
         if (Isolated.Redirect()) return;
         Isolated.Boot();
@@ -130,7 +130,8 @@ public class BonusSceneTests
         Find<Button>("LoadBonusGame/_buttonPrizeTable").onClick.Invoke();
         View<BonusTableWindow>().buttonClose.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => View<BonusTableWindow>() == null, 2f));
-        Find<Button>("LoadBonusGame/_buttonLobby").onClick.Invoke();
+        Isolated.PressBack();
+        View<GoToLobbyWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "lobby", 2f));
         Assert.Equal("BackToLobby", Appodeal.Shown.Last());
         Isolated.NoErrors();
@@ -218,7 +219,7 @@ public class BonusSceneTests
     }
 
     [Fact]
-    public void Without_safe_games_start_opens_no_internet_offline_else_the_game_shop_with_a_video_that_adds_a_game()
+    public void Without_safe_games_start_opens_no_internet_offline_else_the_game_shop_with_a_video_that_adds_a_game_and_back_leaves()
     {
         if (Isolated.Redirect()) return;
         Isolated.Boot();
@@ -239,6 +240,10 @@ public class BonusSceneTests
         View<RewardVideoPurposeWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => User.StrongBoxGame.CountBonusSpin == 1, 2f));
         Assert.Equal("1", view.textCountSpin.text);
+        Isolated.PressBack();
+        View<GoToLobbyWindow>().buttonOK.onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "lobby", 2f));
+        Assert.Equal("BackToLobby", Appodeal.Shown.Last());
         Isolated.NoErrors();
     }
 

@@ -105,6 +105,13 @@ public static class Isolated
         Engine.Call(UnityEngine.Object.FindObjectOfType<SlotCore.BotView>().buttonSpin, "OnMouseUp");
     }
 
+    /// <summary>Presses the device's back key for one frame.</summary>
+    public static void PressBack()
+    {
+        Input.KeysDown.Add(KeyCode.Escape);
+        Engine.Frame();
+    }
+
     /// <summary>No script threw while the game ran.</summary>
     public static void NoErrors()
     {

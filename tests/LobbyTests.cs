@@ -131,26 +131,32 @@ public class LobbyTests
     }
 
     [Fact]
-    public void A_locked_slot_is_bought_with_enough_coins_only()
+    public void Every_slot_machine_has_a_tile_a_locked_one_is_bought_with_enough_coins_only_and_launches()
     {
         if (Isolated.Redirect()) return;
         Isolated.Boot();
-        Engine.Call(Find<SlotButton>("GamesView/rightButton"), "OnMouseUp");
-        Engine.Run(0.5f);
-        var tile = Tile(2);
+        var games = Find<GamesView>("GamesView");
+        Assert.Equal(Enumerable.Range(0, 28).Select(i => (Scenes)i), games.items.Select(item => item.scene));
+        for (int page = 1; page < games.items.Length; page++)
+        {
+            Engine.Call(Find<SlotButton>("GamesView/rightButton"), "OnMouseUp");
+            Engine.Run(0.5f);
+        }
+        var tile = Tile(28);
         Click(tile);
         Assert.Equal(1000, User.Coins);
         Assert.False(tile.Open);
-        User.Coins = 6000;
+        User.Coins = 801000;
         Click(tile);
         Assert.Equal(1000, User.Coins);
         Assert.True(tile.Open);
-        Assert.False(GameObject.Find("GamesView/game2/goLock").activeSelf);
-        Assert.Contains(2, User.OpenGamesIds);
-        Assert.Contains("\"OpenGamesIds\":[2]", PlayerPrefs.GetString("user_info"));
+        Assert.False(GameObject.Find("GamesView/game28/goLock").activeSelf);
+        Assert.Contains("\"OpenGamesIds\":[28]", PlayerPrefs.GetString("user_info"));
         SceneManager.LoadScene("lobby");
         Engine.Run(0.5f);
-        Assert.True(Tile(2).Open);
+        Assert.True(Tile(28).Open);
+        Click(Tile(28));
+        Assert.True(Engine.RunUntil(() => Isolated.Loaded("UnicornMagic"), 60f), "the slot did not open");
         Isolated.NoErrors();
     }
 

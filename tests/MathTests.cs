@@ -238,15 +238,10 @@ public class MathTests
     public void The_pattern_test_screen_draws_the_set_and_moves_the_player()
     {
         if (Isolated.Redirect()) return;
-        Isolated.Boot();
-        EnterSlot();
-        var view = new GameObject("MathGraphView").AddComponent<MathGraphView>();
+        Player.Start("MathGraph");
+        Assert.True(Engine.RunUntil(() => { Thread.Sleep(1); return UnityEngine.Object.FindObjectOfType<MathGraphView>() != null; }, 30f), "the screen did not show");
+        var view = UnityEngine.Object.FindObjectOfType<MathGraphView>();
         T Part<T>(string name) => view.transform.Find(name).GetComponent<T>();
-        view.selectedConfigTypeColor = Color.green;
-        Part<InputField>("_startBalanceInput").text = "1000";
-        Part<InputField>("_linesInput").text = "1";
-        Part<InputField>("_betPerLineInput").text = "1";
-        Part<InputField>("_linesInput").onEndEdit.Invoke("1");
         var graph = Part<MathPatternsGraph>("_graph");
         // Beginner: 30, 40 and 50 spins at 95, 90 and 85 % end 13 coins down.
         Assert.Equal(4, graph.graphLine.positionCount);
@@ -264,7 +259,9 @@ public class MathTests
 
         Part<Button>("_saveButton").onClick.Invoke();
         Assert.Equal(8.25f, graph.positionIndicator.GetPosition(0).x, 3);
-        WaitComputes(_expected = _computes + 2);
+        // The game then plays on from the saved place.
+        Isolated.Boot();
+        EnterSlot();
         Spin(1);
         Assert.Equal(ConfigType.LOOSER, MathLogicController.CurrentConfigType);
         Assert.Equal(1, MathLogicController.CurrentPatternIndex);

@@ -148,7 +148,7 @@ public class WindowsTests
         Engine.Call(UnityEngine.Object.FindObjectOfType<TopView>().buttonLobby, "OnMouseUp");
         CloseWith<GoToLobbyWindow>(View<GoToLobbyWindow>().buttonNo);
         Assert.Equal("AztecTreasure", Engine.ActiveScene);
-        Engine.Call(UnityEngine.Object.FindObjectOfType<TopView>().buttonLobby, "OnMouseUp");
+        Isolated.PressBack(); // the device's back key asks the same
         View<GoToLobbyWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "lobby", 10f));
         Isolated.NoErrors();
@@ -194,11 +194,11 @@ public class WindowsTests
     public void SpinAndLeave()
     {
         Isolated.Boot();
-        Control(Windows.LeaveGame).Show();
+        Isolated.PressBack();
         CloseWith<LeaveGameWindow>(View<LeaveGameWindow>().buttonNo);
         Assert.False(Engine.Quitting);
         GameCore.Instance.User.CurrentSpin = 42; // a change that waits for the save at quit
-        Control(Windows.LeaveGame).Show();
+        Isolated.PressBack();
         View<LeaveGameWindow>().buttonOK.onClick.Invoke();
         Assert.True(Engine.Quitting);
         Assert.Equal(3, Assets.SimpleAndroidNotifications.NotificationManager.Scheduled.Count); // the offer's reminders

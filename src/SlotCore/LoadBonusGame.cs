@@ -43,7 +43,7 @@ namespace SlotCore
 			_slotController.AvailableSpin = true;
 
 			_buttonPrizeTable.onClick.AddListener(OnTableButtonClick);
-			_buttonLobby.onClick.AddListener(GoToLobby);
+			_buttonLobby.onClick.AddListener(OnButtonLobbyClick);
 			_buttonAddSpins.onClick.AddListener(OnBttonAddSpinsClick);
 			_purchaseButton.onClick.AddListener(OnPurchaseButtonClick);
 

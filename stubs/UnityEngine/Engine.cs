@@ -385,6 +385,7 @@ namespace UnityEngine
             List<Object> dead;
             lock (toDestroy) { dead = toDestroy.ToList(); toDestroy.Clear(); }
             foreach (var o in dead) DestroyNow(o);
+            Input.KeysDown.Clear();
         }
 
         /// <summary>Runs frames until that much game time has passed or the game quits.</summary>

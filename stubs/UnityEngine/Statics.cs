@@ -92,7 +92,14 @@ namespace UnityEngine
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
 
         public static float GetAxis(string axisName) { return Axes.TryGetValue(axisName, out var v) ? v : 0f; }
+
+        /// <summary>The keys pressed for the next frame (a test or run presses them); the frame's end lets them go.</summary>
+        public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
     }
+
+    /// <summary>The device's keys the game reads: Escape is a phone's back key.</summary>
+    public enum KeyCode { Escape }
 
     public static class PlayerPrefs
     {
