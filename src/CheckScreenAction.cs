@@ -22,7 +22,8 @@ public class CheckScreenAction : MonoBehaviour {
                 for (int i = 0; i < Input.touches.Length; i++)
                 {
                     Touch touch = Input.touches[i];
-                    if (!startCheckTouches.Contains(touch))
+                    // A held finger is one touch: it is counted in the frame it began.
+                    if (touch.phase == TouchPhase.Began)
                     {
                         startCheckTouches.Add(touch);
                     }

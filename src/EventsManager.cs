@@ -237,7 +237,7 @@ public class EventsManager
 
     /// <summary>
     /// On the first autologin URL, the third "/" segment is replaced with "{0}" and the pieces are
-    /// joined without separators. A URL containing "logout" clears the stored value.
+    /// joined again with "/". A URL containing "logout" clears the stored value.
     /// </summary>
     public static void ChangeURL(object data)
     {
@@ -247,10 +247,7 @@ public class EventsManager
             string result = string.Empty;
             string[] items = str.Split('/');
             items[2] = "{0}";
-            foreach (string s in items)
-            {
-                result += s;
-            }
+            result = string.Join("/", items);
 
             GameCore.Instance.User.RegisterURL = result;
         }

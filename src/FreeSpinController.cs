@@ -15,6 +15,7 @@ public class FreeSpinController : BaseWindowController {
             return;
         }
         _coins = (int)list[0];
+        _showRateUsOnClose = false;
         if(list.Length > 1)
         {
             _showRateUsOnClose = true;

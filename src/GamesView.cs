@@ -160,6 +160,8 @@ public class GamesView : MonoBehaviour
 
     protected void CompliteMove()
     {
+        // OnDisable may have ended the move already; the swipe handler is attached only once.
+        SwipeManager.OnSwipeDetected -= this.Swipe;
         SwipeManager.OnSwipeDetected += this.Swipe;
         moving = false;
     }

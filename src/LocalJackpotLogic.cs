@@ -31,6 +31,8 @@ public class LocalJackpotLogic : JackpotCommunication
         // the first launch adds nothing for offline time.
         currentValue = PlayerPrefs.GetInt(OLD_VALUE_STORAGE, startValue);
         unixDateWin = PlayerPrefs.GetInt(UNIXTIME_DATE_WIN, Globals.GetUnixTime());
+        // Kept from the first launch, so the first Monday after it resets the jackpot.
+        PlayerPrefs.SetInt(UNIXTIME_DATE_WIN, unixDateWin);
         unixLastLogin = PlayerPrefs.GetInt(UNIXTIME_LAST_LOGIN, Globals.GetUnixTime());
 
         DateTime init = UnixTimeStampToDateTime(unixDateWin);
@@ -78,6 +80,8 @@ public class LocalJackpotLogic : JackpotCommunication
             onUpdateTotalBet.Invoke(currentValue);
 
         PlayerPrefs.SetInt(OLD_VALUE_STORAGE, currentValue);
+        // Time credited here is not credited again as offline time at the next launch.
+        PlayerPrefs.SetInt(UNIXTIME_LAST_LOGIN, Globals.GetUnixTime());
     }
 
     /// <summary>

@@ -119,9 +119,8 @@ public class StorageManager
 
             if (data.HasField("Coins"))
             {
-                // Numbers come back as floats and are truncated to int; very large coin counts
-                // lose precision above 2^24.
-                result.Coins = (int)data["Coins"].f;
+                // Read as a double, so coin counts above 2^24 come back exact.
+                result.Coins = (int)data["Coins"].n;
             }
             if (data.HasField("CurrentSpin"))
             {

@@ -270,6 +270,7 @@ public class LobbyTests
         if (Isolated.Redirect()) return;
         Isolated.Boot();
         Touch(0, TouchPhase.Began, 300);
+        Touch(0, TouchPhase.Moved, 320); // the same finger, held
         Engine.Frame();
         Touch(1, TouchPhase.Began, 700);
         Engine.Run(20f - Time.time + 1f);

@@ -36,6 +36,7 @@ public class StartTests
         GameEvents.Dispatch(GameEvents.INC_EXP, 3);
         user.DailyGame.AddGameCount(2);
         user.Settings.Music = false;
+        GameEvents.Dispatch(GameEvents.CHANGE_URL, "https://host/autologin/1");
         Engine.Frame();
     }
 
@@ -47,6 +48,9 @@ public class StartTests
         Assert.Equal(3, user.CurrentExp);
         Assert.Equal(3, user.DailyGame.CountBonusSpin);
         Assert.False(user.Settings.Music);
+        Assert.Equal("https://{0}/autologin/1", user.RegisterURL);
+        // The jackpot's week is counted from the first start.
+        Assert.InRange(Globals.GetUnixTime() - PlayerPrefs.GetInt("UNIXTIME_DATE_WIN"), 0, 600);
     }
 
     [Fact]
