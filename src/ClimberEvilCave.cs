@@ -39,8 +39,8 @@ public class ClimberEvilCave : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call cancels the pending timer first, so repeated calls never stack timers; the random
-    /// start offset within 0..blink duration desynchronises several caves.
+    /// Each call cancels the pending timer first, so repeated calls never stack timers; with
+    /// randomDelay a random start offset within 0..blink duration desynchronises several caves.
     /// </summary>
     public void BlinkEyes(bool randomDelay = true)
     {
@@ -48,7 +48,7 @@ public class ClimberEvilCave : MonoBehaviour
         _blinkTimer = UTimer.SetTimeout(() => 
         {
             _blinking = true;
-        }, UnityEngine.Random.Range(0f, _eyesBlinkDuration));
+        }, randomDelay ? UnityEngine.Random.Range(0f, _eyesBlinkDuration) : 0f);
         _hand.gameObject.SetActive(false);
     }
 
@@ -58,11 +58,12 @@ public class ClimberEvilCave : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops blinking and forces the eyes visible so they are not caught in the hidden half of a
-    /// blink during the kick.
+    /// Stops blinking, and a blink still waiting to start, and forces the eyes visible so they are
+    /// not caught in the hidden half of a blink during the kick.
     /// </summary>
     public void KickAss(Action onComplete)
     {
+        RemoveBlinkTimer();
         _onCompleteAnimation = onComplete;
         _blinking = false;
         _eyes.gameObject.SetActive(true);

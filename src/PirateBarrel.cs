@@ -90,6 +90,8 @@ public class PirateBarrel : MonoBehaviour
     private void OnDestroy()
     {
         UTimer.RemoveTimer(_animationTimer);
+        if (_scaleTweener != null) _scaleTweener.Kill();
+        if (_colorTweener != null) _colorTweener.Kill();
     }
 
     /// <summary>
@@ -200,12 +202,13 @@ public class PirateBarrel : MonoBehaviour
     }
 
     /// <summary>
-    /// Kills both tweens so none of their completion handlers can reopen or report a barrel that
-    /// has been closed; the hold timer is not removed here.
+    /// Kills both tweens and the hold timer so none of their handlers can reopen or report a barrel
+    /// that has been closed.
     /// </summary>
     public void ResetBarrel()
     {
         _face.sprite = _closeSprite;
+        UTimer.RemoveTimer(_animationTimer);
         if (_scaleTweener!= null)
         {
             _scaleTweener.Kill();

@@ -75,6 +75,7 @@ public class SlotView : MonoBehaviour
     }
     public void HideAnim()
     {
+        StopAllCoroutines();
         _render.sprite = _sprites[0];
     }
     public Sprite GetMainIcon()

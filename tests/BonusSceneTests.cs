@@ -215,6 +215,10 @@ public class BonusSceneTests
             Assert.Equal(doubled, View<RateUsWindow>() != null);
             Assert.True(view.buttonSpin.gameObject.activeSelf);
         }
+        // A roll of 98 or 99 draws the top prize: seed 56 rolls 98.
+        view.buttonSpin.onClick.Invoke();
+        Random.InitState(56);
+        Assert.Equal(1000, SafeCoins[Open(safes[0], "coins")]);
         Isolated.NoErrors();
     }
 

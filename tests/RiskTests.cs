@@ -108,6 +108,7 @@ public class RiskTests
         Random.InitState(seed);
         Click(view.buttonRedCard);
         Assert.Equal("black", Sprite(view, "mainCard"));
+        Click(view.buttonClose); // the loss is taken once
         Engine.Run(1.1f);
         Assert.False(view.gameObject.activeSelf);
         Assert.Equal(coins - win, user.Coins);
@@ -157,6 +158,7 @@ public class RiskTests
                 var cards = view.CardsInField.Select(card => Value(Field<SpriteRenderer>(card, "mainBack"))).ToList();
                 int dealer = Value(Field<SpriteRenderer>(view, "srMainCard"));
                 Assert.Equal(5, cards.Append(dealer).Distinct().Count());
+                Click(view.buttonClose); // no collect until the cards close
                 Engine.Run(0.5f);
                 var offer = Object.FindObjectOfType<RewardVideoPurposeWindow>();
                 Assert.Equal(cards[0] > dealer, offer == null && view.gameObject.activeSelf);

@@ -161,7 +161,7 @@ namespace SlotCore
 					if (GameCore.Instance.gSound != null) {
 						GameCore.Instance.gSound.PlaySound (SoundEnums.BARABAN);
 					}
-				} else {
+				} else if (GameCore.Instance.gSound != null) {
 					GameCore.Instance.gSound.StopSound ();
 				}
 			} else {

@@ -52,12 +52,12 @@ namespace SlotCore
 		
 		/// <summary>
 		/// Walks the items adding up their chances and returns the index of the first item whose
-		/// running total exceeds the roll; Range(0, 99) with int arguments gives 0 to 98. If the
+		/// running total exceeds the roll; Range(0, 100) with int arguments gives 0 to 99. If the
 		/// chances add up to less than the roll, it returns 0.
 		/// </summary>
 		protected int GetPrize(List<ChanceItem<int>> dic)
 		{
-			int chances =  UnityEngine.Random.Range(0, 99);
+			int chances =  UnityEngine.Random.Range(0, 100);
 			
 			int keyChance = 0;
 			int key = 0;  

@@ -145,16 +145,15 @@ namespace SlotCore
             // the main card.
             item.SetSprite(this.ConvertIntToSprite(this.pickCardIndex, typeGame != RiskType.STANDOFF ? CardType.NONE : this.preCalculate[1]));
 
-            // Locks every card and blocks clicks until the reveal runs, so a second pick cannot
+            // Locks every card and blocks clicks until the cards close, so a second pick cannot
             // start overlapping timers.
             this.cardsInField.ForEach(x => x.state = false);
             this.AllowClick = false;
 
             // After 0.5 s the other cards are revealed. CloseCards follows at 1 s, so the reveal
-            // shows for about half a second.
+            // shows for about half a second; clicks and the close button wait for CloseCards.
             this._clickCardTimer = UTimer.SetTimeout(() => 
             { 
-                this.AllowClick = true;
                 int index = 0;
 
                 foreach (RiskCardItem card in this.CardsInField)
@@ -177,6 +176,7 @@ namespace SlotCore
 
         private void CloseCards()
         {
+            this.AllowClick = true;
             this.CardsInField.ForEach(DisableCard);
             if(eCloseCard != null)
                 eCloseCard();

@@ -129,10 +129,12 @@ namespace SlotCore
             {
                 // A loss zeroes the money, so Close reports the stake as lost.
                 currentMoney = 0;
+                _riskView.buttonClose.activate = false;
                 _startDelayTimer = UTimer.SetTimeout(() =>
                 {
                     Close();
                     click = true;
+                    _riskView.buttonClose.activate = true;
                 }, 1f);
             }
             _riskView.ShowCard(index);

@@ -117,8 +117,9 @@ namespace SlotCore
             
             _superGame = false;
 
-            // The second chance is only ever switched on here; subclasses can reset it after
-            // calling base.Show.
+            // The second chance is set anew for each game; subclasses can reset it after calling
+            // base.Show.
+            _stateBonus = false;
             if ( data.BetPerLine > 0 )
             {
                 _stateBonus = true;

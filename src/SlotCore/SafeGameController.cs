@@ -97,7 +97,12 @@ namespace SlotCore
 
 		void ClickStart()
 		{
+			// Without a game only the bank opens: nothing is played, so nothing is recorded.
+			bool available = AvalaibleGame ();
 			StartGameLogic ();
+			if (!available) {
+				return;
+			}
 
 			// отправим аналітику про спин [Events].DatePlay
 			string eventName = "TrackEvent:BonusSafeStart";			

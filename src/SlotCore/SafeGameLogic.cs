@@ -316,9 +316,8 @@ namespace SlotCore
 		// credit machine
 		private int GetPrize(List<ChanceItem<int>> dic)
 		{
-			// Range(0, 99) for ints excludes 99, so rand lies in 0..98 and the last 1% of chance
-			// is never drawn.
-			int rand = UnityEngine.Random.Range (0, 99);				
+			// Range(0, 100) for ints excludes 100, so rand lies in 0..99, one value per percent.
+			int rand = UnityEngine.Random.Range (0, 100);				
 
 			int chance = 0;
 
