@@ -52,6 +52,20 @@ public class MathGraphView : MonoBehaviour
         SetCurrentConfigType(MathLogicController.CurrentConfigType);
     }
 
+    private void OnDisable()
+    {
+        _slider.onValueChanged.RemoveListener(OnSliderValueChanged);
+        _saveButton.onClick.RemoveListener(OnSaveButtonClicked);
+
+        _startBalanceInput.onEndEdit.RemoveListener(OnEndInputEdit);
+        _linesInput.onEndEdit.RemoveListener(OnEndInputEdit);
+        _betPerLineInput.onEndEdit.RemoveListener(OnEndInputEdit);
+
+        _beginnerButton.onClick.RemoveListener(OnBeginnerButtonClick);
+        _looserButton.onClick.RemoveListener(OnLooserButtonClick);
+        _payerButton.onClick.RemoveListener(OnPayerButtonClick);
+    }
+
     private void OnPayerButtonClick()
     {
         SetCurrentConfigType(ConfigType.PAYER);

@@ -20,14 +20,15 @@ public class MathLogicController
     public static ConfigType CurrentConfigType
     {
         get => _currentConfigType;
-        // Changing the config type swaps the pattern set and clears the received events and event
-        // positions, so indexes from the old set are never reused.
+        // Changing the config type swaps the pattern set and starts new lists of received events
+        // and event positions, so indexes from the old set are never reused and a running compute
+        // keeps the lists it was given.
         set
         {
             _currentConfigType = value;
             Patterns = ConfigPatternsData.GetConfigByType(value);
-            currentRecievedEvents.Clear();
-            currentEventPositions.Clear();
+            currentRecievedEvents = new System.Collections.Generic.List<int>();
+            currentEventPositions = new System.Collections.Generic.List<int>();
         }
     }
     static ConfigType _currentConfigType;
@@ -412,7 +413,7 @@ public class MathLogicController
         var pattern = ahead ? NextPattern() : currentPattern;
         var positions = ahead ? _nextEventPositions = CalcEventsPotisions(pattern) : currentEventPositions;
         var recieved = ahead ? new List<int>() : currentRecievedEvents;
-        _stopWatch.Start();
+        _stopWatch.Restart();
         _mathThread = new Thread(() => Compute(pattern, positions, recieved));
         _mathThread.Start();
     }

@@ -217,6 +217,17 @@ public class MathTests
     }
 
     [Fact]
+    public void The_ordinary_wins_of_a_pattern_add_up_to_its_conversion_also_when_the_first_cast_wins()
+    {
+        if (Isolated.Redirect()) return;
+        // 10 spins at 50 % pay 5 coins: the first cast wins 2, the next 20 win 1, the rest nothing.
+        var casts = Enumerable.Range(0, 50).Select(i => new SlotComputeEditor.SlotCast { coinsWin = i == 0 ? 2 : i <= 20 ? 1 : 0 }).ToArray();
+        var pattern = new MathSlotPattern { SpinAmount = 10, Conversion = 50, Variance = 10 };
+        MathLogicController.MathLogic(casts, 1, pattern, new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<int>());
+        Assert.Equal(5, MathLogicController._nextPatternGeneratedSpins[1].Sum(s => s.coinsWin));
+    }
+
+    [Fact]
     public void A_new_config_with_a_shorter_pattern_draws_the_saved_event_positions_anew()
     {
         if (Isolated.Redirect()) return;
