@@ -57,6 +57,8 @@ public class ShakeAndWinController : BaseWindowController {
     }
 
     void OnButtonCollectClick () {
+        // The window slides out before it goes; a second tap meanwhile pays nothing.
+        _view.buttonCollect.onClick.RemoveListener(OnButtonCollectClick);
         GameCore.Instance.User.AddBalance(_currentWinValue);
         CloseView();
     }

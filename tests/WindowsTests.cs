@@ -177,6 +177,7 @@ public class WindowsTests
         Assert.True(Engine.RunUntil(() => view.textCountdown.text == "0", 40f));
         Engine.Run(1.5f);
         int coins = GameCore.Instance.User.Coins;
+        view.buttonCollect.onClick.Invoke(); // a double tap
         CloseWith<ShakeAndWinWindow>(view.buttonCollect);
         Assert.Equal(coins + 250, GameCore.Instance.User.Coins);
         Assert.True(Screen.autorotateToLandscapeLeft);
