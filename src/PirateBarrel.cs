@@ -90,8 +90,14 @@ public class PirateBarrel : MonoBehaviour
     private void OnDestroy()
     {
         UTimer.RemoveTimer(_animationTimer);
-        if (_scaleTweener != null) _scaleTweener.Kill();
-        if (_colorTweener != null) _colorTweener.Kill();
+        if (_scaleTweener != null)
+        {
+            _scaleTweener.Kill();
+        }
+        if (_colorTweener != null)
+        {
+            _colorTweener.Kill();
+        }
     }
 
     /// <summary>
