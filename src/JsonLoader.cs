@@ -15,7 +15,7 @@ public class JsonLoader
         {
             levels = new System.Collections.Generic.List<LevelInfo>();
 
-            TextAsset resource = (TextAsset)Resources.Load(@"Json/levelConfig");
+            TextAsset resource = (TextAsset)Resources.Load(Paths.CONFIG_LEVEL);
 
             JSONObject j = JSONObject.Create(resource.ToString(), -2, false, false);
             // Levels are numbered from 1 in file order, not taken from the JSON.
@@ -49,14 +49,13 @@ public class JsonLoader
     /// </summary>
     public static JSONObject GetLocalizationByLang(string lang)
     {
-        TextAsset resource = (TextAsset)Resources.Load(@"Localization/lang_" + lang);
+        TextAsset resource = (TextAsset)Resources.Load(Paths.CONFIG_LOCALIZATION + lang);
         if (resource == null)
         {
             Debug.LogError("[JsonLoader] Localization file [Localization/lang_" + lang + "] is not found ");
             return null;
         }
-        JSONObject j = JSONObject.Create(resource.ToString(), -2, false, false);
-        return j;
+        return JSONObject.Create(resource.ToString(), -2, false, false);
     }
 
     /// <summary>
@@ -86,9 +85,9 @@ public class JsonLoader
         {
             MathSlotPattern pat = new MathSlotPattern();
             pat.SpinAmount = (int)pattarn["s"].f;
-            pat.Conversion = (float)pattarn["c"].f;
-            pat.Variance = (float)pattarn["v"].f;
-            pat.RiskChance = (float)pattarn["r"].f;
+            pat.Conversion = pattarn["c"].f;
+            pat.Variance = pattarn["v"].f;
+            pat.RiskChance = pattarn["r"].f;
             JSONObject evens = pattarn["e"];
             if (evens != null && evens.list.Count > 0)
             {
