@@ -81,28 +81,28 @@ public class JsonLoader
         MathSlotPattern[] result = new MathSlotPattern[json.list.Count];
 
         int patternIndex = 0;
-        foreach (var pattarn in json.list)
+        foreach (var pattern in json.list)
         {
             MathSlotPattern pat = new MathSlotPattern();
-            pat.SpinAmount = (int)pattarn["s"].f;
-            pat.Conversion = pattarn["c"].f;
-            pat.Variance = pattarn["v"].f;
-            pat.RiskChance = pattarn["r"].f;
-            JSONObject evens = pattarn["e"];
-            if (evens != null && evens.list.Count > 0)
+            pat.SpinAmount = (int)pattern["s"].f;
+            pat.Conversion = pattern["c"].f;
+            pat.Variance = pattern["v"].f;
+            pat.RiskChance = pattern["r"].f;
+            JSONObject events = pattern["e"];
+            if (events != null && events.list.Count > 0)
             {
-                pat.Events = new MathSlotEvent[evens.list.Count];
-                int evenIndex = 0;
-                foreach (var even in evens.list)
+                pat.Events = new MathSlotEvent[events.list.Count];
+                int eventIndex = 0;
+                foreach (var eventJson in events.list)
                 {
-                    MathSlotEvent evenObj = new MathSlotEvent();
+                    MathSlotEvent slotEvent = new MathSlotEvent();
                     // The event type is the numeric value cast to the enum, so the config numbers
                     // must match the enum order.
-                    evenObj.Type = (MathSlotEventType)((int)even["t"].f);
+                    slotEvent.Type = (MathSlotEventType)((int)eventJson["t"].f);
                     // Amount stays at its default when "a" is absent.
-                    if (even["a"] != null) { evenObj.Amount = (int)even["a"].f; }
-                    pat.Events[evenIndex] = evenObj;
-                    evenIndex++;
+                    if (eventJson["a"] != null) { slotEvent.Amount = (int)eventJson["a"].f; }
+                    pat.Events[eventIndex] = slotEvent;
+                    eventIndex++;
                 }
             }
             result[patternIndex] = pat;
