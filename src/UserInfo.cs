@@ -42,9 +42,9 @@ public class UserInfo : IBalance, IGame
         // arrives.
         MathExp();
 
-        LocalJackpotLogic localJaclpotLogic = new LocalJackpotLogic();
-        localJaclpotLogic.Initialization();
-        this._jackpotController = new JackpotController(localJaclpotLogic);
+        LocalJackpotLogic localJackpotLogic = new LocalJackpotLogic();
+        localJackpotLogic.Initialization();
+        this._jackpotController = new JackpotController(localJackpotLogic);
     }
 
     public string InstallDate
