@@ -22,7 +22,7 @@ namespace CompleteProject
 
         private static IExtensionProvider m_StoreExtensionProvider; 
 
-		private static Dictionary<string, string> СurrencySymbols = new Dictionary<string, string>();
+		private static Dictionary<string, string> CurrencySymbols = new Dictionary<string, string>();
 
         void Start()
         {
@@ -201,7 +201,7 @@ namespace CompleteProject
 			}
 
 			string symbol = product.metadata.isoCurrencyCode;
-			symbol = !СurrencySymbols.ContainsKey(symbol) ? symbol : СurrencySymbols[symbol];
+			symbol = !CurrencySymbols.ContainsKey(symbol) ? symbol : CurrencySymbols[symbol];
 
 			return product.metadata.localizedPrice.ToString() + " " + symbol;
 		}
