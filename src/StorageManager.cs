@@ -436,9 +436,9 @@ public class StorageManager
         {
             List<string> purchasedOffers = offers.Split(',').ToList();
             Dictionary<string, int> result = new Dictionary<string, int>();
-            foreach (string integer in purchasedOffers)
+            foreach (string offer in purchasedOffers)
             {
-                string[] element = integer.Split(':');
+                string[] element = offer.Split(':');
                 // One malformed entry discards the whole set instead of skipping that entry.
                 if (element.Length < 2) { return null; }
                 // Dictionary.Add throws on a duplicate key, and int.Parse throws on a non-numeric
