@@ -35,12 +35,12 @@ public class LocalJackpotLogic : JackpotCommunication
         PlayerPrefs.SetInt(UNIXTIME_DATE_WIN, unixDateWin);
         unixLastLogin = PlayerPrefs.GetInt(UNIXTIME_LAST_LOGIN, Globals.GetUnixTime());
 
-        DateTime init = UnixTimeStampToDateTime(unixDateWin);
-        DateTime end = DateTime.Now;
+        DateTime dateWin = UnixTimeStampToDateTime(unixDateWin);
+        DateTime now = DateTime.Now;
 
         // The reset only applies on a Monday whose day of year differs from the last reset, so
         // several launches on one Monday reset only once.
-        if (end.DayOfWeek == DayOfWeek.Monday && DateTime.Now.DayOfYear != init.DayOfYear)
+        if (now.DayOfWeek == DayOfWeek.Monday && DateTime.Now.DayOfYear != dateWin.DayOfYear)
         {
             unixDateWin = Globals.GetUnixTime();
             PlayerPrefs.SetInt(UNIXTIME_DATE_WIN, unixDateWin);
@@ -50,10 +50,10 @@ public class LocalJackpotLogic : JackpotCommunication
         }
         else
         {
-            // Despite the name, this adds one for every two seconds away. For example, 600 seconds
+            // This adds one for every two seconds away. For example, 600 seconds
             // adds 300.
-            int totalMinutes = (Globals.GetUnixTime() - unixLastLogin) / 2;
-            currentValue += totalMinutes;
+            int offlineGrowth = (Globals.GetUnixTime() - unixLastLogin) / 2;
+            currentValue += offlineGrowth;
         }
 
         PlayerPrefs.SetInt(UNIXTIME_LAST_LOGIN, Globals.GetUnixTime());
