@@ -85,10 +85,10 @@ public class NotificacionSheduller : MonoBehaviour
     {
         get
         {
-            var unitUtc = new DateTime(1970, 1, 1);
-            var nowToUnitUtc = DateTime.UtcNow.Ticks - unitUtc.Ticks;
-            var nowToUnitUtcSpam = new TimeSpan(nowToUnitUtc);
-            return (int) nowToUnitUtcSpam.TotalSeconds;
+            var unixEpoch = new DateTime(1970, 1, 1);
+            var ticksSinceEpoch = DateTime.UtcNow.Ticks - unixEpoch.Ticks;
+            var timeSinceEpoch = new TimeSpan(ticksSinceEpoch);
+            return (int) timeSinceEpoch.TotalSeconds;
         }
     }
 
