@@ -14,8 +14,8 @@ public static class RectTransformExtensions
         Vector3 tempScreenSpaceCorner; // Cached
         // The centre counts as a fifth point, so a rect larger than the screen, with all corners
         // outside, still reads as visible.
-        Vector3 viewportPoint = (objectCorners[2] + objectCorners[0]) * 0.5f;
-        tempScreenSpaceCorner = camera.WorldToScreenPoint(viewportPoint); // Transform world space position to screen space
+        Vector3 worldCentre = (objectCorners[2] + objectCorners[0]) * 0.5f;
+        tempScreenSpaceCorner = camera.WorldToScreenPoint(worldCentre); // Transform world space position to screen space
         if (screenBounds.Contains(tempScreenSpaceCorner)) // If the centre is inside the screen
         {
             visibleCorners++;
