@@ -19,9 +19,9 @@ public class Preloader : MonoBehaviour
         StartCoroutine(AsyncLoad(Globals.CurrentLobby));
     }
 
-    IEnumerator AsyncLoad(Scenes scenes)
+    IEnumerator AsyncLoad(Scenes scene)
     {
-        AsyncOperation async = Application.LoadLevelAsync(scenes.ToString());
+        AsyncOperation async = Application.LoadLevelAsync(scene.ToString());
         async.allowSceneActivation = false;
 
         while (currentLoadTime < duratiron || configLoader.isAwaitingForResponce)
