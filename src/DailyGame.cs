@@ -63,17 +63,17 @@ public class DailyGame : IGame, IDisposable
         }
     }
 
-    private int _countResp;
+    private int _respawnDelay;
 
     private string _eventPick;
     private string _eventResp;
     private string _eventStart;
     private string _eventChangeCount;
 
-    public DailyGame(IBalance balance, int countResp, string eventPick, string eventResp, string eventStart, string eventChangeCount)
+    public DailyGame(IBalance balance, int respawnDelay, string eventPick, string eventResp, string eventStart, string eventChangeCount)
     {
         _balance = balance;
-        _countResp = countResp;
+        _respawnDelay = respawnDelay;
         _eventPick = eventPick;
         _eventResp = eventResp;
         _eventStart = eventStart;
@@ -166,11 +166,11 @@ public class DailyGame : IGame, IDisposable
             return;
         }
 
-        if(Globals.GetUnixTime() - _lastTimeBonusSpin < _countResp)
+        if(Globals.GetUnixTime() - _lastTimeBonusSpin < _respawnDelay)
         {
-            // Wait only for the rest of the cooldown: with _countResp 3600 and a spin taken 600
+            // Wait only for the rest of the cooldown: with _respawnDelay 3600 and a spin taken 600
             // seconds ago, the spin returns in 3000 seconds.
-            _bonusTimer = UTimer.SetTimeout(RespawnBonus, _countResp - (Globals.GetUnixTime() - _lastTimeBonusSpin));
+            _bonusTimer = UTimer.SetTimeout(RespawnBonus, _respawnDelay - (Globals.GetUnixTime() - _lastTimeBonusSpin));
         }
         else
         {
