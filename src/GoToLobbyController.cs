@@ -35,18 +35,18 @@ public class GoToLobbyController : BaseWindowController
             loadGame.GoToLobby();
         }
 
-        var _bonusGameLoader = Object.FindObjectOfType<LoadBonusGame>();
-
-        if (_bonusGameLoader != null)
-        {
-            _bonusGameLoader.GoToLobby();
-        }
-
-        var bonusGameLoader = Object.FindObjectOfType<LoadSafeGame>();
+        var bonusGameLoader = Object.FindObjectOfType<LoadBonusGame>();
 
         if (bonusGameLoader != null)
         {
             bonusGameLoader.GoToLobby();
+        }
+
+        var safeGameLoader = Object.FindObjectOfType<LoadSafeGame>();
+
+        if (safeGameLoader != null)
+        {
+            safeGameLoader.GoToLobby();
         }
     }
 }
