@@ -44,7 +44,7 @@ public class UserStatsView : MonoBehaviour
     private Button _nextButton;
     [SerializeField]
     private List<RectTransform> _pages;
-    private int _currentPagendex = 0;
+    private int _currentPageIndex = 0;
 
     public event Action OnUpdateUserData;
 
@@ -127,18 +127,18 @@ public class UserStatsView : MonoBehaviour
 
     private void NextPage()
     {
-        _currentPagendex ++;
+        _currentPageIndex ++;
         // Wraps to the first page past the end; with an empty list it stays at 0.
-        _currentPagendex = _currentPagendex < _pages.Count ? _currentPagendex : 0;
+        _currentPageIndex = _currentPageIndex < _pages.Count ? _currentPageIndex : 0;
         UpdatePage();
     }
 
     private void PreviousPage()
     {
-        _currentPagendex --;
+        _currentPageIndex --;
         // Wraps to the last page below zero; with an empty list this gives -1 and no page is
         // shown.
-        _currentPagendex = _currentPagendex >= 0 ? _currentPagendex : _pages.Count - 1;
+        _currentPageIndex = _currentPageIndex >= 0 ? _currentPageIndex : _pages.Count - 1;
         UpdatePage();
     }
 
@@ -147,7 +147,7 @@ public class UserStatsView : MonoBehaviour
         _pages.ForEach(new Action<RectTransform>((page) => {
             // IndexOf returns the first match, so a page listed twice shows only at its first
             // index.
-            page.gameObject.SetActive(_pages.IndexOf(page) == _currentPagendex);
+            page.gameObject.SetActive(_pages.IndexOf(page) == _currentPageIndex);
         }));
     }
 
