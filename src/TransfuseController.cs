@@ -12,7 +12,7 @@ public class TransfuseController : BaseWindowController {
         logicView.ShowWindow(_type, true);
         view = logicView.GetClass<TransfuseWindow>(_type);
         view.buttonClose.onClick.AddListener(Close);
-        view.buttonTransfuse.onClick.AddListener(RateUsClick);
+        view.buttonTransfuse.onClick.AddListener(TransfuseClick);
     }
 
     void Close () {
@@ -24,7 +24,7 @@ public class TransfuseController : BaseWindowController {
         }
     }
 
-    void RateUsClick () {
+    void TransfuseClick () {
         string url = string.Empty;
         url = "https://play.google.com/store/apps/details?id=com.example.otherapp";
         Application.OpenURL(url);
@@ -33,6 +33,6 @@ public class TransfuseController : BaseWindowController {
 
     void ClearListener () {
         view.buttonClose.onClick.RemoveListener(Close);
-        view.buttonTransfuse.onClick.RemoveListener(RateUsClick);
+        view.buttonTransfuse.onClick.RemoveListener(TransfuseClick);
     }
 }
