@@ -37,13 +37,13 @@ public class LevelUpController : BaseWindowController {
             view.buttonClosePopup.gameObject.SetActive(false);
         }
 
-        var contact = new LevelUpContract {
+        var contract = new LevelUpContract {
             userLevel = GameCore.Instance.User.Level,
             slotName = SceneManager.GetActiveScene().name,
             prize = info.Coins
         };
 
-        GameEvents.Dispatch("TrackEvent:LevelUp", contact);
+        GameEvents.Dispatch("TrackEvent:LevelUp", contract);
         _agreeGoToSlot = false;
     }
 
