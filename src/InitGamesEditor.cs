@@ -14,9 +14,9 @@ public class InitGamesEditor : MonoBehaviour
     [ContextMenu("Initialization Cost Game")]
     public void InitCostGames()
     {
-        GameObject matGame = Resources.Load<GameObject>("Prefabs/GameMoney");
-        CreateGame(matGame, configLandscape, "Landscape_Lobby");
-        CreateGame(matGame, configPortrait, "Portrait_Lobby");
+        GameObject moneyGame = Resources.Load<GameObject>("Prefabs/GameMoney");
+        CreateGame(moneyGame, configLandscape, "Landscape_Lobby");
+        CreateGame(moneyGame, configPortrait, "Portrait_Lobby");
     }
 
     [ContextMenu("Initialization Level Game")]
@@ -34,13 +34,13 @@ public class InitGamesEditor : MonoBehaviour
             int page = 1 + i / (config.countLine * config.countInRow);
             Transform parent = GameObject.Find(mainParent + "/ListGames").transform.Find("page" + page);
 
-            GameObject matField = Instantiate(game, parent);
+            GameObject gameInstance = Instantiate(game, parent);
             Vector3 targetPos = GetPosition(i < config.countLine * config.countInRow ? i : i - (page - 1) * (config.countLine * config.countInRow), config);
 
-            matField.transform.localPosition = targetPos;
-            matField.transform.localScale = config.scale;
+            gameInstance.transform.localPosition = targetPos;
+            gameInstance.transform.localScale = config.scale;
 
-            GameView gameView = matField.GetComponent<GameView>();
+            GameView gameView = gameInstance.GetComponent<GameView>();
             gameView.id = i + 1;
             gameView.cost = games[i].cost;
 
