@@ -58,9 +58,9 @@ public class InitGamesEditor : MonoBehaviour
         return GetPositionOnIndex(index, config.StartPosition.x, config.StartPosition.y, config.countLine, config.stepLine, config.stepRow);
     }
 
-    public Vector3 GetPositionOnIndex(int index, float _startPosX, float _startShowY, int _countGamesInLine, float _stepLine, float _stepRow)
+    public Vector3 GetPositionOnIndex(int index, float _startPosX, float _startPosY, int _countGamesInLine, float _stepLine, float _stepRow)
     {
-        float posY = _startShowY - (index / _countGamesInLine) * _stepRow;
+        float posY = _startPosY - (index / _countGamesInLine) * _stepRow;
         float posX = _startPosX + (index % _countGamesInLine) * _stepLine;
 
         return new Vector3(posX, posY, 0);
@@ -84,12 +84,12 @@ public class ConfigPosition{
     public float stepRow;
     public Vector3 scale;
 
-    public ConfigPosition(Vector3 p1, int p2, int p3, float p4, float p5, Vector3 p6){
-        StartPosition = p1;
-        countLine = p2;
-        countInRow = p3;
-        stepLine = p4;
-        stepRow = p5;
-        scale = p6;
+    public ConfigPosition(Vector3 _startPosition, int _countLine, int _countInRow, float _stepLine, float _stepRow, Vector3 _scale){
+        StartPosition = _startPosition;
+        countLine = _countLine;
+        countInRow = _countInRow;
+        stepLine = _stepLine;
+        stepRow = _stepRow;
+        scale = _scale;
     }
 }
