@@ -80,7 +80,7 @@ public class BankController : BaseWindowController {
             return;
         }
 
-        view.SetBonusProgress(1f - (EventsManager.BonusTimer.leftTime / 3600f));
+        view.SetBonusProgress(1f - (EventsManager.BonusTimer.leftTime / EventsManager.HOURLY_BONUS_TIMER_DELAY));
         view.TimerText.text = EventsManager.BonusTimer.GetTimeString("MM:SS");
 
         view.HidePrize();

@@ -57,7 +57,7 @@ public class BonusBankView : MonoBehaviour
             txtTimer.text = "Bonus " + EventsManager.BonusTimer.GetTimeString("MM:SS");
             // The fill assumes a one-hour timer; for example, 900 seconds left gives
             // (3600-900)/3600 = 0.75.
-            progress.SetProcent((3600f - EventsManager.BonusTimer.leftTime) / 3600f);
+            progress.SetProcent((EventsManager.HOURLY_BONUS_TIMER_DELAY - EventsManager.BonusTimer.leftTime) / EventsManager.HOURLY_BONUS_TIMER_DELAY);
         }
     }
 }
