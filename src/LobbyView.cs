@@ -54,7 +54,7 @@ public class LobbyView : MonoBehaviour
 
         UpdateBonusButton();
 
-        if (86400 <= GameCore.Instance.currentUnixTime - StorageManager.GetLastTransfusePopupShowTime())
+        if (TransfuseController.SHOW_INTERVAL <= GameCore.Instance.currentUnixTime - StorageManager.GetLastTransfusePopupShowTime())
         {
             GameCore.Instance.windowControlManager.GetControl(Windows.Transfuse).Show();
             StorageManager.UpdateLastTransfusePopupShowTime();
