@@ -207,10 +207,10 @@ namespace SlotCore
 		private void LogicCoins (SafeBonusItem item)
 		{			
 			int index = GetPrize(coinsPrizeList);
-			int v = coinsPrizeList[index].Prize;
+			int coins = coinsPrizeList[index].Prize;
 
 			// Round 1 starts from zero, so += equals the picked value.
-			currentCoin += v;			
+			currentCoin += coins;			
 			item.ShowPrize (type, _slotView.GetSprite(type, index), OnSecondRoundStart);
 
 			_slotView.SafeItemsList.ForEach (element => {				
@@ -235,9 +235,9 @@ namespace SlotCore
 		private void LogicMultiplier (SafeBonusItem item)
 		{			
 			int index = GetPrize(multiPrizeList);
-			int v = multiPrizeList[index].Prize;
+			int multiplier = multiPrizeList[index].Prize;
 
-			currentMulti += v;
+			currentMulti += multiplier;
 			item.ShowPrize (type, _slotView.GetSprite(type, index), OnThirdRoundStart);
 
 			_slotView.SafeItemsList.ForEach (element => {				
