@@ -314,7 +314,7 @@ namespace SlotCore
 		}
 
 		// credit machine
-		private int GetPrize(List<ChanceItem<int>> dic)
+		private int GetPrize(List<ChanceItem<int>> prizeList)
 		{
 			// Range(0, 100) for ints excludes 100, so rand lies in 0..99, one value per percent.
 			int rand = UnityEngine.Random.Range (0, 100);				
@@ -322,7 +322,7 @@ namespace SlotCore
 			int chance = 0;
 
 			int index = 0;
-			foreach (var item in dic) {
+			foreach (var item in prizeList) {
 				chance += item.Chance;
 
 				if (rand < chance) {
