@@ -283,18 +283,18 @@ namespace SlotCore
 
 			int win = jackpotPrizeList[index].Prize;
 
-			Action func;
+			Action onShown;
 			if (win > 0) {
-				func = ClickPickup;
+				onShown = ClickPickup;
 				currentJackpotMultimpier = 2;
 			} else {
 				// On a loss the other safe is opened to show the missed jackpot before the game
 				// pays out.
-				func = () => ShowOtherJackpot (item);
+				onShown = () => ShowOtherJackpot (item);
 				currentJackpotMultimpier = 0.5f;
 			}
 
-			item.ShowPrize(type, _slotView.GetSprite(type, index), func);
+			item.ShowPrize(type, _slotView.GetSprite(type, index), onShown);
 
 			_slotView.SafeItemsList.ForEach (element => {
 				element.SetState (false);
