@@ -340,9 +340,9 @@ namespace SlotCore
 
 		void UpLevel()
 		{
-			_slotView.SafeItemsList.ForEach (obj => {
-				obj.ResetItem();
-				obj.SetState(true);
+			_slotView.SafeItemsList.ForEach (item => {
+				item.ResetItem();
+				item.SetState(true);
 			});
 		}
 	}
