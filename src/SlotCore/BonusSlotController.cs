@@ -115,9 +115,8 @@ namespace SlotCore
 				return;
 			}
 				
-			// Example: a total of 15 credits 150. The float total is truncated before the
-			// multiplication.
-			_currentWin = (int)data.totalWon * 10;
+			// Example: a total of 15 credits 150.
+			_currentWin = data.totalWon * 10;
 			_currentBalance.AddBalance (_currentWin);
 
 			if (GameCore.Instance.gSound != null) {
