@@ -207,10 +207,10 @@ namespace SlotCore
 		private void LogicCoins (SafeBonusItem item)
 		{			
 			int index = GetPrize(coinsPrizeList);
-			int v = coinsPrizeList[index].Prize;
+			int coins = coinsPrizeList[index].Prize;
 
 			// Round 1 starts from zero, so += equals the picked value.
-			currentCoin += v;			
+			currentCoin += coins;			
 			item.ShowPrize (type, _slotView.GetSprite(type, index), OnSecondRoundStart);
 
 			_slotView.SafeItemsList.ForEach (element => {				
@@ -235,9 +235,9 @@ namespace SlotCore
 		private void LogicMultiplier (SafeBonusItem item)
 		{			
 			int index = GetPrize(multiPrizeList);
-			int v = multiPrizeList[index].Prize;
+			int multiplier = multiPrizeList[index].Prize;
 
-			currentMulti += v;
+			currentMulti += multiplier;
 			item.ShowPrize (type, _slotView.GetSprite(type, index), OnThirdRoundStart);
 
 			_slotView.SafeItemsList.ForEach (element => {				
@@ -283,18 +283,18 @@ namespace SlotCore
 
 			int win = jackpotPrizeList[index].Prize;
 
-			Action func;
+			Action onShown;
 			if (win > 0) {
-				func = ClickPickup;
+				onShown = ClickPickup;
 				currentJackpotMultimpier = 2;
 			} else {
 				// On a loss the other safe is opened to show the missed jackpot before the game
 				// pays out.
-				func = () => ShowOtherJackpot (item);
+				onShown = () => ShowOtherJackpot (item);
 				currentJackpotMultimpier = 0.5f;
 			}
 
-			item.ShowPrize(type, _slotView.GetSprite(type, index), func);
+			item.ShowPrize(type, _slotView.GetSprite(type, index), onShown);
 
 			_slotView.SafeItemsList.ForEach (element => {
 				element.SetState (false);
@@ -314,7 +314,7 @@ namespace SlotCore
 		}
 
 		// credit machine
-		private int GetPrize(List<ChanceItem<int>> dic)
+		private int GetPrize(List<ChanceItem<int>> prizeList)
 		{
 			// Range(0, 100) for ints excludes 100, so rand lies in 0..99, one value per percent.
 			int rand = UnityEngine.Random.Range (0, 100);				
@@ -322,7 +322,7 @@ namespace SlotCore
 			int chance = 0;
 
 			int index = 0;
-			foreach (var item in dic) {
+			foreach (var item in prizeList) {
 				chance += item.Chance;
 
 				if (rand < chance) {
@@ -340,9 +340,9 @@ namespace SlotCore
 
 		void UpLevel()
 		{
-			_slotView.SafeItemsList.ForEach (obj => {
-				obj.ResetItem();
-				obj.SetState(true);
+			_slotView.SafeItemsList.ForEach (item => {
+				item.ResetItem();
+				item.SetState(true);
 			});
 		}
 	}
