@@ -74,7 +74,7 @@ namespace SlotCore
         {
             base.Initialization( type, NameBaseGame, list );
 
-            _baseRiskView = ( ThimblesBaseRiskView )GetView<TView>();
+            _baseRiskView = GetView<TView>();
             _baseRiskView.AddItemsClickHandler( ClickThimble );
             _baseRiskView.AddSecondRoundItemsClickhandler( ClickSecondRoundThimble );
             // The pending transition timer is removed when the view goes, so a delayed callback
@@ -295,7 +295,7 @@ namespace SlotCore
 
         protected virtual void ShowWinOrLoose( ThimbleItem item, int tempMulty )
         {
-            GameCore.Instance.gSound.PlaySound( ( SoundEnums ) ( tempMulty <= 0 ? 63 : 62 ) );
+            GameCore.Instance.gSound.PlaySound( tempMulty <= 0 ? SoundEnums.BONUSGAME_ITEM_LOOSE : SoundEnums.BONUSGAME_ITEM_WIN );
         }
 
         protected virtual void NextThimbleItem()
@@ -312,7 +312,7 @@ namespace SlotCore
         {
             int tempMulty = _secondRoundWinValue;
 
-            GameCore.Instance.gSound.PlaySound( ( SoundEnums ) ( tempMulty <= 0 ? 63 : 62 ) );
+            GameCore.Instance.gSound.PlaySound( tempMulty <= 0 ? SoundEnums.BONUSGAME_ITEM_LOOSE : SoundEnums.BONUSGAME_ITEM_WIN );
 
             OnFinalLogicIncome();
 
