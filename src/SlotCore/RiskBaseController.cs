@@ -55,16 +55,16 @@ namespace SlotCore
 		/// running total exceeds the roll; Range(0, 100) with int arguments gives 0 to 99. If the
 		/// chances add up to less than the roll, it returns 0.
 		/// </summary>
-		protected int GetPrize(List<ChanceItem<int>> dic)
+		protected int GetPrize(List<ChanceItem<int>> chances)
 		{
-			int chances =  UnityEngine.Random.Range(0, 100);
+			int roll =  UnityEngine.Random.Range(0, 100);
 			
 			int keyChance = 0;
 			int key = 0;  
-			foreach (var item in dic)
+			foreach (var item in chances)
 			{
 				keyChance += item.Chance;
-				if (chances < keyChance)
+				if (roll < keyChance)
 				{
 					return key;
 				}
@@ -78,8 +78,7 @@ namespace SlotCore
 		{
 			// Requires an object named "RISKGAME" in the scene. A view closed by an earlier game is
 			// inactive and is found all the same.
-			var result = GameObject.Find("RISKGAME").GetComponentInChildren<T>(true);
-			return result;
+			return GameObject.Find("RISKGAME").GetComponentInChildren<T>(true);
 		}
 		
 		

@@ -85,7 +85,7 @@ namespace SlotCore
         public void ShowCard(int card)
         {
             // The argument indexes iconsCard directly, so it must be a valid SpriteType slot.
-            this.mainCard.sprite = this.iconsCard[(int)card];
+            this.mainCard.sprite = this.iconsCard[card];
         }
     }
 }
