@@ -21,7 +21,7 @@ namespace SlotCore
         /// always the second highest.
         /// </summary>
         private int[] cardPositionsByRound = { 1,1,1 };
-        private int standOffChange = 10;
+        private int standOffChance = 10;
         private int currentMoney;
         private int currentStreak;
         private int mainCardIndex;
@@ -160,10 +160,10 @@ namespace SlotCore
             // outcome.
             for (int i = 0; i < anotherCard.Count; i++)
             {
-                var result = anotherCard[i];
+                var card = anotherCard[i];
                 randIndex = UnityEngine.Random.Range(0, anotherCard.Count);
                 anotherCard[i] = anotherCard[randIndex];
-                anotherCard[randIndex] = result;
+                anotherCard[randIndex] = card;
             }
             // Equal values cannot occur here, so STANDOFF is never set by this method and the
             // result is only HIGH or LOW.

@@ -94,7 +94,7 @@ namespace SlotCore
             int index = 0;
             bool win = false;
             int random = UnityEngine.Random.Range(0, 100);
-            if (random < GetChange())
+            if (random < GetChance())
             {
                 currentStreak++;
                 index = card;
@@ -140,7 +140,7 @@ namespace SlotCore
             _riskView.ShowCard(index);
         }
 
-        private int GetChange()
+        private int GetChance()
         {
             // Once the streak reaches the end of the table, the last chance is used.
             if (currentStreak + 1 > chance.Length)
