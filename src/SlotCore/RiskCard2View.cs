@@ -111,7 +111,7 @@ namespace SlotCore
             this.transform.localPosition = Vector3.zero;
             this.gameObject.SetActive(true);
             // Resets every card to its back and makes it clickable again (state = true).
-            this.CardsInField.ForEach(DisableCard);
+            this.CardsInField.ForEach(ResetCard);
 
             if (typeGame == RiskType.STANDOFF)
             {
@@ -128,7 +128,7 @@ namespace SlotCore
             this.txtRiskStep.text = step.ToString();
         }
 
-        private void DisableCard(RiskCardItem item)
+        private void ResetCard(RiskCardItem item)
         {
             item.state = true;
             item.SetSprite(this.baseArt.Find(i => i.name == "backCard"));
@@ -177,7 +177,7 @@ namespace SlotCore
         private void CloseCards()
         {
             this.AllowClick = true;
-            this.CardsInField.ForEach(DisableCard);
+            this.CardsInField.ForEach(ResetCard);
             if(eCloseCard != null)
                 eCloseCard();
         }
@@ -214,8 +214,7 @@ namespace SlotCore
             // Index 14 resolves at random to 14 or 15; 15 is then looked up as the "A" sprite.
             if (index == 14)
             {
-                int ind = (int)UnityEngine.Random.Range(0f, 1.99f) == 0 ? 14 : 15;
-                index = ind;
+                index = (int)UnityEngine.Random.Range(0f, 1.99f) == 0 ? 14 : 15;
             }
 
             // 2-10 and the ace come from the shared ResourcesManager sets; 11-14 come from this
@@ -270,8 +269,8 @@ namespace SlotCore
 
         public void SetPick(RiskCardItem item)
         {
-            var statePosition = this.srPick.transform;
-            statePosition.position = new Vector3(item.transform.position.x, statePosition.position.y, statePosition.position.z);
+            var pickTransform = this.srPick.transform;
+            pickTransform.position = new Vector3(item.transform.position.x, pickTransform.position.y, pickTransform.position.z);
 
             this.srPick.enabled = true;
         }
