@@ -55,10 +55,10 @@ public class RiskGarageController : RiskThimblesBaseController
 
    protected override void LogicMultiplier(ThimbleItem item)
    {
-      int tval = _gameChances[_currentItem].Prize;
-      _currentMulti += tval;
+      int prize = _gameChances[_currentItem].Prize;
+      _currentMulti += prize;
 
-      ShowWinOrLoose(item, tval);
+      ShowWinOrLoose(item, prize);
    }
 
    protected override void PlayWinAnimation()

@@ -79,9 +79,9 @@ public class RiskGnomeController : RiskThimblesBaseController
 
 	protected override void LogicMultiplier(ThimbleItem item)
 	{
-		int tval = _gameChances[_currentItem].Prize;
-		_currentMulti += tval;
-      ShowWinOrLoose(item,tval);
+		int prize = _gameChances[_currentItem].Prize;
+		_currentMulti += prize;
+      ShowWinOrLoose(item,prize);
 	}
 
 	protected override void ShowWinOrLoose(ThimbleItem item, int tempMulty)

@@ -66,13 +66,13 @@ public class RiskIslandController : RiskThimblesBaseController
       // Guards the index: once every chance entry is used, more picks change nothing.
       if (_currentItem >= _gameChances.Count)
          return;
-		int tval = _gameChances[_currentItem].Prize;
-		_currentMulti += tval;
+		int prize = _gameChances[_currentItem].Prize;
+		_currentMulti += prize;
 
-      ShowWinOrLoose(item, tval);
+      ShowWinOrLoose(item, prize);
 
 		// Stores the coin amount, not the multiplier, e.g. prize 3 at coin 10 adds 30.
-		_prizes.Add(tval* _currentCoin);
+		_prizes.Add(prize* _currentCoin);
 	}
 
 	protected override void PlayWinAnimation()

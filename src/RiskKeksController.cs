@@ -49,9 +49,9 @@ public class RiskKeksController : RiskThimblesBaseController
 
 	protected override void LogicMultiplier(ThimbleItem item)
 	{
-		int tval = _gameChances[_currentItem].Prize;
-		_currentMulti += tval;
-      ShowWinOrLoose(item, tval);
+		int prize = _gameChances[_currentItem].Prize;
+		_currentMulti += prize;
+      ShowWinOrLoose(item, prize);
    }
 
 	/// <summary>

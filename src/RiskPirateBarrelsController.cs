@@ -219,8 +219,8 @@ public class RiskPirateBarrelsController : RiskThimblesBaseController
 
    protected override void LogicMultiplier(ThimbleItem item)
    {
-      int tval = _gameChances[_currentItem].Prize;
-      _currentMulti += tval;
+      int prize = _gameChances[_currentItem].Prize;
+      _currentMulti += prize;
    }
 
 
