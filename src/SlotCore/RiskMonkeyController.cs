@@ -102,17 +102,17 @@ namespace SlotCore
       {
          // Every character is hidden first so only the picked item's reaction stays visible.
          _riskView.HideAllItemPersonages();
-         RopeItem gItem = (RopeItem) (item);
-         gItem.ShowLoosePersonage();
-         OnCompleteLogicMultiplier(gItem);
+         RopeItem ropeItem = (RopeItem) (item);
+         ropeItem.ShowLoosePersonage();
+         OnCompleteLogicMultiplier(ropeItem);
       }
 
       private void OnFlyItemAnimationCompleteWin(ThimbleItem item)
       {
          _riskView.HideAllItemPersonages();
-         RopeItem gItem = (RopeItem) (item);
-         gItem.ShowWinPersonage();
-         OnCompleteLogicMultiplier(gItem);
+         RopeItem ropeItem = (RopeItem) (item);
+         ropeItem.ShowWinPersonage();
+         OnCompleteLogicMultiplier(ropeItem);
       }
 
       protected override void OnFinalLogicLoose(SecondRoundRiskItem item)

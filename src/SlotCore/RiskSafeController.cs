@@ -78,16 +78,16 @@ namespace SlotCore
 
       protected override void OnFinalLogicLoose(SecondRoundRiskItem item)
         {
-            DoorItem safeSel = (DoorItem)(item);
-            safeSel.ShowPrize(false, _riskView.Locks[1], _riskView.Doors[0], 0);
+            DoorItem door = (DoorItem)(item);
+            door.ShowPrize(false, _riskView.Locks[1], _riskView.Doors[0], 0);
             base.OnFinalLogicLoose(item);
         }
 
         protected override void OnFinalLogicWin(SecondRoundRiskItem item)
         {
-            DoorItem safeSel = (DoorItem) (item);
+            DoorItem door = (DoorItem) (item);
          GetFinalPrize();
-            safeSel.ShowPrize(true, _riskView.Locks[1], _riskView.Doors[1], _currentCoin * _secondRoundWinValue);
+            door.ShowPrize(true, _riskView.Locks[1], _riskView.Doors[1], _currentCoin * _secondRoundWinValue);
             // Closes itself after three seconds instead of calling the base win handler.
             _transitionTimer = UTimer.SetTimeout(Close, 3f);
         }
