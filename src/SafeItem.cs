@@ -25,25 +25,25 @@ public class SafeItem : ThimbleItem
 
     /// <summary>
     /// The renderer for the given type must be assigned; an unmatched type or missing renderer
-    /// leaves sprite null and the next line throws.
+    /// leaves prizeRenderer null and the next line throws.
     /// </summary>
     public void ShowPrize(SafePrize type, Sprite ico)
     {
-        SpriteRenderer sprite=null;
+        SpriteRenderer prizeRenderer=null;
         switch (type)
         {
             case SafePrize.COINS:
-                sprite = coins;
+                prizeRenderer = coins;
                 break;
             case SafePrize.MULTIPLIER:
-                sprite = scale;
+                prizeRenderer = scale;
                 break;
             case SafePrize.JACKPOT:
-                sprite = jackPot;
+                prizeRenderer = jackPot;
                 break;
         }
-        sprite.sprite = ico;
-        sprite.enabled = true;
+        prizeRenderer.sprite = ico;
+        prizeRenderer.enabled = true;
         front.enabled = false;
         // Opened safes are no longer clickable.
         _state = false;
