@@ -72,15 +72,15 @@ public class IslandRiskView : ThimblesBaseRiskView {
 
 	public void PlayArrows() {
 		_thimbleItemsList.ForEach(item => {
-			var fItem = (IslandMarkerItem)item;
-			fItem.PlayArrowsAnimation();
+			var markerItem = (IslandMarkerItem)item;
+			markerItem.PlayArrowsAnimation();
 		});
 	}
 
 	public void StopArrows() {
 		_thimbleItemsList.ForEach(item => {
-			var fItem = (IslandMarkerItem)item;
-			fItem.StopArrowAnimation();
+			var markerItem = (IslandMarkerItem)item;
+			markerItem.StopArrowAnimation();
 		});
 	}
 
@@ -99,8 +99,8 @@ public class IslandRiskView : ThimblesBaseRiskView {
 		}
 
 		_thimbleItemsList.ForEach(item => {
-			var fItem = (IslandMarkerItem)item;
-			fItem.PlayFlipperAnimation();
+			var markerItem = (IslandMarkerItem)item;
+			markerItem.PlayFlipperAnimation();
 		});
 	}
 
@@ -136,8 +136,8 @@ public class IslandRiskView : ThimblesBaseRiskView {
 
 	public void StopFlippers() {
 		_thimbleItemsList.ForEach(item => {
-			var fItem = (IslandMarkerItem)item;
-			fItem.StopFlipperAnimation();
+			var markerItem = (IslandMarkerItem)item;
+			markerItem.StopFlipperAnimation();
 		});
 	}
 
