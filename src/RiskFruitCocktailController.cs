@@ -26,13 +26,13 @@ public class RiskFruitCocktailController : RiskBaseController
     /// </summary>
     private List<ItemMultiplier> _itemsMulti = new List<ItemMultiplier>()
     {
-        new ItemMultiplier(1, 2),
-        new ItemMultiplier(2, 5),
-        new ItemMultiplier(3, 10),
-        new ItemMultiplier(4, 20),
-        new ItemMultiplier(5, 50),
-        new ItemMultiplier(6, 70),
-        new ItemMultiplier(8, 100),
+        new ItemMultiplier((int) CocktailId.Apple, 2),
+        new ItemMultiplier((int) CocktailId.Pineapple, 5),
+        new ItemMultiplier((int) CocktailId.Gum, 10),
+        new ItemMultiplier((int) CocktailId.Banana, 20),
+        new ItemMultiplier((int) CocktailId.Lemon, 50),
+        new ItemMultiplier((int) CocktailId.Watermelon, 70),
+        new ItemMultiplier((int) CocktailId.Poker, 100),
     };
 
     private List<ChanceItem<int>> _slotPrizeList = new List<ChanceItem<int>>()
