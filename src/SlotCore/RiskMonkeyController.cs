@@ -77,9 +77,9 @@ namespace SlotCore
 
       protected override void LogicMultiplier(ThimbleItem item)
       {
-         int tval = _gameChances[_currentItem].Prize;
-         _currentMulti += tval;
-         ShowWinOrLoose(item, tval);
+         int prize = _gameChances[_currentItem].Prize;
+         _currentMulti += prize;
+         ShowWinOrLoose(item, prize);
       }
 
       protected override void ShowWinOrLoose(ThimbleItem item, int tempMulty)
@@ -102,17 +102,17 @@ namespace SlotCore
       {
          // Every character is hidden first so only the picked item's reaction stays visible.
          _riskView.HideAllItemPersonages();
-         RopeItem gItem = (RopeItem) (item);
-         gItem.ShowLoosePersonage();
-         OnCompleteLogicMultiplier(gItem);
+         RopeItem ropeItem = (RopeItem) (item);
+         ropeItem.ShowLoosePersonage();
+         OnCompleteLogicMultiplier(ropeItem);
       }
 
       private void OnFlyItemAnimationCompleteWin(ThimbleItem item)
       {
          _riskView.HideAllItemPersonages();
-         RopeItem gItem = (RopeItem) (item);
-         gItem.ShowWinPersonage();
-         OnCompleteLogicMultiplier(gItem);
+         RopeItem ropeItem = (RopeItem) (item);
+         ropeItem.ShowWinPersonage();
+         OnCompleteLogicMultiplier(ropeItem);
       }
 
       protected override void OnFinalLogicLoose(SecondRoundRiskItem item)
