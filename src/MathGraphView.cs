@@ -110,7 +110,7 @@ public class MathGraphView : MonoBehaviour
         DrawGraph();
     }
 
-    private void OnEndInputEdit(string arg0)
+    private void OnEndInputEdit(string text)
     {
         DrawGraph();
     }
