@@ -213,10 +213,9 @@ public class StorageManager
 
         //offer ends
         Dictionary<string, int> offers = StorageManager.GetPurchasedOffers();
-        // 518400 s is 6 days; evenCycleMark is the seconds already spent in the current cycle.
-        int offerDuration = 518400;
+        // evenCycleMark is the seconds already spent in the current 6-day cycle.
         int currentTime = Globals.GetUnixTime();
-        int evenCycleMark = (currentTime - installTime) % offerDuration;
+        int evenCycleMark = (currentTime - installTime) % OfferController.OFFER_CYCLE_DURATION;
 
         if (offers != null)
         {
@@ -255,13 +254,12 @@ public class StorageManager
     /// </summary>
     private static UTimer GetOfferTimer(int installTime, int timeshift)
     {
-        int offerDuration = 518400;
         int currentTime = Globals.GetUnixTime();
-        int evenCycleMark = (currentTime - installTime) % offerDuration;
-        int cycleCount = (currentTime - installTime) / offerDuration;
-        // 259200 s is 3 days. Example: 100000 s into a cycle with timeshift 3600 gives 259200 -
-        // 100000 - 3600 = 155600 s remaining.
-        int nextOfferTime = 259200 - evenCycleMark - timeshift;
+        int evenCycleMark = (currentTime - installTime) % OfferController.OFFER_CYCLE_DURATION;
+        int cycleCount = (currentTime - installTime) / OfferController.OFFER_CYCLE_DURATION;
+        // The offer lasts 259200 s, 3 days. Example: 100000 s into a cycle with timeshift 3600
+        // gives 259200 - 100000 - 3600 = 155600 s remaining.
+        int nextOfferTime = OfferController.OFFER_DURATION - evenCycleMark - timeshift;
 
         UTimer result = null;
 
@@ -280,7 +278,7 @@ public class StorageManager
     /// </summary>
     public static UTimer GetShakeAndWinTimer()
     {
-        int leftTime = TransfuseController.SHOW_INTERVAL - (Globals.GetUnixTime() - GetLastShakeAndWinTime());
+        int leftTime = ShakeAndWinController.SHOW_INTERVAL - (Globals.GetUnixTime() - GetLastShakeAndWinTime());
         UTimer result = null;
         if (leftTime > 0)
         {
