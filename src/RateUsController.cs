@@ -36,8 +36,7 @@ public class RateUsController : BaseWindowController {
     }
 
     void RateUsClick () {
-        string url = string.Empty;
-        url = "https://play.google.com/store/apps/details?id=" + Application.identifier;
+        string url = "https://play.google.com/store/apps/details?id=" + Application.identifier;
         Application.OpenURL(url);
 
         GameEvents.Dispatch(PacketName.RateUs, new RateUsContract {

@@ -140,8 +140,7 @@ public class RiskPirateBarrelsController : RiskThimblesBaseController
       // Wraps around the ring, e.g. 10 barrels, current barrel 8 and a roll of 4 give barrel 2.
       for (int i=1; i < 7; i++)
       {
-         int step = 0;
-         step = _riskView.CurrentBarrelNumber + i;
+         int step = _riskView.CurrentBarrelNumber + i;
          if (step >= _barrelsState.Count)
          {
             step -= _barrelsState.Count;

@@ -19,15 +19,13 @@ public class TransfuseController : BaseWindowController {
         ClearListener();
         logicView.CloseWindowByType(_type, null, true);
         bool hasGyro = Input.isGyroAvailable;
-        if (hasGyro && SHOW_INTERVAL <= GameCore.Instance.currentUnixTime - StorageManager.GetLastShakeAndWinTime()) {
+        if (hasGyro && ShakeAndWinController.SHOW_INTERVAL <= GameCore.Instance.currentUnixTime - StorageManager.GetLastShakeAndWinTime()) {
             GameCore.Instance.windowControlManager.GetControl(Windows.ShakeAndWin).Show();
         }
     }
 
     void TransfuseClick () {
-        string url = string.Empty;
-        url = "https://play.google.com/store/apps/details?id=com.example.otherapp";
-        Application.OpenURL(url);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.otherapp");
         Close();
     }
 
