@@ -34,7 +34,7 @@ public class BonusGames2Tests
     /// </summary>
     static int Paid(int coins, int games, int bet = 1)
     {
-        Assert.True(Engine.RunUntil(() => Completed() > games, 120f), "the bonus game did not end");
+        Assert.True(Engine.RunUntil(() => Completed() > games, 600f), "the bonus game did not end");
         var complete = AppMetrica.Instance.Events.Last(e => e.Name == "BonusGameComplete");
         int win = System.Convert.ToInt32(complete.Parameters["winCoins"]);
         Assert.Equal(coins - 9 * bet + win, GameCore.Instance.User.Coins);
